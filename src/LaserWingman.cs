@@ -1,0 +1,64 @@
+using UnityEngine;
+public class LaserWingman : BaseWingman {
+	private float elapse;
+	private float timer = 4;
+	private GameObject bullet;
+
+	//创建开火位置
+	[SerializeField]
+	private ParticleSystem particle;
+	[SerializeField]
+	private GameObject jiguangL;
+	[SerializeField]
+	private GameObject jiguangR;
+
+	// Update is called once per frame
+	void Update () {
+		Attack();
+	}
+
+
+    public override void Move() {
+		base.Move();
+	}
+
+	public override void Attack() {
+		base.Attack();
+
+        if (!Singleton<DynamicData>.Instance.isStart || Singleton<DynamicData>.Instance.isEnd || AppData.Instance.selectWingman == -1) {
+            particle.gameObject.SetActive(false);
+            jiguangL.SetActive(false);
+            jiguangR.SetActive(false);
+            return;
+        }
+
+        particle.gameObject.SetActive(true);
+        jiguangL.SetActive(true);
+        jiguangR.SetActive(true);
+
+        elapse += Time.deltaTime;
+		
+        if (AppData.Instance.isFree) {
+            if (AppData.Instance.curFreeWingman == AppData.Instance.selectWingman) {
+                timer = WingmanConfig.GetWingmanRate(3, 33);
+            } else {
+                timer = WingmanConfig.GetWingmanRate(3, AppData.Instance.wingmanDic[3][Constants.WingmanAttribute.AttributeRate]);
+            }
+        } else {
+            timer = WingmanConfig.GetWingmanRate(3, AppData.Instance.wingmanDic[3][Constants.WingmanAttribute.AttributeRate]);
+        }
+
+        if (elapse > timer) {
+			
+			elapse = 0;
+
+			particle.Clear();
+			particle.Play();
+            MonoSingleton<SoundManager>.Instance.Play(Enums.SoundId.SoundLaser);
+            bullet = MonoSingleton<PoolManager>.Instance.GetUnit(PoolManager.PoolType.PoolBullet, item => {
+                return item.id == 3;
+            }).gameObject;
+			bullet.transform.position = transform.position;
+        }	
+	}
+}

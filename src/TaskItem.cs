@@ -1,0 +1,315 @@
+using System;
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class TaskItem : MonoBehaviour
+{
+    [SerializeField] Text taskTip;//任务描述
+    [SerializeField] Text reward;//任务奖励
+    [SerializeField] Image rewardBtn;//领取奖励按钮
+    [SerializeField] Image rewardTip;//已领取奖励提示
+    [SerializeField] Image rewardImg;//变灰图片
+    [SerializeField] Text completeness;//完成度
+    [SerializeField] Image completenessImg;//完成度遮罩
+    [SerializeField] GameObject coinObj;//金币预制件
+    [SerializeField] Image coinImg;//金币终点
+    [SerializeField] GameObject diamondsObj;//钻石预制件
+    [SerializeField] Image diamondsImg;//钻石终点
+
+    bool isScaleCoin;
+    
+    [SerializeField] Sprite[] sprites;
+
+    private Constants.TaskInfo _info;
+    
+    public void OnShow(Constants.TaskInfo info)
+    {
+        _info = info;
+        OnRefresh();
+        
+        gameObject.SetActive(true);
+    }
+    
+    public void OnRefresh()
+    {
+        taskTip.text = _info.taskTip;
+        
+        reward.text = "x" + SetNumGUI(_info.reward);
+    }
+    
+    public string SetNumGUI(double num)
+    {
+        string numStr = string.Empty;
+        if (num >= 1000 && num < 1000000)
+        {
+            double wan = num / 1000;
+            bool oneBool = false;
+            foreach (var one in wan.ToString())
+            {
+                if (oneBool)
+                {
+                    numStr += one;
+                    break;
+                }
+
+                if (one == '.')
+                {
+                    oneBool = true;
+                }
+
+                numStr += one;
+            }
+
+            numStr += 'K';
+        }
+        else if (num >= 1000000 && num < 1000000000)
+        {
+            double yi = num / 1000000;
+            bool oneBool = false;
+            foreach (var one in yi.ToString())
+            {
+                if (oneBool)
+                {
+                    numStr += one;
+                    break;
+                }
+
+                if (one == '.')
+                {
+                    oneBool = true;
+                }
+
+                numStr += one;
+            }
+
+            numStr += 'M';
+        }
+        else if (num >= 1000000000 && num < 1000000000000)
+        {
+            double yi = num / 1000000000;
+            bool oneBool = false;
+            foreach (var one in yi.ToString())
+            {
+                if (oneBool)
+                {
+                    numStr += one;
+                    break;
+                }
+
+                if (one == '.')
+                {
+                    oneBool = true;
+                }
+
+                numStr += one;
+            }
+
+            numStr += 'B';
+        }
+        else if (num >= 9.99999995904e+11 && num < 9.99999986991104e+14)
+        {
+            double yi = num / 9.99999995904e+11;
+            bool oneBool = false;
+            foreach (var one in yi.ToString())
+            {
+                if (oneBool)
+                {
+                    numStr += one;
+                    break;
+                }
+
+                if (one == '.')
+                {
+                    oneBool = true;
+                }
+
+                numStr += one;
+            }
+
+            numStr += 'T';
+        }
+        else if (num >= 9.99999986991104e+14 && num < 9.999999843067494e+17)
+        {
+            double yi = num / 9.99999986991104e+14;
+            bool oneBool = false;
+            foreach (var one in yi.ToString())
+            {
+                if (oneBool)
+                {
+                    numStr += one;
+                    break;
+                }
+
+                if (one == '.')
+                {
+                    oneBool = true;
+                }
+
+                numStr += one;
+            }
+
+            numStr += 'P';
+        }
+        else if (num >= 9.999999843067494e+17 && num < 1.0000000200408773e+21)
+        {
+            double yi = num / 9.999999843067494e+17;
+            bool oneBool = false;
+            foreach (var one in yi.ToString())
+            {
+                if (oneBool)
+                {
+                    numStr += one;
+                    break;
+                }
+
+                if (one == '.')
+                {
+                    oneBool = true;
+                }
+
+                numStr += one;
+            }
+
+            numStr += 'E';
+        }
+        else if (num >= 1.0000000200408773e+21 && num < 1.0000000138484279e+24)
+        {
+            double yi = num / 1.0000000200408773e+21;
+            bool oneBool = false;
+            foreach (var one in yi.ToString())
+            {
+                if (oneBool)
+                {
+                    numStr += one;
+                    break;
+                }
+
+                if (one == '.')
+                {
+                    oneBool = true;
+                }
+
+                numStr += one;
+            }
+
+            numStr += 'Z';
+        }
+        else if (num >= 1.0000000138484279e+24 && num < 9.999999884841548e+26)
+        {
+            double yi = num / 1.0000000138484279e+24;
+            bool oneBool = false;
+            foreach (var one in yi.ToString())
+            {
+                if (oneBool)
+                {
+                    numStr += one;
+                    break;
+                }
+
+                if (one == '.')
+                {
+                    oneBool = true;
+                }
+
+                numStr += one;
+            }
+
+            numStr += 'Y';
+        }
+        else if (num >= 9.999999884841548e+26 && num < 1.0000000150474662e+30)
+        {
+            double yi = num / 9.999999884841548e+26;
+            bool oneBool = false;
+            foreach (var one in yi.ToString())
+            {
+                if (oneBool)
+                {
+                    numStr += one;
+                    break;
+                }
+
+                if (one == '.')
+                {
+                    oneBool = true;
+                }
+
+                numStr += one;
+            }
+
+            numStr += 'S';
+        }
+        else
+        {
+            numStr = num.ToString();
+        }
+
+        return numStr;
+    }
+    
+    public void OnBtnListener()
+    {
+        AppData.Instance.completeTasks.Add(_info.taskId);
+        
+        rewardBtn.raycastTarget = false;
+        if (_info.type == 0)
+        {
+            CollectCoin(diamondsObj, Vector3.zero, diamondsImg.gameObject, 10, 10);
+        }
+    }
+    
+    public void CollectCoin(GameObject collectObj, Vector3 startPos, GameObject endObj, int count, int coin)
+    {
+        float num = 0;
+        float aveAngle = (2 * Mathf.PI) / (float)count;//获取平均值
+        for (int i = 0; i < count; i++)
+        {
+            GameObject go = Instantiate(collectObj, collectObj.transform.parent);
+            go.transform.localPosition = startPos;
+            go.transform.localPosition += new Vector3(0, 0, -50);
+            go.SetActive(true);
+            
+            float rad = UnityEngine.Random.Range(0.2f, 0.8f);//每颗金币飞行半径
+
+            Sequence tweenScale = DOTween.Sequence();
+            tweenScale.Append(go.transform.DOScale(390, 0.5f));
+            tweenScale.Append(go.transform.DOScale(300, 0.5f));
+            go.transform.DORotate(new Vector3(0, 180, 0), UnityEngine.Random.Range(0.25f, 0.35f), RotateMode.Fast).SetLoops(-1);
+            
+            Sequence tween = DOTween.Sequence();
+            tween.Append(go.transform.DOMove(go.transform.position + new Vector3(rad * Mathf.Sin(num + aveAngle * i), rad * Mathf.Cos(num + aveAngle * i), 0), 0.33f));
+            tween.Append(go.transform.DOMove(endObj.transform.position, UnityEngine.Random.Range(0.55f, 1.05f)).SetEase(Ease.InSine));
+            tween.AppendCallback(() =>
+            {
+                if (!isScaleCoin)
+                {
+                    isScaleCoin = true;
+                    Sequence scaleCoin = DOTween.Sequence();
+                    scaleCoin.Append(endObj.transform.DOScale(0.7f, 0.1f));
+                    scaleCoin.Append(endObj.transform.DOScale(0.6f, 0.1f));
+                    scaleCoin.AppendCallback(() =>
+                    {
+                        isScaleCoin = false;
+                    });
+                }
+                
+                Destroy(go);
+                if (_info.type == 0)
+                {
+                    AppData.Instance.coinCount += _info.reward;
+                }
+                else
+                {
+                    AppData.Instance.coinCount += _info.reward;
+                }
+                
+                
+                MonoSingleton<SoundManager>.Instance.Play(Enums.SoundId.SoundCoin);
+                
+                OnRefresh();
+
+                MonoSingleton<UIMgr>.Instance.GetDlg<TaskDlg>(Enums.DlgId.DlgTask).OnRefresh();
+            });
+        }
+    }
+}
