@@ -315,7 +315,7 @@ public class Box : MonoBehaviour
                 if (isSuccess && AppData.Instance.curMaxPlaneLevel - 3 > dragPic.id && !isUpgrade)
                 {
                     isUpgrade = false;
-                    MonoSingleton<UIMgr>.Instance.ShowDlg(Enums.DlgId.DlgAwardLevelUp, new Dictionary<string, object>() {
+                    MonoSingleton<UIMgr>.Instance.ShowDlg(Enums.DlgId.DlgAdvanced, new Dictionary<string, object>() {
                         {"id",dragPic.id },
                         {"upgrade",upgrade},
                         {"callback",action},

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using System.Linq;
-using YTools;
+using static YTools;
 using DG.Tweening;
 using Newtonsoft.Json;
 

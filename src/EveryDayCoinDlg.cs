@@ -35,7 +35,7 @@ public class EveryDayCoinDlg : BaseDlg
         base.OnShow(obj);
         transform.GetComponent<Canvas>().sortingOrder = 3;
 
-        SDKTool.Instance.ShowAd(SDKTool.AdType.Banner.ToString(), "1", null);
+        SDKTool.Instance.ShowAd(AdType.Banner.ToString(), "1", null);
     }
     /// <summary>
     /// 点击按钮监听
@@ -73,7 +73,7 @@ public class EveryDayCoinDlg : BaseDlg
                     Debug.Log("视频测试次数用完...");
                     return;
                 }
-                SDKTool.Instance.ShowAd(SDKTool.AdType.Video.ToString(), "1", () => {
+                SDKTool.Instance.ShowAd(AdType.Video.ToString(), "1", () => {
                     AppData.Instance.videoCount--;
                     SDKTool.Instance.UMStatistics(31, "战机玩法银币离线奖励3倍视频点击次数");
                     OnHide();
@@ -282,6 +282,6 @@ public class EveryDayCoinDlg : BaseDlg
         base.OnHide();
         transform.GetComponent<Canvas>().sortingOrder = 2;
 
-        SDKTool.Instance.HideAd(SDKTool.AdType.Banner.ToString(), "1");
+        SDKTool.Instance.HideAd(AdType.Banner.ToString(), "1");
     }
 }

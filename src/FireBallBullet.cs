@@ -19,7 +19,7 @@ public class FireBallBullet : BaseBullet {
         if (dir > 0.8f) {
             dir = 0;
             effectBullet = MonoSingleton<PoolManager>.Instance.GetUnit(PoolManager.PoolType.PoolEffect, item=> {
-                return item.id == 10;
+                return ((BaseEffect)item).id == 10;
             }).gameObject;
 
             effectBullet.transform.position = transform.position;
@@ -64,7 +64,7 @@ public class FireBallBullet : BaseBullet {
             MonoSingleton<PoolManager>.Instance.SetUnit(this);
 
             effectBullet = MonoSingleton<PoolManager>.Instance.GetUnit(PoolManager.PoolType.PoolEffect, item => {
-                return item.id == 10;
+                return ((BaseEffect)item).id == 10;
             }).gameObject;
             
             effectBullet.transform.position = transform.position;

@@ -58,7 +58,7 @@ public class FireBallWingman : BaseWingman {
         if (elapse > temp * 2) {
             elapse = 0;
             bullet1 = MonoSingleton<PoolManager>.Instance.GetUnit(PoolManager.PoolType.PoolBullet, item => {
-                return item.id == 2;
+                return ((BaseBullet)item).id == 2;
             }).gameObject;
 
             
@@ -70,7 +70,7 @@ public class FireBallWingman : BaseWingman {
         if (timer > temp * 2) {
             timer = 0;
             bullet2 = MonoSingleton<PoolManager>.Instance.GetUnit(PoolManager.PoolType.PoolBullet, item => {
-                return item.id == 2;
+                return ((BaseBullet)item).id == 2;
             }).gameObject;
             
             bullet2.transform.position = bulletPoint2.position;

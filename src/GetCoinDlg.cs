@@ -7,7 +7,7 @@ public class GetCoinDlg : BaseDlg
     public override void OnShow(object obj)
     {
         base.OnShow(obj);
-        SDKTool.Instance.ShowAd(SDKTool.AdType.Banner.ToString(), "1", null);
+        SDKTool.Instance.ShowAd(AdType.Banner.ToString(), "1", null);
     }
     /// <summary>
     /// 点击监听
@@ -52,7 +52,7 @@ public class GetCoinDlg : BaseDlg
                         Debug.Log("视频测试次数用完...");
                         return;
                     }
-                    SDKTool.Instance.ShowAd(SDKTool.AdType.Video.ToString(), "1", () => {
+                    SDKTool.Instance.ShowAd(AdType.Video.ToString(), "1", () => {
                         AppData.Instance.videoCount--;
                         long coin = AppData.Instance.averageProfit*3600;
                         MonoSingleton<UIMgr>.Instance.GetLayer<MainLayer>(Enums.LayerId.LayerMain).OfflineCoin(coin);
@@ -72,6 +72,6 @@ public class GetCoinDlg : BaseDlg
     {
         base.OnHide();
         rewardBtn.transform.GetComponent<Image>().raycastTarget = true;
-        SDKTool.Instance.HideAd(SDKTool.AdType.Banner.ToString(), "1");
+        SDKTool.Instance.HideAd(AdType.Banner.ToString(), "1");
     }
 }

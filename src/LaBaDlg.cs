@@ -58,7 +58,7 @@ public class LaBaDlg : BaseDlg
                     Debug.Log("视频测试次数用完...");
                     return;
                 }
-                SDKTool.Instance.ShowAd(SDKTool.AdType.Video.ToString(), "1", () => {
+                SDKTool.Instance.ShowAd(AdType.Video.ToString(), "1", () => {
                     AppData.Instance.videoCount--;
                     SDKTool.Instance.UMStatistics(38, "幸运大奖界面点击视频次数");
                     freeBtn.raycastTarget = false;

@@ -63,7 +63,7 @@ public class LaserBullet : BaseBullet {
             }
             MonoSingleton<SoundManager>.Instance.Play(Enums.SoundId.SoundBullet);
             effectBullet = MonoSingleton<PoolManager>.Instance.GetUnit(PoolManager.PoolType.PoolEffect, item => {
-                return item.id == 9;
+                return ((BaseEffect)item).id == 9;
             }).gameObject;
 
             effectBullet.transform.position = other.transform.position + new Vector3(0, 0.1f,-.2f);

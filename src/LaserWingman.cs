@@ -56,7 +56,7 @@ public class LaserWingman : BaseWingman {
 			particle.Play();
             MonoSingleton<SoundManager>.Instance.Play(Enums.SoundId.SoundLaser);
             bullet = MonoSingleton<PoolManager>.Instance.GetUnit(PoolManager.PoolType.PoolBullet, item => {
-                return item.id == 3;
+                return ((BaseBullet)item).id == 3;
             }).gameObject;
 			bullet.transform.position = transform.position;
         }	

@@ -5,9 +5,9 @@ using UnityEngine.UI;
 using DG.Tweening;
 using System;
 using UnityEngine.EventSystems;
-using static Constants;
+using Constants;
 using LitJson;
-using static Enums;
+using Enums;
 using System.Threading;
 
 public class MainLayer : BaseLayer

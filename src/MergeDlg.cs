@@ -140,7 +140,7 @@ public class MergeDlg : BaseDlg
                 Debug.Log("视频测试次数用完...");
                 return;
             }
-            SDKTool.Instance.ShowAd(SDKTool.AdType.Video.ToString(), "1", () => {
+            SDKTool.Instance.ShowAd(AdType.Video.ToString(), "1", () => {
                 AppData.Instance.videoCount--;
                 SDKTool.Instance.UMStatistics(47, "解锁新飞机页面视频点击次数");
                 AppData.Instance.diamonds += 5;

@@ -13,7 +13,7 @@ using DG.Tweening;
 using Enums;
 using UnityEngine;
 using UnityEngine.UI;
-using Utils;
+using static Utils;
 
 public class PlaneShopDlg : BaseDlg
 {

@@ -48,7 +48,7 @@ public class SupperWingman : BaseWingman {
             particle.Play();
             MonoSingleton<SoundManager>.Instance.Play(Enums.SoundId.SoundLaser);
             bullet = MonoSingleton<PoolManager>.Instance.GetUnit(PoolManager.PoolType.PoolBullet, item=> {
-                return item.id == 3;
+                return ((BaseBullet)item).id == 3;
             }).gameObject;
             
             bullet.transform.SetParent(firePoint.transform);

@@ -57,7 +57,7 @@ public class TrackWingman : BaseWingman {
 			elapse = 0;
 
             bullet1 = MonoSingleton<PoolManager>.Instance.GetUnit(PoolManager.PoolType.PoolBullet, item=> {
-                return item.id == 4;
+                return ((BaseBullet)item).id == 4;
             }).gameObject;
 			bullet1.transform.position = bulletPoint1.position;
 			bullet1.transform.rotation = bulletPoint1.rotation;
@@ -70,7 +70,7 @@ public class TrackWingman : BaseWingman {
 		if (timer > tempRate * 2) {
 			timer = 0;
             bullet2 = MonoSingleton<PoolManager>.Instance.GetUnit(PoolManager.PoolType.PoolBullet, item=> {
-                return item.id == 4;
+                return ((BaseBullet)item).id == 4;
             }).gameObject;
          
             bullet2.transform.position = bulletPoint2.position;

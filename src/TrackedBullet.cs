@@ -116,7 +116,7 @@ public class TrackedBullet : BaseBullet {
             MonoSingleton<SoundManager>.Instance.Play(Enums.SoundId.SoundWingmanBullet4);
             MonoSingleton<PoolManager>.Instance.SetUnit(this);
             effectBullet = MonoSingleton<PoolManager>.Instance.GetUnit(PoolManager.PoolType.PoolEffect, item=> {
-                return item.id == 10;
+                return ((BaseEffect)item).id == 10;
             }).gameObject;
 
             effectBullet.transform.position = transform.position;

@@ -1,0 +1,4 @@
+public class BaseCoin : UnitPool
+{
+    public int id;
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// 同一音效可同时播放的数量
+/// </summary>
+public enum MusicType
+{
+    Btn = 1,
+}

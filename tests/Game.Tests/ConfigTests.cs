@@ -1,0 +1,25 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class ConfigTests
+{
+    [Fact]
+    public void LevelResolvesItsBatchesThroughTheBatchConfig()
+    {
+        var go = new GameObject("ConfigManager");
+        var cm = go.AddComponent<ConfigManager>();
+        cm.levelConfig = ScriptableObject.CreateInstance<LevelConfig>();
+        cm.batchConfig = ScriptableObject.CreateInstance<BatchConfig>();
+        cm.levelConfig.ReSetData(null, new List<List<string>> { new List<string> { "1", "[2,1]" } });
+        cm.batchConfig.ReSetData(null, new List<List<string>>
+        {
+            new List<string> { "1", "10", "0.1", "[1,2]", "[3,4]", "[0.5,0.5]" },
+            new List<string> { "2", "20", "0.2", "[1,2]", "[3,4]", "[1]" },
+        });
+        var level = cm.levelConfig.GetLevelInfo(1);
+        Assert.Equal(20, level.GetBatchInfo(0).enemyHpCount);
+        Assert.Equal(10, level.GetBatchInfo(1).enemyHpCount);
+        Assert.Equal(new List<float> { 0.5f, 0.5f }, level.GetBatchInfo(1).sizeProbability);
+    }
+}
