@@ -157,8 +157,9 @@ namespace UnityEngine
     public class AndroidJavaClass : AndroidJavaObject
     {
         public AndroidJavaClass(string className) : base(Find(className), null) { }
-        static Type Find(string name) => AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(t => t != null)
-            ?? throw new Exception("AndroidJavaClass: no class " + name);
+        static Type Find(string name) => AppDomain.CurrentDomain.GetAssemblies()
+            .Concat(Directory.GetFiles(AppContext.BaseDirectory, "*.dll").Select(f => { try { return Assembly.Load(AssemblyName.GetAssemblyName(f)); } catch { return null; } }))
+            .Select(a => a?.GetType(name)).FirstOrDefault(t => t != null) ?? throw new Exception("AndroidJavaClass: no class " + name);
     }
 }
 

@@ -112,6 +112,9 @@ namespace UnityEngine
     {
         static int depth;
 
+        /// <summary>The host's inspector values, applied to each component once its placeholders are in.</summary>
+        public static Action<Component> Filled;
+
         /// <summary>Gives each serialized reference of c that is still null a blank placeholder; returns c.</summary>
         public static T Fill<T>(T c) where T : Component
         {
@@ -121,16 +124,24 @@ namespace UnityEngine
             {
                 foreach (var f in Clone.SerializedFields(c.GetType()))
                 {
-                    if (f.GetValue(c) != null || !typeof(Object).IsAssignableFrom(f.FieldType) || f.FieldType.IsAbstract) continue;
-                    if (f.FieldType == typeof(GameObject)) f.SetValue(c, Child(c.gameObject, f.Name, null));
+                    if (f.GetValue(c) != null || f.FieldType.IsAbstract) continue;
+                    // Unity never leaves a serialized string, array, list or plain class null.
+                    if (f.FieldType == typeof(string)) f.SetValue(c, "");
+                    else if (f.FieldType.IsArray) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+                    else if (!typeof(Object).IsAssignableFrom(f.FieldType)) f.SetValue(c, Activator.CreateInstance(f.FieldType, true));
+                    else if (f.FieldType == typeof(GameObject)) f.SetValue(c, Child(c.gameObject, f.Name, null));
                     else if (typeof(Transform).IsAssignableFrom(f.FieldType)) f.SetValue(c, Child(c.gameObject, f.Name, null).transform);
                     else if (typeof(Component).IsAssignableFrom(f.FieldType)) f.SetValue(c, Child(c.gameObject, f.Name, f.FieldType).GetComponent(f.FieldType));
                     else { var o = (Object)Activator.CreateInstance(f.FieldType, true); o.name = f.Name; f.SetValue(c, o); }
                 }
             }
             finally { depth--; }
+            Filled?.Invoke(c);
             return c;
         }
+
+        /// <summary>Marks an object built from unwritten scene data: it answers GetChild and GetComponent with blanks.</summary>
+        public static void Mark(GameObject go) => go.placeholder = true;
 
         /// <summary>A blank child object named after a field, carrying the given component type.</summary>
         public static GameObject Child(GameObject parent, string name, Type type)

@@ -27,7 +27,7 @@ namespace UnityEngine
         public static void LogException(Exception e) => Write(e.GetType().Name + ": " + e.Message, e.StackTrace, LogType.Exception);
         static void Write(string msg, string trace, LogType type)
         {
-            Console.WriteLine(type == LogType.Log ? msg : type + ": " + msg);
+            Console.WriteLine(type == LogType.Log ? msg : type + ": " + msg + (type == LogType.Exception ? "\n" + trace : ""));
             Application.Raise(msg, trace, type);
         }
     }

@@ -293,6 +293,13 @@ namespace UnityEngine
             behaviours.Remove(mb); awoken.Remove(mb); started.Remove(mb);
         }
 
+        /// <summary>Calls the [RuntimeInitializeOnLoadMethod] methods of an assembly, as Unity does when the player starts.</summary>
+        public static void RunInitializers(Assembly assembly)
+        {
+            foreach (var m in assembly.GetTypes().SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)))
+                if (m.IsDefined(typeof(RuntimeInitializeOnLoadMethodAttribute))) m.Invoke(null, null);
+        }
+
         /// <summary>Makes a prefab root: an object outside the scene, whose components wake only in clones.</summary>
         public static GameObject Prefab(string name) => new GameObject(name, true);
 
