@@ -21,19 +21,25 @@ public static partial class Host
         }
         InspectorHangar(c);
         InspectorBattle(c);
+        InspectorUpgrades(c);
         InspectorDialogs(c);
+        InspectorGuides(c);
     }
     static partial void InspectorHangar(Component c);
     static partial void InspectorBattle(Component c);
+    static partial void InspectorUpgrades(Component c);
     static partial void InspectorDialogs(Component c);
+    static partial void InspectorGuides(Component c);
 
     static List<Object> BuildPrefabs()
     {
         var list = new List<Object>();
         PrefabsHangar(list);
+        PrefabsBattle(list);
         return list;
     }
     static partial void PrefabsHangar(List<Object> list);
+    static partial void PrefabsBattle(List<Object> list);
 
     /// <summary>The GameScene: camera, player, battle managers and hangar views.</summary>
     static void BuildGameScene()
@@ -62,8 +68,10 @@ public static partial class Host
         Root<AirportManager>("AirportManager");
         GameSceneBattle(roots);
         GameSceneHangar(roots);
+        GameSceneGuides(roots);
         foreach (var go in roots) go.SetActive(true);
     }
     static partial void GameSceneBattle(List<GameObject> roots);
     static partial void GameSceneHangar(List<GameObject> roots);
+    static partial void GameSceneGuides(List<GameObject> roots);
 }
