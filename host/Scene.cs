@@ -52,6 +52,8 @@ public static partial class Host
         cam.transform.position = new Vector3(0, 10, 0);
         cam.transform.rotation = Quaternion.Euler(90, 0, 0);
         Root<CameraFollow>("CameraFollow");
+        Root<FPS>("FPS");
+        Root<SDKTool>("SDKTool"); // UnitySendMessage answers reach the SDKTool of the loaded scene
         Root<Player>("Player");
         Root<EnemyManager>("EnemyManager");
         Root<PoolManager>("PoolManager");

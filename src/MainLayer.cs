@@ -2187,6 +2187,7 @@ public class MainLayer : BaseLayer
         profitPoint.SetActive(true);
         while (AppData.Instance.curQuickTime > 0)
         {
+            AppData.Instance.curQuickTime -= Time.unscaledDeltaTime;
             AppData.Instance.quickRate = 2;
 
             yield return null;

@@ -144,7 +144,6 @@ public class QuickenDlg : BaseDlg
 
     IEnumerator IAddCurQuickTime()
     {
-        yield return null;
         // Adds 5 per frame for about 0.5 s of frame time, so the total depends on frame rate: at
         // 60 fps about 30 frames add roughly 150, at 30 fps about 75, always capped at 1800.
         float tempTime = 5;

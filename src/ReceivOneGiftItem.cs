@@ -222,7 +222,7 @@ public class GuideSynthesisPlane : BaseGuide
 
     private void Update()
     {
-        if (AppData.Instance.curMaxPlaneLevel > 1 && isEnd && !AppData.Instance.completeGuids.Contains(Constants.GuideId.SynthesisPlane))
+        if (lastTargetRoot != null && AppData.Instance.curMaxPlaneLevel > 1 && isEnd && !AppData.Instance.completeGuids.Contains(Constants.GuideId.SynthesisPlane))
         {
             OnClickListener();
             isEnd = false;

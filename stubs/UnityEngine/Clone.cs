@@ -25,6 +25,8 @@ namespace UnityEngine
             var root = Build(src, map, true);
             foreach (var pair in map.ToArray())
                 if (pair.Key is Component c) CopyFields(c, (Component)pair.Value, map);
+            // Components are registered once their fields are copied; they wake when the placed clone activates.
+            foreach (var copy in map.Values) if (copy is Component c) Engine.Added(c);
             root.name = src.name + "(Clone)";
             if (parent != null)
             {
@@ -58,7 +60,6 @@ namespace UnityEngine
                 cgo.transform.parentT = go.transform;
                 go.transform.children.Add(cgo.transform);
             }
-            foreach (var c in go.components.Skip(1)) Engine.Added(c);
             return go;
         }
 

@@ -16,6 +16,11 @@ public static class Play
     public static MainLayer ToMain(string saveDir = null)
     {
         Boot(saveDir);
+        return UntilMain();
+    }
+
+    public static MainLayer UntilMain()
+    {
         for (int i = 0; i < 600; i++)
         {
             Engine.Frame();
