@@ -20,7 +20,6 @@ public static partial class Host
         }
         else if (c is BaseEnemy e)
         {
-            e.target = null; // set by the code only: an enemy carried along by another
             e.enemyMains = new[] { Blank.Child(e.gameObject, "Main", typeof(Renderer)) };
             e.enemySides = new List<GameObject> { Blank.Child(e.gameObject, "Side", typeof(Renderer)) };
             e.colorMaterials = Colors(9);
@@ -34,8 +33,13 @@ public static partial class Host
                 num.SetActive(false);
                 return new EnemyHp.NumInfo { numObj = num, width = 0.02f, value = ch.ToString() };
             }).ToList());
-        else if (c is MainLayer ml) foreach (var f in new[] { "boss", "relive", "free" }) Field<GameObject>(ml, f).SetActive(false);
-        else if (c is TrackedBullet tb) tb.Target = null;
+        else if (c is MainLayer ml)
+        {
+            foreach (var f in new[] { "boss", "relive", "free" }) Field<GameObject>(ml, f).SetActive(false);
+            Field<SkillItem>(ml, "item").gameObject.SetActive(false); // the skill icons' template
+        }
+        // Hidden in the inspector but serialized in the prefab: the explosion's particles that take the enemy's colours.
+        else if (c is BaseEffect fx) fx.bombEffectChild = Blank.Child(fx.gameObject, "Bomb", typeof(ParticleSystem));
         else if (c is NormalBullet nb) nb.colors = new[] { Color.white, Color.yellow, Color.red, new Color(1, 0.5f, 0) };
     }
 
@@ -68,6 +72,7 @@ public static partial class Host
         player.gameObject.AddComponent<BoxCollider>().size = new Vector3(0.2f, 0.1f, 0.2f);
         Blank.Child(player.gameObject, "EatSkill", typeof(EatSkill)).AddComponent<SphereCollider>().radius = 0.15f;
         Field<GameObject>(player, "firePoint").transform.localPosition = new Vector3(0, 0, 0.1f);
+        Get<EnvManager>().gameObject.AddComponent<Animation>(); // its camera shakes
         Get<EnemyManager>().transform.position = new Vector3(0, 0, 1.2f);
 
         var game = typeof(Player).Assembly;
@@ -77,7 +82,8 @@ public static partial class Host
                 .Select((t, i) => Template(t, i, PoolManager.PoolType.PoolBullet, "Bullet", t == typeof(LaserBullet) ? 0 : t == typeof(CollisionBullet) ? 0.5f : 0.04f)).ToList(),
             [PoolManager.PoolType.PoolEnemy] = Enum.GetValues(typeof(Constants.EnemyType)).Cast<Constants.EnemyType>()
                 .Select(t => Template(game.GetType(t.ToString()), (int)t, PoolManager.PoolType.PoolEnemy, "Enemy", 0.1f)).ToList(),
-            [PoolManager.PoolType.PoolEffect] = new[] { 0, 1, 3, 7, 9, 10 }.Select(i => Template(typeof(BaseEffect), i, PoolManager.PoolType.PoolEffect, "Untagged", 0)).ToList(),
+            [PoolManager.PoolType.PoolEffect] = new[] { 0, 1, 3, 7, 9, 10 }.Select(i => i == 10 // the fireball's and the tracked bullet's blast, which does the damage
+                ? Template(typeof(TrackedBulletEffect), i, PoolManager.PoolType.PoolEffect, "Untagged", 0.2f) : Template(typeof(BaseEffect), i, PoolManager.PoolType.PoolEffect, "Untagged", 0)).ToList(),
             [PoolManager.PoolType.PoolSkill] = propTags.Select((tag, i) => Template(typeof(BaseSkill), i, PoolManager.PoolType.PoolSkill, tag, 0.1f)).ToList(),
             [PoolManager.PoolType.PoolCoin] = new List<GameObject> { Template(typeof(BaseCoin), 0, PoolManager.PoolType.PoolCoin, "Untagged", 0) },
         };

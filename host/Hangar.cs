@@ -17,6 +17,8 @@ public static partial class Host
             Add<DelArea>(del);
             Blank.Child(main.gameObject, "AirportMain", null).tag = "AirportMain";
         }
+        else if (c is UpgradeDlg up) // its reward texts sit in rows that it shows and hides
+            foreach (var f in new[] { "coin", "diamonds" }) Field<Text>(up, f).transform.SetParent(Blank.Child(up.gameObject, f + "Row", null).transform, false);
     }
 
     static partial void PrefabsHangar(List<Object> list)

@@ -75,6 +75,7 @@ public class AirportManager : MonoBehaviour
         if (box)
         {
             box.SetId(id);
+            SaveAirInfo();
         }
         return true;
     }

@@ -380,6 +380,7 @@ public class Box : MonoBehaviour
             dragOnPicScript.Refresh();
             dragOnPicScript.GetComponent<Image>().sprite = MonoSingleton<ResourceManager>.Instance.GetResource<Sprite>(string.Format("0{0}", dragOnPicScript.id));
             go.transform.localPosition = Vector3.zero;
+            giftBox.SetActive(false);
             AirportManager.Instance.SaveAirInfo();
             Destroy(giftBox.gameObject);
             if (Singleton<DynamicData>.Instance.isEnd && Singleton<DynamicData>.Instance.isAirportManager)
@@ -407,6 +408,7 @@ public class Box : MonoBehaviour
             dragOnPicScript.Refresh();
             dragOnPicScript.GetComponent<Image>().sprite = MonoSingleton<ResourceManager>.Instance.GetResource<Sprite>(string.Format("0{0}", dragOnPicScript.id));
             go.transform.localPosition = Vector3.zero;
+            giftBox.SetActive(false);
             AirportManager.Instance.SaveAirInfo();
             Destroy(giftBox.gameObject);
             if (Singleton<DynamicData>.Instance.isEnd && Singleton<DynamicData>.Instance.isAirportManager)
@@ -435,6 +437,7 @@ public class Box : MonoBehaviour
             dragOnPicScript.GetComponent<Image>().sprite = MonoSingleton<ResourceManager>.Instance.GetResource<Sprite>(string.Format("0{0}", dragOnPicScript.id));
             dragOnPicScript.Refresh();
             go.transform.localPosition = Vector3.zero;
+            giftBox.SetActive(false);
             AirportManager.Instance.SaveAirInfo();
             Destroy(giftBox.gameObject);
             if (Singleton<DynamicData>.Instance.isEnd && Singleton<DynamicData>.Instance.isAirportManager)

@@ -85,6 +85,10 @@ public class DragOnPic : BaseImage, IBeginDragHandler, IDragHandler, IEndDragHan
     }
     public void OnEndDrag(PointerEventData eventData)
     {
+        if (id == -1)
+        {
+            return;
+        }
         if (myParent.childCount > 0)
         {
             for (int i = 0; i < myParent.childCount; i++)
@@ -103,6 +107,7 @@ public class DragOnPic : BaseImage, IBeginDragHandler, IDragHandler, IEndDragHan
             }
         }
         MonoSingleton<EventManager>.Instance.TriggerEvent(EventKey.EventHideDel);
+        go.gameObject.SetActive(false);
         var target = eventData.pointerEnter;
         if (target == null)
         {
@@ -139,6 +144,7 @@ public class DragOnPic : BaseImage, IBeginDragHandler, IDragHandler, IEndDragHan
                         target.transform.localPosition = Vector3.zero;
                         return;
                     }
+                    target.SetActive(false);
                     Destroy(target);
                     transform.SetParent(target.transform.parent);
                     transform.localPosition = Vector3.zero;
@@ -160,14 +166,14 @@ public class DragOnPic : BaseImage, IBeginDragHandler, IDragHandler, IEndDragHan
                     achieveValue = false;
                     foreach (var dic in AppData.Instance.achieveDic)
                     {
-                        if (dic.Key == id + 1)
+                        if (dic.Key == id)
                         {
                             achieveValue = true;
                         }
                     }
                     if (achieveValue)
                     {
-                        AppData.Instance.achieveDic[id + 1] += 1;
+                        AppData.Instance.achieveDic[id] += 1;
                         achieveValue = false;
                     }
                     MonoSingleton<UIMgr>.Instance.GetDlg<TaskDlg>(Enums.DlgId.DlgTask).OnRefresh();

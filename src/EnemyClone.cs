@@ -66,6 +66,7 @@ public class EnemyClone : BaseEnemy
                     var sizeLevel = EnemyManager.GetSizeLevel(size);
                     enemy.transform.GetComponent<BaseEnemy>().SetSize(size);
                     enemy.transform.GetComponent<BaseEnemy>().maxHp = itEnemy.hp;
+                    enemy.transform.GetComponent<BaseEnemy>().hp = itEnemy.hp;
                     enemy.transform.GetComponent<BaseEnemy>().enemySpeed = EnemyManager.GetSpeed(sizeLevel);
                 }
             }

@@ -81,6 +81,7 @@ public class EnemyFission : BaseEnemy {
             // Size.
             enemy.transform.GetComponent<BaseEnemy>().SetSize(1);
             enemy.transform.GetComponent<BaseEnemy>().maxHp = (int)Math.Ceiling(0.01f * maxHp);
+            enemy.transform.GetComponent<BaseEnemy>().hp = enemy.transform.GetComponent<BaseEnemy>().maxHp;
 
             // Wait sec.
             yield return new WaitForSeconds(1.0f);

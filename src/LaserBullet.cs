@@ -33,7 +33,7 @@ public class LaserBullet : BaseBullet {
     }
 
     public float BulletSize() {
-        if (AppData.Instance.wingmanDatas.Count > 0) {
+        if (AppData.Instance.selectWingman != -1) {
             Dictionary<Constants.WingmanAttribute, Constants.AttributeInfo> attribue = MonoSingleton<ConfigManager>.Instance.wingmanConfig.GetWingmanAttribute(AppData.Instance.selectWingman);
             size = (float)attribue[Constants.WingmanAttribute.AttributeStrength].value;
         }

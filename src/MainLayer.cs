@@ -1771,7 +1771,7 @@ public class MainLayer : BaseLayer
             luckAnim.Play("Idle");
         }
 
-        AppData.Instance.propProbability = Mathf.Max(MonoSingleton<EnemyManager>.Instance.maxPropProbability, AppData.Instance.propProbability + MonoSingleton<EnemyManager>.Instance.propProbabilityStep);
+        AppData.Instance.propProbability = Mathf.Min(MonoSingleton<EnemyManager>.Instance.maxPropProbability, AppData.Instance.propProbability + MonoSingleton<EnemyManager>.Instance.propProbabilityStep);
 
         isRelive = true;
         yield return new WaitForSeconds(1);
@@ -1857,7 +1857,7 @@ public class MainLayer : BaseLayer
             luckBtn.transform.GetChild(1).gameObject.SetActive(true);
             luckAnim.Play("Idle");
         }
-        AppData.Instance.propProbability = Mathf.Max(MonoSingleton<EnemyManager>.Instance.maxPropProbability, AppData.Instance.propProbability + MonoSingleton<EnemyManager>.Instance.propProbabilityStep);
+        AppData.Instance.propProbability = Mathf.Min(MonoSingleton<EnemyManager>.Instance.maxPropProbability, AppData.Instance.propProbability + MonoSingleton<EnemyManager>.Instance.propProbabilityStep);
         isRelive = true;
         yield return new WaitForSeconds(1);
         SDKTool.Instance.ShowAd(AdType.Banner.ToString(), "1");

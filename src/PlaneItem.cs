@@ -217,8 +217,8 @@ public class PlaneItem : MonoBehaviour
                         }
                         else
                         {
-                            AppData.Instance.coinRatesDic[_info.id]++;
                             AppData.Instance.coinCount -= 100 * Mathf.Pow(_info.id > 1 ? 1.175f : 1.07f, AppData.Instance.coinRatesDic[_info.id]);
+                            AppData.Instance.coinRatesDic[_info.id]++;
 
                             ///   产生一张从机场到仓库 产出飞机的卡车
                             AirportManager.Instance.BuyPlaneGiftBox(_info.id);
@@ -290,9 +290,9 @@ public class PlaneItem : MonoBehaviour
                         }
                         else
                         {
-                            AppData.Instance.coinRatesDic[_info.id]++;
-
                             AppData.Instance.coinCount -= 100 * Mathf.Pow(_info.id > 1 ? 1.175f : 1.07f, AppData.Instance.coinRatesDic[_info.id] );
+
+                            AppData.Instance.coinRatesDic[_info.id]++;
 
                             ///   产生一张从机场到仓库 产出飞机的卡车
                             AirportManager.Instance.BuyPlaneGiftBox(_info.id);
@@ -326,9 +326,9 @@ public class PlaneItem : MonoBehaviour
                         }
                         else
                         {
-                            AppData.Instance.coinRatesDic[_info.id]++;
-
                             AppData.Instance.coinCount -= Mathf.Pow(3.1f, _info.id - 2) * 1600 * Mathf.Pow(_info.id > 1 ? 1.175f : 1.07f, AppData.Instance.coinRatesDic[_info.id]);
+
+                            AppData.Instance.coinRatesDic[_info.id]++;
 
 
                             ///   产生一张从机场到仓库 产出飞机的卡车

@@ -130,6 +130,7 @@ namespace UnityEngine
                     if (f.FieldType == typeof(string)) f.SetValue(c, "");
                     else if (f.FieldType.IsArray) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
                     else if (!typeof(Object).IsAssignableFrom(f.FieldType)) f.SetValue(c, Activator.CreateInstance(f.FieldType, true));
+                    else if (f.IsDefined(typeof(HideInInspector))) continue; // no inspector wiring: only the code sets it
                     else if (f.FieldType == typeof(GameObject)) f.SetValue(c, Child(c.gameObject, f.Name, null));
                     else if (typeof(Transform).IsAssignableFrom(f.FieldType)) f.SetValue(c, Child(c.gameObject, f.Name, null).transform);
                     else if (typeof(Component).IsAssignableFrom(f.FieldType)) f.SetValue(c, Child(c.gameObject, f.Name, f.FieldType).GetComponent(f.FieldType));

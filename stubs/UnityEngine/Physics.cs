@@ -31,9 +31,11 @@ namespace UnityEngine
         {
             var c = transform.TransformPoint(center);
             var s = Vector3.Scale(size, transform.lossyScale) / 2;
-            s = new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z));
+            var r = transform.rotation; // the rotated box's world bounds, as Collider.bounds gives them
+            s = Abs(r * new Vector3(s.x, 0, 0)) + Abs(r * new Vector3(0, s.y, 0)) + Abs(r * new Vector3(0, 0, s.z));
             return (c - s, c + s);
         }
+        static Vector3 Abs(Vector3 v) => new Vector3(Math.Abs(v.x), Math.Abs(v.y), Math.Abs(v.z));
     }
 
     public struct Ray

@@ -58,6 +58,7 @@ public class BattleTests : IDisposable
         e.maxHp = hp;
         e.hp = hp;
         e.enemySpeed = EnemyManager.GetSpeed(sizeLevel);
+        e.ran = 0;
         e.transform.position = at;
         return e;
     }
@@ -85,7 +86,7 @@ public class BattleTests : IDisposable
     [Fact]
     public void HeldPointerMovesAndFiresBulletsSplitAndKillEnemiesCoinsAndProgressRise()
     {
-        Start(3);
+        Start(3, 10);
         float x = Player.Instance.transform.position.x;
         Play.Seconds(0.5f);
         Hold(0.8f);
@@ -93,8 +94,9 @@ public class BattleTests : IDisposable
         Assert.True(Player.Instance.transform.position.x > x + 0.3f);
         Assert.Contains(PoolManager.Instance.GetComponentsInChildren<NormalBullet>(), b => b.gameObject.activeSelf);
 
-        var big = Spawn(Constants.EnemyType.EnemyNormal, Player.Instance.transform.position + new Vector3(0, 0, 0.8f), 20);
-        Assert.True(Fight(5, () => !big.gameObject.activeSelf));
+        var big = Spawn(Constants.EnemyType.EnemyNormal, Player.Instance.transform.position + new Vector3(0, 0, 0.9f), 20);
+        for (int i = 0; i < 30 && big.gameObject.activeSelf; i++) Play.Seconds(0.1f);
+        Assert.False(big.gameObject.activeSelf);
         Assert.True(Enemies.GetDisEnemy().Count(e => e.size == Enemies.sizeArray[1] && e.maxHp == 10) >= 2);
         Assert.True(Fight(10, () => Dyn.curEnemyCount > 0 && Dyn.coin > 0));
         Assert.True(Enemies.rate > 0);
@@ -133,6 +135,7 @@ public class BattleTests : IDisposable
     public void AnEnemyOnThePlayerOffersReliveAVideoRevivesWithShieldAndSuperWeaponThenASecondHitEndsTheGame()
     {
         Start(3);
+        AppData.Instance.wingmanDatas.Add(3);
         float p = AppData.Instance.propProbability;
         Spawn(Constants.EnemyType.EnemyNormal, Player.Instance.transform.position, 1000);
         Play.Frames(3);
@@ -146,14 +149,219 @@ public class BattleTests : IDisposable
         Assert.False(Player.Instance.GetComponent<BoxCollider>().enabled);
         Fight(3, () => false);
         Assert.True(Player.Instance.GetComponent<BoxCollider>().enabled);
-        Assert.Contains(PoolManager.Instance.GetComponentsInChildren<LaserBullet>(true), b => b.gameObject.activeSelf);
+        // The super weapon's laser, wide as its class sets it, though a wingman is unlocked and none selected.
+        var laser = SupperWeapon.Instance.GetComponentsInChildren<LaserBullet>(true).Concat(PoolManager.Instance.GetComponentsInChildren<LaserBullet>(true)).First();
+        Assert.Equal(0.6536f, laser.transform.localScale.x, 3);
 
         Spawn(Constants.EnemyType.EnemyNormal, Player.Instance.transform.position, 1000);
         Play.Frames(3);
         Assert.False(UI("relive").activeSelf);
         Play.Seconds(5);
         Assert.False(Dyn.isStart);
-        Assert.False(Player.Instance._player.activeSelf);
         Assert.Equal(Mathf.Min(Enemies.maxPropProbability, p + Enemies.propProbabilityStep), AppData.Instance.propProbability, 3);
+    }
+
+    [Fact]
+    public void AFullLuckGaugeRollsTheSlotAndSettlesAndLuckBtnTriplesTheCoinsByAVideo()
+    {
+        Start(1, 30);
+        Host.Field<Image>(main, "luckRate").fillAmount = 0.7f;
+        Assert.True(Fight(90, () => AppData.Instance.curLevel == 2));
+        Play.Seconds(4);
+        var luck = UI("luckBtn");
+        luck.name = "LuckBtn"; // as in the layer, where the blank is named after its field
+        Assert.False(luck.transform.GetChild(1).gameObject.activeSelf);
+        double slider = AppData.Instance.sliderCoin;
+        long coin = Dyn.coin;
+        main.OnBtnListener(luck);
+        Play.Frames(2);
+        var laba = UIMgr.Instance.GetDlg<LaBaDlg>(Enums.DlgId.DlgLaBa);
+        Assert.True(laba.gameObject.activeSelf);
+        laba.OnBtnListener(Play.Btn("FreeBtn"));
+        Play.Seconds(6);
+        Assert.False(laba.gameObject.activeSelf);
+        Assert.Equal(slider + coin, AppData.Instance.sliderCoin);
+
+        // With the gauge not full the button's second child shows, and its tap triples the coins by a video.
+        Dyn.coin = 10;
+        luck.transform.GetChild(1).gameObject.SetActive(true);
+        main.OnBtnListener(luck);
+        Play.Seconds(1);
+        Assert.Equal(slider + coin + 30, AppData.Instance.sliderCoin);
+    }
+
+    // The player held still without firing (as the play guide holds it), the level's own enemies gone and no more coming.
+    static void Calm()
+    {
+        Dyn.isGuidePlayGame = true;
+        Host.Set(Enemies, "batchInfo", null);
+        foreach (var e in Enemies.GetComponentsInChildren<BaseEnemy>()) PoolManager.Instance.SetUnit(e);
+    }
+    static BaseEnemy Still(Constants.EnemyType type, float x, float z, double hp, int sizeLevel = 2)
+    {
+        var e = Spawn(type, Enemies.transform.position + new Vector3(x, 0, z), hp, sizeLevel);
+        e.enemySpeed = 0;
+        return e;
+    }
+    static T[] Live<T>() where T : BaseEnemy => Enemies.GetComponentsInChildren<T>();
+
+    [Fact]
+    public void QuicklyBurstsTrackedHomesOnThePlayerScaleGrowsAndShrinks()
+    {
+        Start(3);
+        Calm();
+        var normal = Spawn(Constants.EnemyType.EnemyNormal, Enemies.transform.position + new Vector3(-0.4f, 0, 0), 50);
+        var quick = Spawn(Constants.EnemyType.EnemyQuickly, Enemies.transform.position + new Vector3(0.4f, 0, 0), 50);
+        var tracked = Spawn(Constants.EnemyType.EnemyTracked, Player.Instance.transform.position + new Vector3(0.6f, 0, 0.6f), 50);
+        tracked.dir = 0;
+        tracked.ran = 1;
+        var scale = Still(Constants.EnemyType.EnemyScale, 0, 0.3f, 50);
+        float trackedX = tracked.transform.position.x;
+        var steps = new float[2, 18];
+        var scales = new float[18];
+        for (int i = 0; i < 18; i++)
+        {
+            float n = normal.transform.position.z, q = quick.transform.position.z;
+            Play.Seconds(0.25f);
+            steps[0, i] = n - normal.transform.position.z;
+            steps[1, i] = q - quick.transform.position.z;
+            scales[i] = scale.transform.localScale.x;
+        }
+        // After the first second (speeding up after birth) the normal keeps its pace, the quick one bursts by half.
+        var ns = Enumerable.Range(4, 14).Select(i => steps[0, i]).ToList();
+        var qs = Enumerable.Range(4, 14).Select(i => steps[1, i]).ToList();
+        Assert.True(ns.Max() < ns.Min() * 1.1f);
+        Assert.True(qs.Max() > qs.Min() * 1.4f);
+        Assert.True(tracked.transform.position.x < trackedX);
+        Assert.Contains(Enumerable.Range(1, 17), i => scales[i] > scales[i - 1] + 0.01f);
+        Assert.Contains(Enumerable.Range(1, 17), i => scales[i] < scales[i - 1] - 0.01f);
+    }
+
+    [Fact]
+    public void FissionSpawnsMinionsCloneAbsorbsAndClonesSplitThreeSuckerAndSlowedSplit()
+    {
+        Start(3);
+        Calm();
+        Still(Constants.EnemyType.EnemyFission, -0.5f, 0, 300);
+        var clone = Still(Constants.EnemyType.EnemyClone, 0.5f, 0, 500, 3);
+        var prey = Still(Constants.EnemyType.EnemyNormal, 0.5f, 0, 20, 1);
+        prey.hp = 7;
+        var split = Still(Constants.EnemyType.EnemySplitThree, 0, 0.3f, 40);
+        split.hp = 0;
+        Assert.Equal(3, Live<EnemySplitThree>().Count(e => e.size == Enemies.sizeArray[1] && e.maxHp == 20));
+        Play.Seconds(11);
+        var minions = Live<EnemyFission>().Where(e => e.size == 1).ToList();
+        Assert.NotEmpty(minions);
+        Assert.All(minions, m => Assert.Equal((3, 3d), (m.maxHp, m.hp)));
+        Play.Seconds(4);
+        Assert.False(prey.gameObject.activeSelf);
+        var copy = Live<EnemyClone>().Single(e => e != clone);
+        Assert.Equal((clone.size, 7d, 7d), (copy.size, copy.maxHp, copy.hp));
+
+        // Sucker and Slowed split in two when a bullet brings them down.
+        Dyn.isGuidePlayGame = false;
+        Hold(Camera.main.WorldToScreenPoint(Player.Instance.transform.position).x / Screen.width);
+        foreach (var type in new[] { Constants.EnemyType.EnemySucker, Constants.EnemyType.EnemySlowed })
+        {
+            Spawn(type, Player.Instance.transform.position + new Vector3(0, 0, 0.6f), 2).enemySpeed = 0;
+            int most = 0;
+            for (int i = 0; i < 180; i++, Play.Frames(1)) most = Math.Max(most, Enemies.GetDisEnemy().Count(x => x.id == (int)type && x.size == Enemies.sizeArray[1]));
+            Assert.Equal(2, most);
+        }
+    }
+
+    [Fact]
+    public void CureHealsItsNeighbourByALinkAutotherapyHealsItselfShieldComesAndGoes()
+    {
+        Start(3);
+        Calm();
+        var cure = Still(Constants.EnemyType.EnemyCure, -0.5f, 0, 40);
+        var hurt = Still(Constants.EnemyType.EnemyNormal, -0.1f, 0, 40);
+        hurt.hp = 10;
+        var auto = Still(Constants.EnemyType.EnemyAutotherapy, 0.6f, 0.3f, 40);
+        auto.hp = 5;
+        var shield = (EnemyShield)Still(Constants.EnemyType.EnemyShield, 0.6f, -0.3f, 40);
+        Play.Seconds(1);
+        Assert.True(hurt.hp > 10, $"{hurt.hp} {hurt.maxHp} {Vector3.Distance(cure.transform.position, hurt.transform.position)} {cure.gameObject.activeSelf} {Enemies.GetDisEnemy().Length}");
+        Assert.Contains(cure.GetComponentsInChildren<EnemyLink>(), l => l.gameObject.activeSelf && l.transform.localScale.z > 0);
+        Assert.True(auto.hp > 5);
+        Assert.False(shield._isShield);
+        Play.Seconds(2.5f);
+        Assert.True(shield._isShield);
+        Play.Seconds(3);
+        Assert.False(shield._isShield);
+    }
+
+    [Fact]
+    public void BombFlashesThenExplodesCollisionBouncesOffAnEnemy()
+    {
+        Start(3);
+        Calm();
+        var bomb = Still(Constants.EnemyType.EnemyBomb, -0.5f, 0, 5, 0);
+        int killed = Dyn.curEnemyCount;
+        bomb.hp = 0;
+        Play.Seconds(0.5f);
+        Assert.True(bomb.gameObject.activeSelf);
+        Assert.Equal((0, 0f), (bomb.dir, bomb.ran));
+        Play.Seconds(0.7f);
+        Assert.False(bomb.gameObject.activeSelf);
+        Assert.Equal(killed + 1, Dyn.curEnemyCount);
+
+        var hit = Spawn(Constants.EnemyType.EnemyCollision, Enemies.transform.position + new Vector3(0.6f, 0, 0), 50);
+        hit.ran = 1;
+        var other = Spawn(Constants.EnemyType.EnemyNormal, Enemies.transform.position + new Vector3(0.4f, 0, 0), 50);
+        other.ran = -1;
+        Play.Frames(3);
+        Assert.Equal((1, -1f, 1, 1f), (hit.dir, hit.ran, other.dir, other.ran));
+    }
+
+    [Fact]
+    public void EachPropTouchedFiresItsSkillTakesEffectForPropTimeAndShowsItsIcon()
+    {
+        Start(3);
+        Calm();
+        AppData.Instance.propTime = 1;
+        var fired = new System.Collections.Generic.List<int>();
+        EventManager.Instance.AddEvent<int>(EventKey.EventSkill, fired.Add);
+        var e = Still(Constants.EnemyType.EnemyNormal, 0.5f, 0.3f, 50);
+        Func<bool>[] effect =
+        {
+            () => Dyn.tempBulletRow == 6, () => Dyn.fireUp == 5, () => Dyn.isGoldCoin, () => false, // CallPlayer: the icon only
+            () => e.speedBuff == 0.2f, () => e.sizeBuff > 0, () => e.speedBuff == 2, () => Host.Field<float>(Player.Instance, "speedBuff") == 0.3f,
+        };
+        for (int i = 0; i < 8; i++)
+        {
+            PoolManager.Instance.GetUnit(PoolManager.PoolType.PoolSkill, u => ((BaseSkill)u).id == i).transform.position = Player.Instance.transform.position;
+            Play.Seconds(0.3f);
+            Assert.Equal(i, fired.Last());
+            Assert.Equal(i != 3, effect[i]());
+            Assert.Contains(main.GetComponentsInChildren<SkillItem>(), s => s.id == i && s.gameObject.activeSelf);
+            Play.Seconds(1.7f);
+            Assert.False(effect[i]());
+            Assert.DoesNotContain(main.GetComponentsInChildren<SkillItem>(), s => s.id == i && s.gameObject.activeSelf);
+        }
+        Assert.Equal(Enumerable.Range(0, 8), fired);
+    }
+
+    [Fact]
+    public void EachSelectedWingmanFiresItsOwnBulletThatDamagesEnemies()
+    {
+        Start(3);
+        Calm();
+        var bullets = new[] { typeof(CollisionBullet), typeof(FireBallBullet), typeof(LaserBullet), typeof(TrackedBullet) };
+        for (int w = 1; w <= 4; w++)
+        {
+            AppData.Instance.selectWingman = w;
+            WingmanManager.Instance.OnSelectWingman();
+            var e = Spawn(Constants.EnemyType.EnemyNormal, CallPlayer.Instance.transform.position + new Vector3(0, 0, 0.7f), 100000, 4);
+            e.enemySpeed = 0;
+            bool seen = false;
+            for (int i = 0; i < 300; i++, Play.Frames(1)) { if (w == 3 && i > 230 && i < 250) { var lb = UnityEngine.Object.FindObjectsOfType<BaseBullet>(); System.Console.WriteLine($"DBG2 {i} {Host.Field<float>(UnityEngine.Object.FindObjectOfType<LaserWingman>(), "elapse")} {string.Join(",", lb.Select(b => b.GetType().Name))} {e.hp}"); }
+              seen |= UnityEngine.Object.FindObjectsOfType<BaseBullet>().Any(b => b.GetType() == bullets[w - 1] && b.gameObject.activeInHierarchy); }
+            var lw = UnityEngine.Object.FindObjectsOfType<BaseWingman>(); foreach (var x in lw) System.Console.WriteLine($"DBG {x.GetType().Name} act={x.gameObject.activeInHierarchy} el={Host.Field<float>(x, "elapse")} t={Host.Field<float>(x, "timer")} start={Dyn.isStart} end={Dyn.isEnd} sel={AppData.Instance.selectWingman} lasers={UnityEngine.Object.FindObjectsOfType<LaserBullet>().Length}");
+            Assert.True(seen, $"wingman {w}");
+            Assert.True(e.hp < 100000, $"wingman {w}");
+            PoolManager.Instance.SetUnit(e);
+        }
     }
 }

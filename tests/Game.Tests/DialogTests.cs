@@ -52,6 +52,7 @@ public class DialogTests
         var data = AppData.Instance;
         data.airIds[1] = 10;
         data.gratisCount = 20;
+        data.quickRate = 0; // the hangar's idle income paused: coins move only by the prizes
         main.OnBtnListener(Play.Btn("TurntableBtn"));
         var dlg = Dlg<TurntableDlg>(Enums.DlgId.DlgTurntable);
         int Index() => Host.Field<int>(dlg, "index");

@@ -6,83 +6,216 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
-using Xunit.Abstractions;
 
+/// <summary>The merge board (J06-J12): taps, drags and gift boxes as a player makes them, then the board and AppData.</summary>
 public class HangarTests
 {
-    readonly ITestOutputHelper o;
-    public HangarTests(ITestOutputHelper o) { this.o = o; }
     static List<Box> Boxes => AirportManager.Instance.layoutBoxes.boxes;
-    static bool Shown(DlgId id) => UIMgr.Instance.GetDlg<BaseDlg>(id)?.gameObject.activeSelf == true;
-    static string Board => string.Join(",", Boxes.Select(b => b.GetId()));
-
+    static int[] Board => Boxes.Select(b => b.GetId()).ToArray();
+    static void Saved() => Assert.Equal(Board, AppData.Instance.airIds);
     static DragOnPic Pic(int slot) => Boxes[slot].airPort.GetComponentInChildren<DragOnPic>();
+    static bool Shown(DlgId id) => UIMgr.Instance.GetDlg<BaseDlg>(id)?.gameObject.activeSelf == true;
+    static string Notice() => Host.Field<Image>(UIMgr.Instance.GetDlg<NoticeDlg>(DlgId.DlgNotice), "sp").sprite.name;
+    static PointerEventData On(GameObject target) => new PointerEventData(EventSystem.current) { pointerEnter = target };
+
     static void Drag(DragOnPic pic, GameObject target)
     {
-        var ev = new PointerEventData(EventSystem.current) { pointerEnter = target };
-        pic.OnBeginDrag(ev);
-        ((IDragHandler)pic).OnDrag(ev);
+        pic.OnBeginDrag(On(target));
+        ((IDragHandler)pic).OnDrag(On(target));
         Play.Frames(1);
-        pic.OnEndDrag(ev);
+        pic.OnEndDrag(On(target));
     }
-    void Log(string what) { var d = AppData.Instance; o.WriteLine($"{what}: board {Board} ids {string.Join(",", d.airIds)} coins {d.coinCount} exp {d.curLevelExp} lv {d.playerLevel} max {d.curMaxPlaneLevel} merge {Shown(DlgId.DlgMerge)} upg {Shown(DlgId.DlgUpgrade)} ach {string.Join(",", d.achieveDic.Values)}"); }
 
     [Fact]
-    public void Explore3()
+    public void PlaneBtnBuysTheCheapestPlaneIntoTheLastFreeSlotThenNoticesFullBoardAndShortCoins()
     {
         var main = Play.ToMain();
+        var d = AppData.Instance;
+        for (int i = 0; i < 3; i++) main.OnBtnListener(Play.Btn("PlaneBtn"));
+        Assert.Equal(new[] { 1, 1, 1, 1 }, Board);
+        Saved();
+        Assert.Equal(3, d.coinRatesDic[1]);
+        Assert.Equal(20000 - 100 * (1 + 1.07 + 1.07 * 1.07), d.coinCount, 1);
+
+        main.OnBtnListener(Play.Btn("PlaneBtn"));
+        Assert.Equal("NoticeDlg0", Notice());
+        Assert.Equal(3, d.coinRatesDic[1]);
+
+        Boxes[3].SetId(-2);
+        Play.Frames(1);
+        d.coinCount = 50;
+        main.OnBtnListener(Play.Btn("PlaneBtn"));
+        Assert.True(Shown(DlgId.DlgGetCoin));
+        Assert.Equal(50, d.coinCount);
+        Assert.Equal(-2, Board[3]);
+    }
+
+    [Fact]
+    public void TwoMergesInARowRaiseThePlaneShowMergeThenUpgradeAndCountTheAchievement()
+    {
+        Play.ToMain();
+        var d = AppData.Instance;
+        d.curLevelExp = 5;
+        Boxes[1].SetId(1);
+        Play.Frames(20);
+        Drag(Pic(1), Pic(0).gameObject);
+        Assert.Equal(new[] { 2, -2, -2, -2 }, Board);
+        Saved();
+        Assert.Equal(2, d.curMaxPlaneLevel);
+        Assert.Contains(2, d.planeIds);
+        Assert.Equal(6, d.curLevelExp);
+        UIMgr.Instance.GetDlg<MergeDlg>(DlgId.DlgMerge).OnBtnLisitener(Play.Btn("HideBtn"));
+        Assert.True(Shown(DlgId.DlgUpgrade));
+        Assert.Equal(2, d.playerLevel);
+        Play.Seconds(0.1f);
+        Assert.Equal(5, Boxes.Count(b => b.gameObject.activeSelf));
+
+        d.curMaxPlaneLevel = 4;
+        Boxes[1].SetId(3);
+        Boxes[2].SetId(3);
+        Play.Frames(20);
+        Drag(Pic(2), Pic(1).gameObject);
+        Play.Seconds(1);
+        Assert.Equal(new[] { 2, 4, -2, -2, -2 }, Board);
+        Saved();
+        Assert.Equal(4, d.curLevelExp);
+        Assert.Equal(1, d.achieveDic[4]);
+    }
+
+    [Fact]
+    public void DragsMoveSwapAndSellPlanesAndIgnoreGiftBoxMistakes()
+    {
+        var main = Play.ToMain();
+        var d = AppData.Instance;
+        d.quickRate = 0; // idle income stands still, so the refund shows alone
+        Drag(Pic(0), Boxes[2].airPort);
+        Assert.Equal(new[] { -2, -2, 1, -2 }, Board);
+        Saved();
+
+        Boxes[0].SetId(2);
+        Boxes[1].SetId(-1);
+        Play.Frames(40);
+        Drag(Pic(0), Pic(2).gameObject);
+        Assert.Equal(new[] { 1, -1, 2, -2 }, Board);
+        Saved();
+        Drag(Pic(0), Pic(1).gameObject);
+        Drag(Pic(1), Pic(2).gameObject);
+        Assert.Equal(new[] { 1, -1, 2, -2 }, Board);
+
+        var coins = d.coinCount;
+        Drag(Pic(2), Host.Field<GameObject>(main, "delArea"));
+        Assert.Equal(new[] { 1, -1, -2, -2 }, Board);
+        Saved();
+        Play.Seconds(3);
+        Assert.Equal(coins + 1600 * 0.02, d.coinCount, 1);
+    }
+
+    [Fact]
+    public void GiftBoxesComeEveryTwentySecondsAndOpenByATapWithAnAdvancedOfferOrByThemselves()
+    {
+        Play.ToMain();
         var d = AppData.Instance;
         d.completeGuids.Add(Constants.GuideId.SynthesisPlane);
-        Play.Seconds(21); Log("20s");
-        Play.Seconds(6); Log("26s");
-        main.OnBtnListener(Play.Btn("ShopBtn")); Play.Frames(2);
-        var shop = UIMgr.Instance.GetDlg<PlaneShopDlg>(DlgId.DlgPlaneShop);
-        var items = Host.Field<List<PlaneItem>>(shop, "items");
-        o.WriteLine("rows " + items.Count);
-        items[0].OnBtnListener(Play.Btn("BuyPlaneBtn")); Log("shop buy");
-        Play.Seconds(7); Log("shop buy 7s");
-        d.airdropCount = 1; Play.Seconds(7); Log("airdrop 7s");
+        d.curMaxPlaneLevel = 4;
+        for (int i = 0; i < 1300 && !Board.Contains(-1); i++) Play.Frames(1);
+        Saved();
+        Play.Seconds(1);
+        int slot = Array.IndexOf(Board, -1);
+        // a seed under which the tap rolls the 10% advanced offer
+        UnityEngine.Random.InitState(Enumerable.Range(0, 1000).First(s => { var r = new System.Random(s); r.Next(1, 3); return r.NextDouble() < 0.1; }));
+        Pic(slot).OnPointerClick(On(Pic(slot).gameObject));
+        Assert.True(Shown(DlgId.DlgAdvanced));
+        UIMgr.Instance.GetDlg<AdvancedDlg>(DlgId.DlgAdvanced).OnBtnListener(Play.Btn("AdReceiveBtn"));
+        Play.Frames(10);
+        Assert.InRange(Board[slot], 2, 3);
+        Saved();
+
+        Play.Seconds(19);
+        slot = Array.IndexOf(Board, -1);
+        Assert.True(slot >= 0);
+        Play.Seconds(7);
+        Assert.Equal(1, Board[slot]);
+        Saved();
     }
 
     [Fact]
-    public void Explore2()
-    {
-        var main = Play.ToMain();
-        main.OnBtnListener(Play.Btn("PlaneBtn"));
-        Play.Frames(30); Log("bought");
-        Drag(Pic(1), Pic(0).gameObject); Log("merged same frame");
-        Play.Frames(120); Log("merged");
-        main.OnBtnListener(Play.Btn("PlaneBtn")); main.OnBtnListener(Play.Btn("PlaneBtn"));
-        Play.Frames(30); Log("bought 2");
-        var a = Boxes.FindIndex(b => b.GetId() == 1); var c = Boxes.FindLastIndex(b => b.GetId() == 1);
-        Drag(Pic(c), Pic(a).gameObject); Log("merge2 same frame");
-        Play.Frames(120); Log("merge2");
-        a = Boxes.FindIndex(b => b.GetId() == 2); c = Boxes.FindLastIndex(b => b.GetId() == 2);
-        Drag(Pic(c), Pic(a).gameObject); Log("merge3 same frame");
-        Play.Frames(120); Log("merge3");
-        var empty = Boxes.FindIndex(b => b.GetId() == -2);
-        Drag(Pic(a), Boxes[empty].airPort); Log("move same frame");
-        Play.Frames(10); Log("move");
-        main.OnBtnListener(Play.Btn("PlaneBtn")); Play.Frames(30); Log("bought");
-        a = Boxes.FindIndex(b => b.GetId() == 3); c = Boxes.FindIndex(b => b.GetId() == 1);
-        Drag(Pic(a), Pic(c).gameObject); Log("swap same frame");
-        Play.Frames(10); Log("swap");
-        var del = GameObject.FindWithTag("DelArea");
-        Drag(Pic(c), del); Log("sell same frame");
-        Play.Frames(60); Log("sell");
-        Drag(Pic(a), GameObject.FindWithTag("AirportMain")); Log("airportmain " + AppData.Instance.curPlane);
-    }
-    [Fact]
-    public void Explore()
+    public void EachPlaneEarnsItsProfitTimesQuickAndProfitRatesAndTheAverageIsShown()
     {
         var main = Play.ToMain();
         var d = AppData.Instance;
-        o.WriteLine($"board {Board} ids {string.Join(",", d.airIds)} coins {d.coinCount}");
-        for (int i = 0; i < 4; i++)
-        {
-            main.OnBtnListener(Play.Btn("PlaneBtn"));
-            Play.Frames(30);
-            o.WriteLine($"board {Board} ids {string.Join(",", d.airIds)} coins {d.coinCount} rate {d.coinRatesDic[1]} notice {Shown(DlgId.DlgNotice)}");
-        }
+        d.curQuickTime = 100;
+        d.ProfitRateTime = 100;
+        main.QuickRate();
+        main.ProfitRate();
+        Boxes[0].SetId(2);
+        Play.Frames(1);
+        main.OnBtnListener(Play.Btn("PlaneBtn"));
+        var coins = d.coinCount;
+        Play.Seconds(3.2f); // level 2 pays every (50.4 / 10.6 + 1) / 2 s, level 1 every (50.4 / 9.6 + 1) / 2 s
+        Assert.Equal(coins + (2 + 1) * 25 * 5, d.coinCount, 1);
+        Assert.Equal("64", Host.Field<Text>(main, "avProfit").text);
+    }
+
+    [Fact]
+    public void TheStageOrTheSwitchDialogChoosesTheFlyingPlaneButNotALockedOne()
+    {
+        var main = Play.ToMain();
+        var d = AppData.Instance;
+        var models = Host.Field<List<GameObject>>(AirportMainView.Instance.airPortRotate, "planes");
+        var bodies = Host.Field<List<GameObject>>(PlayerManager.Instance, "planes");
+        d.curMaxPlaneLevel = 3;
+        Boxes[1].SetId(3);
+        Play.Frames(20);
+        Drag(Pic(1), GameObject.FindWithTag("AirportMain"));
+        Assert.Equal(3, d.curPlane);
+        Assert.True(models[2].activeSelf && bodies[2].activeSelf && !models[0].activeSelf);
+        Assert.Equal(new[] { 1, 3, -2, -2 }, Board);
+
+        main.OnBtnListener(Play.Btn("AirportMain"));
+        var dlg = UIMgr.Instance.GetDlg<SwitchPlaneDlg>(DlgId.DlgSwitchPlane);
+        dlg.OnMapSelect(1);
+        Play.Frames(20);
+        dlg.OnBtnListener(Play.Btn("SelectBtn"));
+        Assert.Equal(2, d.curPlane);
+        Assert.True(models[1].activeSelf && bodies[1].activeSelf && !models[2].activeSelf);
+        dlg.OnMapSelect(5);
+        Play.Frames(20);
+        Assert.False(Host.Field<Button>(dlg, "selectBtn").interactable);
+    }
+
+    [Fact]
+    public void PlaneShopSellsForCoinsDiamondsOrAVideoAndRefusesLockedRowsShortFundsAndAFullBoard()
+    {
+        var main = Play.ToMain();
+        var d = AppData.Instance;
+        d.curMaxPlaneLevel = 6;
+        d.planeIds.AddRange(new[] { 2, 3, 4, 5, 6 });
+        main.OnBtnListener(Play.Btn("ShopBtn"));
+        var rows = Host.Field<List<PlaneItem>>(UIMgr.Instance.GetDlg<PlaneShopDlg>(DlgId.DlgPlaneShop), "items");
+        bool Locked(int id) => Host.Field<Image>(rows[id - 1], "costLock").gameObject.activeSelf && !rows[id - 1].GetComponent<Button>().interactable;
+        Assert.Equal(new[] { false, false, false, false, true, true, true }, Enumerable.Range(1, 7).Select(Locked));
+        Assert.True(Host.Field<GameObject>(rows[2], "adBtn").activeSelf);
+        Assert.Equal("1.6K", Host.Field<Text>(rows[1], "planeCost").text);
+
+        rows[1].OnBtnListener(Play.Btn("BuyPlaneBtn"));
+        Assert.Equal(20000 - 1600, d.coinCount, 1);
+        Assert.Equal(1, d.coinRatesDic[2]);
+        d.diamonds = 15;
+        rows[2].OnBtnListener(Play.Btn("BuyPlaneBtn"));
+        Assert.Equal(0, d.diamonds);
+        rows[2].OnBtnListener(Play.Btn("BuyPlaneBtn"));
+        Assert.Equal("NoticeDlg4", Notice());
+        rows[2].OnBtnListener(Play.Btn("AdBtn"));
+        Play.Seconds(7);
+        Assert.Equal(new[] { 1, 2, 3, 3 }, Board);
+        Saved();
+
+        d.coinCount = 0;
+        rows[1].OnBtnListener(Play.Btn("BuyPlaneBtn"));
+        Assert.Equal("NoticeDlg3", Notice());
+        d.coinCount = 10000;
+        rows[1].OnBtnListener(Play.Btn("BuyPlaneBtn"));
+        Assert.Equal("NoticeDlg0", Notice());
+        Assert.Equal(10000, d.coinCount);
     }
 }
