@@ -351,14 +351,13 @@ public class BattleTests : IDisposable
         var bullets = new[] { typeof(CollisionBullet), typeof(FireBallBullet), typeof(LaserBullet), typeof(TrackedBullet) };
         for (int w = 1; w <= 4; w++)
         {
+            foreach (var b in UnityEngine.Object.FindObjectsOfType<BaseBullet>()) PoolManager.Instance.SetUnit(b); // the last wingman's shots
             AppData.Instance.selectWingman = w;
             WingmanManager.Instance.OnSelectWingman();
             var e = Spawn(Constants.EnemyType.EnemyNormal, CallPlayer.Instance.transform.position + new Vector3(0, 0, 0.7f), 100000, 4);
             e.enemySpeed = 0;
-            bool seen = false;
-            for (int i = 0; i < 300; i++, Play.Frames(1)) { if (w == 3 && i > 230 && i < 250) { var lb = UnityEngine.Object.FindObjectsOfType<BaseBullet>(); System.Console.WriteLine($"DBG2 {i} {Host.Field<float>(UnityEngine.Object.FindObjectOfType<LaserWingman>(), "elapse")} {string.Join(",", lb.Select(b => b.GetType().Name))} {e.hp}"); }
-              seen |= UnityEngine.Object.FindObjectsOfType<BaseBullet>().Any(b => b.GetType() == bullets[w - 1] && b.gameObject.activeInHierarchy); }
-            var lw = UnityEngine.Object.FindObjectsOfType<BaseWingman>(); foreach (var x in lw) System.Console.WriteLine($"DBG {x.GetType().Name} act={x.gameObject.activeInHierarchy} el={Host.Field<float>(x, "elapse")} t={Host.Field<float>(x, "timer")} start={Dyn.isStart} end={Dyn.isEnd} sel={AppData.Instance.selectWingman} lasers={UnityEngine.Object.FindObjectsOfType<LaserBullet>().Length}");
+            bool seen = false; // the laser fires every 4 s at level 1
+            for (int i = 0; i < 300 && !(seen && e.hp < 100000); i++, Play.Frames(1)) seen |= UnityEngine.Object.FindObjectsOfType<BaseBullet>().Any(b => b.GetType() == bullets[w - 1] && b.gameObject.activeInHierarchy);
             Assert.True(seen, $"wingman {w}");
             Assert.True(e.hp < 100000, $"wingman {w}");
             PoolManager.Instance.SetUnit(e);
