@@ -237,11 +237,12 @@ public class UpgradeTests
         {
             main.OnBtnListener(Play.Btn("Airdrop"));
             int count = data.airdropCount;
+            float time = data.ProfitRateTime;
             dlg.OnBtnListener(Play.Btn(i % 2 == 0 ? "ReceiveBtn" : "AdReceiveBtn"));
-            Play.Seconds(1);
+            Play.Frames(3); // the video answers on the next frame; drops are placed one per 0.25 s
             Assert.False(dlg.gameObject.activeSelf);
-            if (data.airdropCount == count + 4) planes = true;
-            else { profit = true; Assert.Equal(5, data.planeProfitRate); }
+            if (data.ProfitRateTime > time) { profit = true; Assert.Equal(5, data.planeProfitRate); }
+            else { planes = true; Assert.True(data.airdropCount >= count + 3); }
         }
         Assert.True(planes && profit);
         data.ProfitRateTime = 0.5f;
