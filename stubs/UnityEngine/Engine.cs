@@ -30,8 +30,6 @@ namespace UnityEngine
         public void CancelInvoke() => invokes.Clear();
         public void CancelInvoke(string methodName) => invokes.RemoveAll(i => i.name == methodName);
         public bool IsInvoking(string methodName) => invokes.Any(i => i.name == methodName);
-
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class YieldInstruction { }
@@ -46,7 +44,6 @@ namespace UnityEngine
     public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
     public sealed class WaitForSecondsRealtime : YieldInstruction { internal float seconds; public WaitForSecondsRealtime(float time) { seconds = time; } }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -110,14 +107,13 @@ namespace UnityEngine
                 fixedAccumulator -= Time.fixedDeltaTime;
                 Broadcast("FixedUpdate");
                 Physics.Step();
-                Resume(c => c.waiting is WaitForFixedUpdate);
             }
 
             foreach (var mb in Live()) if (!started.Contains(mb) && awoken.Contains(mb) && mb.enabled) { started.Add(mb); Call(mb, "Start"); }
             Broadcast("Update");
             foreach (var t in timers.Where(t => t.at <= Time.time).ToList()) { timers.Remove(t); t.act(); }
             foreach (var mb in Live()) RunInvokes(mb);
-            Resume(c => !(c.waiting is WaitForEndOfFrame || c.waiting is WaitForFixedUpdate));
+            Resume(c => !(c.waiting is WaitForEndOfFrame));
             AfterUpdate?.Invoke();
             Broadcast("LateUpdate");
             GUI.labels.Clear();

@@ -49,7 +49,6 @@ namespace UnityEngine
             if (t > 0) Engine.Later(t, () => Destroy(obj));
             else Engine.pendingDestroy.Add(obj);
         }
-        public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -142,9 +141,7 @@ namespace UnityEngine
             }
             return Engine.objects.FirstOrDefault(o => o.name == name && o.activeInHierarchy);
         }
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-        public static GameObject FindGameObjectWithTag(string tag) => Engine.objects.FirstOrDefault(o => o.tag == tag && o.activeInHierarchy);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.objects.Where(o => o.tag == tag && o.activeInHierarchy).ToArray();
+        public static GameObject FindWithTag(string tag) => Engine.objects.FirstOrDefault(o => o.tag == tag && o.activeInHierarchy);
     }
 
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
