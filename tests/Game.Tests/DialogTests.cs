@@ -15,7 +15,6 @@ public class DialogTests
         for (int i = 0; i < 500 && !done(); i++) { Play.Frames(1); System.Threading.Thread.Sleep(4); }
         Assert.True(done(), "timed out");
     }
-    static T Dlg<T>(Enums.DlgId id) where T : BaseDlg => UIMgr.Instance.GetDlg<T>(id);
 
     [Fact]
     public void SignInPaysOncePerDayAndTheDoubleSignPaysTwice()
@@ -23,7 +22,7 @@ public class DialogTests
         var main = Play.ToMain();
         var data = AppData.Instance;
         main.OnBtnListener(Play.Btn("SignBtn"));
-        var sign = Dlg<SignDlg>(Enums.DlgId.DlgSign);
+        var sign = Play.Dlg<SignDlg>(Enums.DlgId.DlgSign);
         double d = data.diamonds;
         sign.OnBtnListener(Play.Btn("SignBtn"));
         Play.Seconds(3);
@@ -54,7 +53,7 @@ public class DialogTests
         data.gratisCount = 20;
         data.quickRate = 0; // the hangar's idle income paused: coins move only by the prizes
         main.OnBtnListener(Play.Btn("TurntableBtn"));
-        var dlg = Dlg<TurntableDlg>(Enums.DlgId.DlgTurntable);
+        var dlg = Play.Dlg<TurntableDlg>(Enums.DlgId.DlgTurntable);
         int Index() => Host.Field<int>(dlg, "index");
         long Prize() => Host.Field<long>(dlg, "temProfit") / 10 * 10;
         double Money() => data.coinCount + data.sliderCoin;
@@ -102,8 +101,8 @@ public class DialogTests
         data.achieveDic[4] = 10;  // ten level-4 merges: achievement 1 (target 10) done
         data.achieveDic[7] = 4;   // four level-7 merges: achievement 2 (target 5) not yet
         main.OnBtnListener(Btn("ListingBtn"));
-        Dlg<ListingDlg>(Enums.DlgId.DlgListing).OnBtnListener(Play.Btn("TaskBtn"));
-        var dlg = Dlg<TaskDlg>(Enums.DlgId.DlgTask);
+        Play.Dlg<ListingDlg>(Enums.DlgId.DlgListing).OnBtnListener(Play.Btn("TaskBtn"));
+        var dlg = Play.Dlg<TaskDlg>(Enums.DlgId.DlgTask);
         var rows = Host.Field<System.Collections.Generic.List<AchieveItem>>(dlg, "achieveItems");
         Image Claim(int i) => Host.Field<Image>(rows[i], "rewardBtn");
         Assert.True(rows.Count > 2);
@@ -130,7 +129,7 @@ public class DialogTests
         data.diamonds = 19;
         dlg.OnBtnListener(Btn("RewardBtn"));
         Assert.Equal(19, data.diamonds);
-        Assert.True(Dlg<NoticeDlg>(Enums.DlgId.DlgNotice).gameObject.activeSelf);
+        Assert.True(Play.Dlg<NoticeDlg>(Enums.DlgId.DlgNotice).gameObject.activeSelf);
     }
     [Fact]
     public void RankShowsTheServersListAndOwnPlaceForBothTogglesAndEmptiesWhenTheServerIsDown()
@@ -148,7 +147,7 @@ public class DialogTests
         data.coinCount = 400;
         data.curLevel = 5;
         main.OnBtnListener(Btn("RankBtn"));
-        var dlg = Dlg<RankDlg>(Enums.DlgId.DlgRank);
+        var dlg = Play.Dlg<RankDlg>(Enums.DlgId.DlgRank);
         var rows = Host.Field<System.Collections.Generic.List<RankItem>>(dlg, "items");
         string Names() => string.Join(",", rows.Where(r => r.gameObject.activeSelf).Select(r => Host.Field<Text>(r, "nickName").text + ":" + Host.Field<Text>(r, "record").text));
         string Self() => Host.Field<Text>(dlg, "playerId").text;
@@ -175,7 +174,7 @@ public class DialogTests
         var main = Play.ToMain();
         var data = AppData.Instance;
         main.OnBtnListener(Play.Btn("RedeemCode"));
-        var dlg = Dlg<RedeemCodeDlg>(Enums.DlgId.DlgRedeemCode);
+        var dlg = Play.Dlg<RedeemCodeDlg>(Enums.DlgId.DlgRedeemCode);
         string Redeem(string code)
         {
             Host.Field<InputField>(dlg, "inputField").text = code;
@@ -199,7 +198,7 @@ public class DialogTests
         var main = Play.ToMain();
         var data = AppData.Instance;
         main.OnBtnListener(Play.Btn("AddDiamondsBtn"));
-        var dlg = Dlg<DiamondsDlg>(Enums.DlgId.DlgDiamonds);
+        var dlg = Play.Dlg<DiamondsDlg>(Enums.DlgId.DlgDiamonds);
         double d = data.diamonds;
         dlg.OnBtnListener(Play.Btn("FreeBtn3"));
         Assert.True(dlg.lockImg.activeSelf);
@@ -219,7 +218,7 @@ public class DialogTests
         var main = Play.ToMain();
         var data = AppData.Instance;
         main.OnBtnListener(Play.Btn("SetBtn"));
-        var set = Dlg<SetDlg>(Enums.DlgId.DlgSet);
+        var set = Play.Dlg<SetDlg>(Enums.DlgId.DlgSet);
         Assert.True(Host.Field<Toggle>(set, "shock").isOn);
         GameObject Toggle(string name, bool on)
         {
@@ -242,7 +241,7 @@ public class DialogTests
 
         set.OnBtnListener(Play.Btn("AgreeBtn"));
         Play.Frames(1);
-        var privacy = Dlg<PrivacyDlg>(Enums.DlgId.DlgPrivacy);
+        var privacy = Play.Dlg<PrivacyDlg>(Enums.DlgId.DlgPrivacy);
         Assert.True(Host.Field<GameObject>(privacy, "hx").activeSelf);
         Assert.False(Host.Field<GameObject>(privacy, "bb").activeSelf);
         privacy.OnBtnListener(Play.Btn("AgreeBtn"));
@@ -252,14 +251,14 @@ public class DialogTests
         data.isSignDot = false;
         data.isTaskComplete = true;
         main.OnBtnListener(Btn("ListingBtn"));
-        var menu = Dlg<ListingDlg>(Enums.DlgId.DlgListing);
+        var menu = Play.Dlg<ListingDlg>(Enums.DlgId.DlgListing);
         Assert.True(Host.Field<GameObject>(menu, "taskDot").activeSelf);
         Assert.False(Host.Field<GameObject>(menu, "signDot").activeSelf);
         Assert.True(Host.Field<GameObject>(menu, "dot").activeSelf);
         menu.OnBtnListener(Play.Btn("SetBtn"));
         Assert.True(set.gameObject.activeSelf);
         menu.OnBtnListener(Play.Btn("SignBtn"));
-        Assert.True(Dlg<SignDlg>(Enums.DlgId.DlgSign).gameObject.activeSelf);
+        Assert.True(Play.Dlg<SignDlg>(Enums.DlgId.DlgSign).gameObject.activeSelf);
     }
 
     [Fact]
@@ -268,7 +267,7 @@ public class DialogTests
         Play.ToMain();
         var ui = UIMgr.Instance;
         ui.ShowDlg(Enums.DlgId.DlgNotice, "4");
-        var notice = Dlg<NoticeDlg>(Enums.DlgId.DlgNotice);
+        var notice = Play.Dlg<NoticeDlg>(Enums.DlgId.DlgNotice);
         Sprite Shown(Component c) => Host.Field<Image>(c, "sp").sprite;
         Assert.Equal("NoticeDlg4", Shown(notice).name);
         Assert.Equal("showAd Banner 1", SDKController.Calls.Last());
@@ -281,7 +280,7 @@ public class DialogTests
         Assert.Equal("NoticeDlg0", Shown(notice).name);
 
         ui.ShowDlg(Enums.DlgId.DlgTip, "5倍收益60s");
-        var tip = Dlg<TipDlg>(Enums.DlgId.DlgTip);
+        var tip = Play.Dlg<TipDlg>(Enums.DlgId.DlgTip);
         Assert.Equal("TipDlg1", Shown(tip).name);
         // A parameter it does not know keeps the last message; it still closes after a second.
         ui.ShowDlg(Enums.DlgId.DlgTip, "x");
@@ -291,7 +290,7 @@ public class DialogTests
 
         LocalizationManager.Instance.isEnglish = true;
         ui.ShowDlg(Enums.DlgId.DlgNextTip, "0");
-        var next = Dlg<NextTipDlg>(Enums.DlgId.DlgNextTip);
+        var next = Play.Dlg<NextTipDlg>(Enums.DlgId.DlgNextTip);
         Assert.Equal("Network disconnection, unable to collect!", Host.Field<Text>(next, "tip").text);
         next.OnBtnListener();
         Assert.False(next.gameObject.activeSelf);

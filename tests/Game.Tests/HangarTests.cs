@@ -14,8 +14,6 @@ public class HangarTests
     static int[] Board => Boxes.Select(b => b.GetId()).ToArray();
     static void Saved() => Assert.Equal(Board, AppData.Instance.airIds);
     static DragOnPic Pic(int slot) => Boxes[slot].airPort.GetComponentInChildren<DragOnPic>();
-    static bool Shown(DlgId id) => UIMgr.Instance.GetDlg<BaseDlg>(id)?.gameObject.activeSelf == true;
-    static string Notice() => Host.Field<Image>(UIMgr.Instance.GetDlg<NoticeDlg>(DlgId.DlgNotice), "sp").sprite.name;
     static PointerEventData On(GameObject target) => new PointerEventData(EventSystem.current) { pointerEnter = target };
 
     static void Drag(DragOnPic pic, GameObject target)
@@ -38,14 +36,14 @@ public class HangarTests
         Assert.Equal(20000 - 100 * (1 + 1.07 + 1.07 * 1.07), d.coinCount, 1);
 
         main.OnBtnListener(Play.Btn("PlaneBtn"));
-        Assert.Equal("NoticeDlg0", Notice());
+        Assert.Equal("NoticeDlg0", Play.Notice());
         Assert.Equal(3, d.coinRatesDic[1]);
 
         Boxes[3].SetId(-2);
         Play.Frames(1);
         d.coinCount = 50;
         main.OnBtnListener(Play.Btn("PlaneBtn"));
-        Assert.True(Shown(DlgId.DlgGetCoin));
+        Assert.True(Play.Shown(DlgId.DlgGetCoin));
         Assert.Equal(50, d.coinCount);
         Assert.Equal(-2, Board[3]);
     }
@@ -65,7 +63,7 @@ public class HangarTests
         Assert.Contains(2, d.planeIds);
         Assert.Equal(6, d.curLevelExp);
         UIMgr.Instance.GetDlg<MergeDlg>(DlgId.DlgMerge).OnBtnLisitener(Play.Btn("HideBtn"));
-        Assert.True(Shown(DlgId.DlgUpgrade));
+        Assert.True(Play.Shown(DlgId.DlgUpgrade));
         Assert.Equal(2, d.playerLevel);
         Play.Seconds(0.1f);
         Assert.Equal(5, Boxes.Count(b => b.gameObject.activeSelf));
@@ -124,7 +122,7 @@ public class HangarTests
         // a seed under which the tap rolls the 10% advanced offer
         UnityEngine.Random.InitState(Enumerable.Range(0, 1000).First(s => { var r = new System.Random(s); r.Next(1, 3); return r.NextDouble() < 0.1; }));
         Pic(slot).OnPointerClick(On(Pic(slot).gameObject));
-        Assert.True(Shown(DlgId.DlgAdvanced));
+        Assert.True(Play.Shown(DlgId.DlgAdvanced));
         UIMgr.Instance.GetDlg<AdvancedDlg>(DlgId.DlgAdvanced).OnBtnListener(Play.Btn("AdReceiveBtn"));
         Play.Frames(10);
         Assert.InRange(Board[slot], 2, 3);
@@ -204,7 +202,7 @@ public class HangarTests
         rows[2].OnBtnListener(Play.Btn("BuyPlaneBtn"));
         Assert.Equal(0, d.diamonds);
         rows[2].OnBtnListener(Play.Btn("BuyPlaneBtn"));
-        Assert.Equal("NoticeDlg4", Notice());
+        Assert.Equal("NoticeDlg4", Play.Notice());
         rows[2].OnBtnListener(Play.Btn("AdBtn"));
         Play.Seconds(7);
         Assert.Equal(new[] { 1, 2, 3, 3 }, Board);
@@ -212,10 +210,10 @@ public class HangarTests
 
         d.coinCount = 0;
         rows[1].OnBtnListener(Play.Btn("BuyPlaneBtn"));
-        Assert.Equal("NoticeDlg3", Notice());
+        Assert.Equal("NoticeDlg3", Play.Notice());
         d.coinCount = 10000;
         rows[1].OnBtnListener(Play.Btn("BuyPlaneBtn"));
-        Assert.Equal("NoticeDlg0", Notice());
+        Assert.Equal("NoticeDlg0", Play.Notice());
         Assert.Equal(10000, d.coinCount);
     }
 }

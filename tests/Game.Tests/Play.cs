@@ -33,6 +33,13 @@ public static class Play
     public static void Frames(int n) => Engine.Frames(n);
     public static void Seconds(float s) => Engine.Frames((int)(s / Engine.FrameTime) + 1);
 
+    public static T Dlg<T>(Enums.DlgId id) where T : BaseDlg => UIMgr.Instance.GetDlg<T>(id);
+
+    public static bool Shown(Enums.DlgId id) => UIMgr.Instance.GetDlg<BaseDlg>(id)?.gameObject.activeSelf == true;
+
+    /// <summary>The message NoticeDlg shows: the name of its sprite.</summary>
+    public static string Notice() => Host.Field<UnityEngine.UI.Image>(Dlg<NoticeDlg>(Enums.DlgId.DlgNotice), "sp").sprite.name;
+
     /// <summary>A tap on a button: the handler gets a GameObject of the name it switches on.</summary>
     public static GameObject Btn(string name) => new GameObject(name);
 }

@@ -12,9 +12,6 @@ public class UpgradeTests
 {
     static UpgradeCenter Center(MainLayer main) => Host.Field<UpgradeCenter>(main, "upgradeCenter");
     static T Panel<T>(UpgradeCenter center, int i) where T : BaseUpgrade => (T)Host.Field<List<UpgradeInfo>>(center, "infos")[i].upgrade;
-    static T Dlg<T>(DlgId id) where T : BaseDlg => UIMgr.Instance.GetDlg<T>(id);
-    static bool Shown(DlgId id) => UIMgr.Instance.GetDlg<BaseDlg>(id)?.gameObject.activeSelf == true;
-    static string Notice() => Host.Field<Image>(Dlg<NoticeDlg>(DlgId.DlgNotice), "sp").sprite.name;
 
     [Fact]
     public void PlaneTabBuysFiringRateAndFireWithSilverAndSendsAShortPlayerToTheCoinDialog()
@@ -38,7 +35,7 @@ public class UpgradeTests
         plane.OnBtnLisitener(Play.Btn("FiringBtn"));
         Assert.Equal(2, data.planeDic[PlaneAttribute.AttributeFire]);
         Assert.Equal(10, data.sliderCoin);
-        Assert.True(Shown(DlgId.DlgCoin));
+        Assert.True(Play.Shown(DlgId.DlgCoin));
     }
 
     [Fact]
@@ -68,7 +65,7 @@ public class UpgradeTests
         double coin = data.sliderCoin;
         wingman.OnBtnLisitener(Play.Btn("FiringBtn"));
         Assert.Equal(1, data.wingmanDic[2][WingmanAttribute.AttributeFire]);
-        Assert.Equal("NoticeDlg1", Notice());
+        Assert.Equal("NoticeDlg1", Play.Notice());
         data.planeDic[PlaneAttribute.AttributeFire] = 3;
         wingman.OnBtnLisitener(Play.Btn("FiringBtn"));
         Assert.Equal(2, data.wingmanDic[2][WingmanAttribute.AttributeFire]);
@@ -109,7 +106,7 @@ public class UpgradeTests
         data.sliderCoin = 1;
         profit.OnBtnLisitener(Play.Btn("FiringBtn"));
         Assert.Equal(2, data.coinDailyDic[CoinDailyAttribute.AttributeDailyIncome]);
-        Assert.True(Shown(DlgId.DlgCoin));
+        Assert.True(Play.Shown(DlgId.DlgCoin));
     }
 
     [Fact]
@@ -119,7 +116,7 @@ public class UpgradeTests
         var data = AppData.Instance;
         data.diamonds = 0;
         main.OnBtnListener(Play.Btn("AddSilverCoinBtn"));
-        var dlg = Dlg<CoinDlg>(DlgId.DlgCoin);
+        var dlg = Play.Dlg<CoinDlg>(DlgId.DlgCoin);
         dlg.OnBtnListener("UpBtn");
         Play.Frames(1);
         Assert.Equal("0", Host.Field<Text>(dlg, "diamonds").text);
@@ -145,7 +142,7 @@ public class UpgradeTests
         var data = AppData.Instance;
         data.diamonds = 3;
         main.OnBtnListener(Play.Btn("AddEnergyBtn"));
-        var dlg = Dlg<EnergyDlg>(DlgId.DlgEnergy);
+        var dlg = Play.Dlg<EnergyDlg>(DlgId.DlgEnergy);
         dlg.OnBtnListener("ExchangeBtn");
         Assert.Equal(3, data.diamonds);
         Assert.Equal(80, data.curEnergy);
@@ -160,7 +157,7 @@ public class UpgradeTests
 
         data.curEnergy = 20;
         main.OnBtnListener(Play.Btn("AdEnergyBtn"));
-        var up = Dlg<EnergyUpDlg>(DlgId.DlgEnergyUp);
+        var up = Play.Dlg<EnergyUpDlg>(DlgId.DlgEnergyUp);
         up.OnBtnLisitener(Play.Btn("AdBtn"));
         Play.Seconds(1);
         Assert.Equal(40, data.curEnergy);
@@ -187,9 +184,9 @@ public class UpgradeTests
         var data = AppData.Instance;
         data.diamonds = 2;
         main.OnBtnListener(Play.Btn("QuickUpgradeBtn"));
-        var dlg = Dlg<QuickenDlg>(DlgId.DlgQuicken);
+        var dlg = Play.Dlg<QuickenDlg>(DlgId.DlgQuicken);
         dlg.OnBtnListener(Play.Btn("GreenBtn"));
-        Assert.Equal("NoticeDlg4", Notice());
+        Assert.Equal("NoticeDlg4", Play.Notice());
         Assert.Equal(0, data.curQuickTime);
 
         data.diamonds = 5;
@@ -207,7 +204,7 @@ public class UpgradeTests
         data.videoCount = 0;
         float left = data.curQuickTime;
         dlg.OnBtnListener(Play.Btn("YellowBtn"));
-        Assert.Equal("NoticeDlg11", Notice());
+        Assert.Equal("NoticeDlg11", Play.Notice());
         Play.Seconds(1);
         Assert.True(data.curQuickTime < left);
 
@@ -226,9 +223,9 @@ public class UpgradeTests
         Assert.True(Host.Field<GameObject>(main, "airdrop").activeSelf);
         data.diamonds = 3;
         main.OnBtnListener(Play.Btn("Airdrop"));
-        var dlg = Dlg<AirdropDlg>(DlgId.DlgAirdrop);
+        var dlg = Play.Dlg<AirdropDlg>(DlgId.DlgAirdrop);
         dlg.OnBtnListener(Play.Btn("ReceiveBtn"));
-        Assert.Equal("NoticeDlg4", Notice());
+        Assert.Equal("NoticeDlg4", Play.Notice());
         Assert.Equal(3, data.diamonds);
 
         data.diamonds = 100;
@@ -264,7 +261,7 @@ public class UpgradeTests
         data.everyDayCoin = 1000;
         data.curEveryDayCoinTime = 4000;
         main.OnBtnListener(Play.Btn("BgDaily"));
-        var dlg = Dlg<EveryDayCoinDlg>(DlgId.DlgEveryDayCoin);
+        var dlg = Play.Dlg<EveryDayCoinDlg>(DlgId.DlgEveryDayCoin);
         Assert.True(dlg.gameObject.activeSelf);
         Assert.Equal("1K", Host.Field<Text>(dlg, "coin").text);
         dlg.OnBtnListener("AdReceiveBtn");
@@ -279,7 +276,7 @@ public class UpgradeTests
         main.OnBtnListener(Play.Btn("BgDaily"));
         dlg.OnBtnListener("AdReceiveBtn");
         Play.Seconds(1);
-        Assert.Equal("NoticeDlg11", Notice());
+        Assert.Equal("NoticeDlg11", Play.Notice());
         Assert.True(dlg.gameObject.activeSelf);
     }
 
@@ -296,7 +293,7 @@ public class UpgradeTests
 
         Play.ToMain(dir);
         data = AppData.Instance;
-        var offline = Dlg<OfflineDlg>(DlgId.DlgOffline);
+        var offline = Play.Dlg<OfflineDlg>(DlgId.DlgOffline);
         Assert.True(offline.gameObject.activeSelf);
         Assert.Equal(5, data.averageProfit);
         long earned = Host.Field<long>(offline, "tempCoin");
@@ -312,9 +309,9 @@ public class UpgradeTests
         var btn = Play.Btn("OfflineBtn");
         btn.AddComponent<Image>();
         UIMgr.Instance.ShowDlg(DlgId.DlgGetCoin);
-        var dlg = Dlg<GetCoinDlg>(DlgId.DlgGetCoin);
+        var dlg = Play.Dlg<GetCoinDlg>(DlgId.DlgGetCoin);
         dlg.OnBtnListener(btn);
-        Assert.Equal("NoticeDlg4", Notice());
+        Assert.Equal("NoticeDlg4", Play.Notice());
         Assert.Equal(19, data.diamonds);
         data.diamonds = 20;
         dlg.OnBtnListener(btn);
