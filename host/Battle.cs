@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>The battle part of the GameScene: the player, the ground it aims on, the enemy tables, the pools' templates, wingmen and the super weapon.</summary>
 public static partial class Host
@@ -37,6 +38,8 @@ public static partial class Host
         {
             foreach (var f in new[] { "boss", "relive", "free" }) Field<GameObject>(ml, f).SetActive(false);
             Field<SkillItem>(ml, "item").gameObject.SetActive(false); // the skill icons' template
+            Field<Image>(ml, "luckRate").fillAmount = 0; // the luck gauge fills by 0.34 per game over
+            Field<GameObject>(ml, "luckBtn").name = "LuckBtn";
         }
         // Hidden in the inspector but serialized in the prefab: the explosion's particles that take the enemy's colours.
         else if (c is BaseEffect fx) fx.bombEffectChild = Blank.Child(fx.gameObject, "Bomb", typeof(ParticleSystem));

@@ -16,6 +16,9 @@ public static partial class Host
             del.tag = "DelArea";
             Add<DelArea>(del);
             Blank.Child(main.gameObject, "AirportMain", null).tag = "AirportMain";
+            var airdrop = Field<GameObject>(main, "airdrop"); // shown by MainLayer.Update from plane level 5
+            airdrop.name = "Airdrop";
+            airdrop.SetActive(false);
         }
         else if (c is UpgradeDlg up) // its reward texts sit in rows that it shows and hides
             foreach (var f in new[] { "coin", "diamonds" }) Field<Text>(up, f).transform.SetParent(Blank.Child(up.gameObject, f + "Row", null).transform, false);

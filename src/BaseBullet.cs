@@ -32,13 +32,16 @@ public class BaseBullet : UnitPool
         return 1;
     }
 
-    // 击中敌人扣血并回收
+    // 击中敌人扣血并回收(护盾开启时只回收)
     public virtual void OnTriggerEnter(Collider other)
     {
         if (other.CompareTag("Enemy"))
         {
             BaseEnemy enemy = other.GetComponent<BaseEnemy>();
-            enemy.hp -= System.Math.Min(attack, enemy.hp);
+            if (!(enemy is EnemyShield shield && shield._isShield))
+            {
+                enemy.hp -= System.Math.Min(attack, enemy.hp);
+            }
             MonoSingleton<PoolManager>.Instance.SetUnit(this);
         }
     }

@@ -53,6 +53,14 @@ public class CallPlayer : MonoSingleton<CallPlayer>
 
     }
 
+    void Update()
+    {
+        if (Singleton<DynamicData>.Instance.isCallPlayer)
+        {
+            PlayerAttack();
+        }
+    }
+
     public void PlayerAttack()
     {
         if (!Singleton<DynamicData>.Instance.isFire)

@@ -98,7 +98,7 @@ public class CoinDlg : BaseDlg
         if(AppData.Instance.diamonds > 0)
         {
             tempdiamonds = 1;
-            tempCoin = 3000;
+            tempCoin = (long)(500 * AppData.Instance.GetCoinDailyAttribute()[Constants.CoinDailyAttribute.AttributeCoinValues].value) * tempdiamonds;
         }
         else
         {

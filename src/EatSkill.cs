@@ -55,6 +55,8 @@ public class EatSkill : MonoBehaviour
             Singleton<DynamicData>.Instance.propColor = 0;
             MonoSingleton<EventManager>.Instance.TriggerEvent(EventKey.EventSkill, 3);
             MonoSingleton<Player>.Instance.TakeSkill();
+
+            MonoSingleton<Player>.Instance.CallPlayer(AppData.Instance.propTime);
             MonoSingleton<PoolManager>.Instance.SetUnit(other.gameObject.GetComponent<BaseSkill>());
         }
 

@@ -150,6 +150,7 @@ public class LaBaDlg : BaseDlg
         roll.uvRect = new Rect(0f, nowAngle, 1f, 1f);
         yield return new WaitForSeconds(1.5f);
         OnHide();
+        DynamicData.Instance.coin *= multiple;
         MonoSingleton<UIMgr>.Instance.GetLayer<MainLayer>(Enums.LayerId.LayerMain).Settment();
 
     }

@@ -371,6 +371,23 @@ public class Player : MonoSingleton<Player>
         Singleton<DynamicData>.Instance.bulletColor = 0;
     }
 
+    public void CallPlayer(float propTime)
+    {
+        if (callPlayer != null)
+        {
+            StopCoroutine(callPlayer);
+            callPlayer = null;
+        }
+        callPlayer = StartCoroutine(ICallPlayer(propTime));
+    }
+    IEnumerator ICallPlayer(float propTime)
+    {
+        yield return null;
+        Singleton<DynamicData>.Instance.isCallPlayer = true;
+        yield return new WaitForSeconds(propTime);
+        Singleton<DynamicData>.Instance.isCallPlayer = false;
+    }
+
     public void ShootingUp(float propTime)
     {
         if (shootingUp != null)
@@ -478,7 +495,7 @@ public class Player : MonoSingleton<Player>
         tmpSpeedBuff = 1;
         foreach (var item in baseEnemies)
         {
-            if (item.id == 4)
+            if (item.id == (int)Constants.EnemyType.EnemySlowed)
             {
                 tmpSpeedBuff *= 0.8f;
                if (!item.isLink)

@@ -294,6 +294,7 @@ public class SignDlg : BaseDlg
                     }
                 }
             }
+            isDouble = false;
         }
         else
         {

@@ -325,7 +325,6 @@ public class UpgradeWingman : BaseUpgrade
                             MonoSingleton<CallPlayer>.Instance.TakeCoinUp();
                             AppData.Instance.sliderCoin -= item.Value.coin;
                             AppData.Instance.wingmanDic[AppData.Instance.selectWingman][Constants.WingmanAttribute.AttributeSize]++;
-                            AppData.Instance.wingmanDic[AppData.Instance.selectWingman][Constants.WingmanAttribute.AttributeRate] = AppData.Instance.wingmanDic[AppData.Instance.selectWingman][Constants.WingmanAttribute.AttributeSize];
                             MonoSingleton<SoundManager>.Instance.Play(SoundId.SoundLevelUpBtn, false, null, (int)MusicType.Btn);
                         }
                     }
@@ -343,7 +342,6 @@ public class UpgradeWingman : BaseUpgrade
                             MonoSingleton<CallPlayer>.Instance.TakeCoinUp();
                             AppData.Instance.sliderCoin -= item.Value.coin;
                             AppData.Instance.wingmanDic[AppData.Instance.selectWingman][Constants.WingmanAttribute.AttributeStrength]++;
-                            AppData.Instance.wingmanDic[AppData.Instance.selectWingman][Constants.WingmanAttribute.AttributeRate] = AppData.Instance.wingmanDic[AppData.Instance.selectWingman][Constants.WingmanAttribute.AttributeStrength];
                             MonoSingleton<SoundManager>.Instance.Play(SoundId.SoundLevelUpBtn, false, null, (int)MusicType.Btn);
                         }
                     }

@@ -165,11 +165,12 @@ public class BattleTests : IDisposable
     public void AFullLuckGaugeRollsTheSlotAndSettlesAndLuckBtnTriplesTheCoinsByAVideo()
     {
         Start(1, 30);
-        Host.Field<Image>(main, "luckRate").fillAmount = 0.7f;
+        var gauge = Host.Field<Image>(main, "luckRate");
+        Assert.Equal(0, gauge.fillAmount);
+        gauge.fillAmount = 0.7f; // two games over before this one
         Assert.True(Fight(90, () => AppData.Instance.curLevel == 2));
         Play.Seconds(4);
         var luck = UI("luckBtn");
-        luck.name = "LuckBtn"; // as in the layer, where the blank is named after its field
         Assert.False(luck.transform.GetChild(1).gameObject.activeSelf);
         double slider = AppData.Instance.sliderCoin;
         long coin = Dyn.coin;
@@ -180,14 +181,17 @@ public class BattleTests : IDisposable
         laba.OnBtnListener(Play.Btn("FreeBtn"));
         Play.Seconds(6);
         Assert.False(laba.gameObject.activeSelf);
-        Assert.Equal(slider + coin, AppData.Instance.sliderCoin);
+        int multiple = Host.Field<int>(laba, "multiple");
+        Assert.InRange(multiple, 3, 10);
+        Assert.Equal(slider + coin * multiple, AppData.Instance.sliderCoin);
 
         // With the gauge not full the button's second child shows, and its tap triples the coins by a video.
+        slider = AppData.Instance.sliderCoin;
         Dyn.coin = 10;
         luck.transform.GetChild(1).gameObject.SetActive(true);
         main.OnBtnListener(luck);
         Play.Seconds(1);
-        Assert.Equal(slider + coin + 30, AppData.Instance.sliderCoin);
+        Assert.Equal(slider + 30, AppData.Instance.sliderCoin);
     }
 
     // The player held still without firing (as the play guide holds it), the level's own enemies gone and no more coming.
@@ -271,10 +275,22 @@ public class BattleTests : IDisposable
     }
 
     [Fact]
-    public void CureHealsItsNeighbourByALinkAutotherapyHealsItselfShieldComesAndGoes()
+    public void CureHealsItsNeighbourByALinkAutotherapyHealsItselfShieldComesAndGoesAndStopsBulletsSlowedSlowsThePlayer()
     {
         Start(3);
+        Play.Seconds(1); // the level's first enemies come
         Calm();
+        float SpeedBuff() => Host.Field<float>(Player.Instance, "skillSpeedBuff");
+        var near = Player.Instance.transform.position + new Vector3(0.5f, 0, 0.5f);
+        var slowed = Spawn(Constants.EnemyType.EnemySlowed, near, 40);
+        slowed.enemySpeed = 0;
+        Play.Seconds(1.1f);
+        Assert.Equal(0.8f, SpeedBuff());
+        PoolManager.Instance.SetUnit(slowed);
+        Spawn(Constants.EnemyType.EnemyClone, near, 40).enemySpeed = 0;
+        Play.Seconds(1.1f);
+        Assert.Equal(1f, SpeedBuff());
+
         var cure = Still(Constants.EnemyType.EnemyCure, -0.5f, 0, 40);
         var hurt = Still(Constants.EnemyType.EnemyNormal, -0.1f, 0, 40);
         hurt.hp = 10;
@@ -286,10 +302,18 @@ public class BattleTests : IDisposable
         Assert.Contains(cure.GetComponentsInChildren<EnemyLink>(), l => l.gameObject.activeSelf && l.transform.localScale.z > 0);
         Assert.True(auto.hp > 5);
         Assert.False(shield._isShield);
+        // A bullet that reaches the shield is spent on it; with the shield down it takes hp.
+        void Shoot() => PoolManager.Instance.GetUnit(PoolManager.PoolType.PoolBullet, u => ((BaseBullet)u).id == 0).transform.position = shield.transform.position;
         Play.Seconds(2.5f);
         Assert.True(shield._isShield);
+        Shoot();
+        Play.Frames(2);
+        Assert.Equal(40, shield.hp);
         Play.Seconds(3);
         Assert.False(shield._isShield);
+        Shoot();
+        Play.Frames(2);
+        Assert.True(shield.hp < 40);
     }
 
     [Fact]
@@ -326,15 +350,17 @@ public class BattleTests : IDisposable
         var e = Still(Constants.EnemyType.EnemyNormal, 0.5f, 0.3f, 50);
         Func<bool>[] effect =
         {
-            () => Dyn.tempBulletRow == 6, () => Dyn.fireUp == 5, () => Dyn.isGoldCoin, () => false, // CallPlayer: the icon only
+            () => Dyn.tempBulletRow == 6, () => Dyn.fireUp == 5, () => Dyn.isGoldCoin,
+            () => Dyn.isCallPlayer && UnityEngine.Object.FindObjectsOfType<NormalBullet>().Length > 0, // CallPlayer fires, the player held by the guide
             () => e.speedBuff == 0.2f, () => e.sizeBuff > 0, () => e.speedBuff == 2, () => Host.Field<float>(Player.Instance, "speedBuff") == 0.3f,
         };
         for (int i = 0; i < 8; i++)
         {
+            if (i == 3) { AppData.Instance.selectWingman = 1; Dyn.isFire = true; } // CallPlayer fires beside a selected wingman while the finger is down
             PoolManager.Instance.GetUnit(PoolManager.PoolType.PoolSkill, u => ((BaseSkill)u).id == i).transform.position = Player.Instance.transform.position;
             Play.Seconds(0.3f);
             Assert.Equal(i, fired.Last());
-            Assert.Equal(i != 3, effect[i]());
+            Assert.True(effect[i]());
             Assert.Contains(main.GetComponentsInChildren<SkillItem>(), s => s.id == i && s.gameObject.activeSelf);
             Play.Seconds(1.7f);
             Assert.False(effect[i]());

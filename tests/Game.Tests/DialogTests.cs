@@ -43,6 +43,13 @@ public class DialogTests
         Assert.Equal(d + 20 + 60, data.diamonds, 3);
         Assert.Equal(2, data.dailyCount);
         Assert.Equal(Utils.today.Day, data.lastDailyDay);
+
+        // Day 3 signed the plain way pays the plain table again.
+        data.lastDailyDay = Utils.today.AddDays(-1).Day;
+        main.OnBtnListener(Play.Btn("SignBtn"));
+        sign.OnBtnListener(Play.Btn("SignBtn"));
+        Play.Seconds(3);
+        Assert.Equal(d + 20 + 60 + 40, data.diamonds, 3);
     }
     [Fact]
     public void TurntableSpendsTicketsPaysPrizesMultipliesAfterTheBoxVideoAndSellsTicketsForAVideo()

@@ -77,6 +77,15 @@ public class UpgradeTests
         Assert.Equal(33, data.wingmanDic[2][WingmanAttribute.AttributeRate]);
         Assert.Equal(coin, data.sliderCoin);
         Assert.Equal("Max", Host.Field<Text>(wingman, "firingRatePower").text);
+        // One press raises each of wingman 3's attributes once (Strength, then Rate), at one price each.
+        data.wingmanDatas.Add(3);
+        center.OnRefresh();
+        items[2].OnBtnListener();
+        coin = data.sliderCoin;
+        var price = ConfigManager.Instance.wingmanConfig.GetWingmanAttribute(3);
+        wingman.OnBtnLisitener(Play.Btn("FiringRateBtn"));
+        Assert.Equal((2, 2), (data.wingmanDic[3][WingmanAttribute.AttributeStrength], data.wingmanDic[3][WingmanAttribute.AttributeRate]));
+        Assert.Equal(coin - price[WingmanAttribute.AttributeStrength].coin - price[WingmanAttribute.AttributeRate].coin, data.sliderCoin);
 
         items[0].OnBtnListener();
         Play.Seconds(1);
@@ -133,6 +142,14 @@ public class UpgradeTests
         Assert.Equal(3, data.diamonds);
         Assert.Equal(silver + 500 * 6 * 2, data.sliderCoin);
         Assert.False(dlg.gameObject.activeSelf);
+
+        // It opens on one diamond at the CoinValues price: 500 x 18 at level 3.
+        data.coinDailyDic[CoinDailyAttribute.AttributeCoinValues] = 3;
+        silver = data.sliderCoin;
+        main.OnBtnListener(Play.Btn("AddSilverCoinBtn"));
+        Assert.Equal("9K", Host.Field<Text>(dlg, "coin").text);
+        dlg.OnBtnListener("ExchangeBtn");
+        Assert.Equal((2d, silver + 9000), (data.diamonds, data.sliderCoin));
     }
 
     [Fact]
@@ -219,10 +236,13 @@ public class UpgradeTests
         var main = Play.ToMain();
         var data = AppData.Instance;
         data.curMaxPlaneLevel = 5;
+        var airdrop = Host.Field<GameObject>(main, "airdrop");
+        Assert.False(airdrop.activeSelf);
         Play.Seconds(61);
-        Assert.True(Host.Field<GameObject>(main, "airdrop").activeSelf);
+        Assert.True(airdrop.activeSelf);
         data.diamonds = 3;
-        main.OnBtnListener(Play.Btn("Airdrop"));
+        main.OnBtnListener(airdrop);
+        Assert.False(airdrop.activeSelf);
         var dlg = Play.Dlg<AirdropDlg>(DlgId.DlgAirdrop);
         dlg.OnBtnListener(Play.Btn("ReceiveBtn"));
         Assert.Equal("NoticeDlg4", Play.Notice());
