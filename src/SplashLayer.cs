@@ -1,6 +1,6 @@
 /*
  * Runs the loading screen. OnShow picks language-specific art and one of two loading panels at
- * random, then starts a coroutine. The coroutine shows a percentage, waits for resources, loads
+ * random, logs a new player in, then starts a coroutine. The coroutine shows a percentage, waits for resources, loads
  * the game scene, opens the main layer and starts looping music.
  */
 using Enums;
@@ -49,7 +49,33 @@ public class SplashLayer : BaseLayer
             loading.SetActive(false);
             loading2.SetActive(true);
         }
+        Login();
         StartCoroutine(WaitForSeconds());
+    }
+
+    /// <summary>
+    /// 未登录时用设备id登录,成功后保存id、昵称和头像
+    /// </summary>
+    void Login()
+    {
+        if (AppData.Instance.id != "-1")
+        {
+            return;
+        }
+        Net.LoginRequest request = new Net.LoginRequest();
+        request.deviceID = SystemInfo.deviceUniqueIdentifier;
+        request.avatarUrl = AppData.Instance.avatarUrl;
+        request.language = LocalizationManager.Instance.isEnglish == true ? 0 : 1;
+        Net.HTTP.Instance.Send<Net.LoginResponse>(Net.RPC.RPCLogin, request, (loginResponse) =>
+        {
+            if (string.IsNullOrEmpty(loginResponse.error))
+            {
+                AppData.Instance.id = loginResponse.deviceID;
+                AppData.Instance.nickName = loginResponse.nickName;
+                AppData.Instance.avatarUrl = loginResponse.avatarUrl;
+                AppData.Instance.SaveData();
+            }
+        });
     }
 
     IEnumerator WaitForSeconds()

@@ -44,6 +44,36 @@ public class UIMgr : MonoSingleton<UIMgr>
         height = GetComponent<RectTransform>().sizeDelta.y;
         StartCoroutine(LoadUI());
     }
+
+    void Update()
+    {
+        //返回键:渠道退出或退出对话框
+        if (Input.GetKeyDown(KeyCode.Escape))
+        {
+            if (SDKTool.Instance.IsExit())
+            {
+                SDKTool.Instance.Exit();
+            }
+            else
+            {
+                ShowDlg(Enums.DlgId.DlgExit);
+            }
+        }
+    }
+
+    //切到后台或退出时保存
+    void OnApplicationPause(bool pause)
+    {
+        if (pause)
+        {
+            AppData.Instance.SaveData();
+        }
+    }
+
+    void OnApplicationQuit()
+    {
+        AppData.Instance.SaveData();
+    }
     public IEnumerator LoadUI()
     {
         yield return null;

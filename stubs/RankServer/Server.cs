@@ -1,4 +1,5 @@
-// Stands in for the game's rank server: RPC 101 uploads a player's coin and score, RPC 102 answers a rank slice.
+// Stands in for the game's rank server: RPC 100 registers a device under a nickname, RPC 101 uploads a player's coin and score,
+// RPC 102 answers a rank slice.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -15,6 +16,7 @@ namespace RankServer
     public class Server
     {
         private readonly Dictionary<string, (string coin, long score)> players = new Dictionary<string, (string coin, long score)>();
+        private readonly Dictionary<string, (string nickName, string avatarUrl)> devices = new Dictionary<string, (string nickName, string avatarUrl)>();
         private HttpListener listener;
 
         public static void Main(string[] args)
@@ -91,28 +93,47 @@ namespace RankServer
             }
         }
 
-        // Body: {"rpc":101|102,"msgs":{...}}; answer: {"msgs":{...}}.
+        /// <summary>A known device keeps its nickname; a new one is given the next free "PlayerN".</summary>
+        private (string nickName, string avatarUrl) Login(string deviceID, string avatarUrl)
+        {
+            lock (players)
+            {
+                if (!devices.TryGetValue(deviceID, out var device))
+                {
+                    device = devices[deviceID] = ("Player" + (devices.Count + 1), avatarUrl);
+                }
+                return device;
+            }
+        }
+
+        // Body: {"rpc":100|101|102,"msgs":{...}}; answer: {"msgs":{...}}.
         private string Answer(string body)
         {
             JsonElement root = JsonDocument.Parse(body).RootElement, msgs = root.GetProperty("msgs");
             string id = msgs.GetProperty("deviceID").GetString();
-            int type = msgs.GetProperty("type").GetInt32();
+            int rpc = root.GetProperty("rpc").GetInt32();
             object answer;
-            if (root.GetProperty("rpc").GetInt32() == 101)
+            if (rpc == 100)
+            {
+                var (nickName, avatarUrl) = Login(id, msgs.GetProperty("avatarUrl").GetString());
+                answer = new { deviceID = id, nickName, avatarUrl };
+            }
+            else if (rpc == 101)
             {
                 Upload(id, msgs.GetProperty("coin").GetString(), msgs.GetProperty("score").GetInt64());
-                answer = new { rankIndex = Sorted(type).IndexOf(id) };
+                answer = new { rankIndex = Sorted(msgs.GetProperty("type").GetInt32()).IndexOf(id) };
             }
             else
             {
-                List<string> ids = Sorted(type);
+                List<string> ids = Sorted(msgs.GetProperty("type").GetInt32());
                 int start = msgs.GetProperty("rankStart").GetInt32();
                 var list = new List<object>();
                 lock (players)
                 {
                     for (int i = Math.Max(start, 0); i < Math.Min(start + msgs.GetProperty("rankCount").GetInt32(), ids.Count); i++)
                     {
-                        list.Add(new { nickName = ids[i], avatarUrl = (string)null, score = players[ids[i]].score, coin = players[ids[i]].coin, rankIndex = i });
+                        devices.TryGetValue(ids[i], out var device);
+                        list.Add(new { nickName = device.nickName ?? ids[i], device.avatarUrl, score = players[ids[i]].score, coin = players[ids[i]].coin, rankIndex = i });
                     }
                 }
                 answer = new { rankLists = list, selfIndex = ids.IndexOf(id) };

@@ -1,4 +1,4 @@
-// Stand-in for Unity's core services: attributes, Debug, Time, Application, Screen, Input and PlayerPrefs.
+// Stand-in for Unity's core services: attributes, Debug, Time, Application, Screen, SystemInfo, Input (pointer, keys) and PlayerPrefs.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -52,6 +52,7 @@ namespace UnityEngine
 
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
     public enum SystemLanguage { Chinese = 6, English = 10, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42 }
+    public enum KeyCode { Escape = 27 }
 
     public static class Application
     {
@@ -65,7 +66,7 @@ namespace UnityEngine
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.ChineseSimplified;
         public static bool isPlaying => true;
-        public static bool quitRequested { get; private set; }
+        public static bool quitRequested { get; internal set; }
         public static void Quit() { quitRequested = true; }
     }
 
@@ -75,6 +76,24 @@ namespace UnityEngine
         public static int height { get; set; } = 1280;
     }
 
+    /// <summary>A device here is a save folder: its id is made once and kept in it.</summary>
+    public static class SystemInfo
+    {
+        public static string deviceUniqueIdentifier
+        {
+            get
+            {
+                string path = Path.Combine(Application.persistentDataPath, "deviceUniqueIdentifier");
+                if (!File.Exists(path))
+                {
+                    Directory.CreateDirectory(Application.persistentDataPath);
+                    File.WriteAllText(path, Guid.NewGuid().ToString("N"));
+                }
+                return File.ReadAllText(path);
+            }
+        }
+    }
+
     /// <summary>The touchscreen is a device: the host or a test sets the pointer state here.</summary>
     public static class Input
     {
@@ -82,6 +101,9 @@ namespace UnityEngine
         public static bool pointerDown { get; set; }
         public static int touchCount => pointerDown ? 1 : 0;
         public static bool GetMouseButton(int button) => button == 0 && pointerDown;
+        /// <summary>Keys the host or a test presses; each is down for the next frame only.</summary>
+        public static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
+        public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
     }
 
     /// <summary>Kept in a JSON file under Application.persistentDataPath, written on each change.</summary>

@@ -88,6 +88,7 @@ namespace UnityEngine
             objects.Clear(); behaviours.Clear(); awoken.Clear(); started.Clear(); pendingDestroy.Clear();
             timers.Clear(); lock (nextFrame) nextFrame.Clear();
             fixedAccumulator = 0;
+            Application.quitRequested = false;
             Time.Reset();
             Physics.contacts.Clear();
         }
@@ -120,14 +121,22 @@ namespace UnityEngine
             Broadcast("OnGUI");
             Resume(c => c.waiting is WaitForEndOfFrame);
             FlushDestroy();
+            Input.keysDown.Clear();
+        }
+
+        /// <summary>The run ends: the device sends the app to the background, then quits it.</summary>
+        public static void Quit()
+        {
+            Broadcast("OnApplicationPause", true);
+            Broadcast("OnApplicationQuit");
         }
 
         static IEnumerable<MonoBehaviour> Live() => behaviours.ToArray().Where(mb => !mb.destroyed && mb.gameObject.activeInHierarchy);
 
-        static void Broadcast(string method)
+        static void Broadcast(string method, object arg = null)
         {
             foreach (var mb in Live())
-                if (mb.enabled && started.Contains(mb) && mb.isActiveAndEnabled) Call(mb, method);
+                if (mb.enabled && started.Contains(mb) && mb.isActiveAndEnabled) Call(mb, method, arg);
         }
 
         static void RunInvokes(MonoBehaviour mb)

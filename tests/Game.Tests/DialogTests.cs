@@ -139,33 +139,40 @@ public class DialogTests
         Assert.True(Play.Dlg<NoticeDlg>(Enums.DlgId.DlgNotice).gameObject.activeSelf);
     }
     [Fact]
-    public void RankShowsTheServersListAndOwnPlaceForBothTogglesAndEmptiesWhenTheServerIsDown()
+    public void TwoPlayersLogInAndTheRankShowsBothInOrderWithTheirOwnPlaceForBothTogglesAndEmptiesWhenTheServerIsDown()
     {
         var server = new RankServer.Server();
         string url = server.Start();
-        server.Upload("ann", "9000", 1);
-        server.Upload("bob", "500", 3);
-        server.Upload("cyd", "100", 7);
-        server.Upload("me", "400", 5);  // uploaded on an earlier opening: the list and upload answers may come in either order
-        var main = Play.ToMain();
-        Net.HTTP.Instance.url = url;
-        var data = AppData.Instance;
-        data.id = "me";
-        data.coinCount = 400;
-        data.curLevel = 5;
-        main.OnBtnListener(Btn("RankBtn"));
-        var dlg = Play.Dlg<RankDlg>(Enums.DlgId.DlgRank);
-        var rows = Host.Field<System.Collections.Generic.List<RankItem>>(dlg, "items");
-        string Names() => string.Join(",", rows.Where(r => r.gameObject.activeSelf).Select(r => Host.Field<Text>(r, "nickName").text + ":" + Host.Field<Text>(r, "record").text));
+        RankDlg dlg = null;
+        string Names() => string.Join(",", Host.Field<System.Collections.Generic.List<RankItem>>(dlg, "items").Where(r => r.gameObject.activeSelf).Select(r => Host.Field<Text>(r, "nickName").text + ":" + Host.Field<Text>(r, "record").text));
         string Self() => Host.Field<Text>(dlg, "playerId").text;
+        // A device (a save folder) started against the server: logged in at start, then the rank opened (list and upload sent together).
+        string Open(string dir, int level, long coin)
+        {
+            Play.Boot(dir);
+            Net.HTTP.Instance.url = url;
+            var main = Play.UntilMain();
+            Until(() => AppData.Instance.id != "-1");
+            AppData.Instance.curLevel = level;
+            AppData.Instance.coinCount = coin;
+            main.OnBtnListener(Btn("RankBtn"));
+            dlg = Play.Dlg<RankDlg>(Enums.DlgId.DlgRank);
+            return AppData.Instance.nickName;
+        }
 
-        Until(() => rows.Count == 4);
-        Assert.Equal("cyd:7,me:5,bob:3,ann:1", Names());
-        Assert.Equal("2", Self());
+        string dir = Play.Boot();
+        string first = Open(dir, 3, 45678);
+        Until(() => Self() == "1"); // its upload answered
+        string second = Open(null, 7, 1234);
+        Assert.NotEqual(first, second);
         dlg.OnToggleBtnListener(Play.Btn("Cumulative"));
-        Until(() => Names().StartsWith("ann"));
-        Assert.Equal("ann:9K,bob:500,me:400,cyd:100", Names());
-        Assert.Equal("3", Self());
+        Until(() => Names() == $"{first}:45.6K,{second}:1.2K" && Self() == "2");
+        dlg.OnToggleBtnListener(Play.Btn("Score"));
+        Until(() => Names() == $"{second}:7,{first}:3" && Self() == "1");
+
+        // The first device again: the same player, second by score.
+        Assert.Equal(first, Open(dir, 3, 45678));
+        Until(() => Names() == $"{second}:7,{first}:3" && Self() == "2");
 
         // The server down: the error answers carry no list, so the rows are hidden.
         server.Stop();

@@ -50,6 +50,31 @@ public class FrameworkTests
     }
 
     [Fact]
+    public void LeavingTheGameSavesWhatChangedSinceTheLastSave()
+    {
+        string dir = Play.Boot();
+        Play.UntilMain();
+        AppData.Instance.coinCount = 54321;
+        AppData.Instance.airIds[2] = 5;
+        AppData.Instance.planeDic[Constants.PlaneAttribute.AttributeFire] = 4;
+        Engine.Quit();
+
+        Play.Boot(dir);
+        Assert.Equal(54321, AppData.Instance.coinCount);
+        Assert.Equal(5, AppData.Instance.airIds[2]);
+        Assert.Equal(4, AppData.Instance.planeDic[Constants.PlaneAttribute.AttributeFire]);
+    }
+
+    [Fact]
+    public void TheBackKeyOpensTheExitDialog()
+    {
+        Play.ToMain();
+        Input.keysDown.Add(KeyCode.Escape);
+        Play.Frames(1);
+        Assert.True(Play.Shown(DlgId.DlgExit));
+    }
+
+    [Fact]
     public void LocalizationTextFollowsTheLanguage()
     {
         Play.ToMain();
