@@ -165,6 +165,7 @@ public class DialogTests
         Until(() => Self() == "1"); // its upload answered
         string second = Open(null, 7, 1234);
         Assert.NotEqual(first, second);
+        Until(() => Self() == "1"); // its upload answered before the toggle asks again
         dlg.OnToggleBtnListener(Play.Btn("Cumulative"));
         Until(() => Names() == $"{first}:45.6K,{second}:1.2K" && Self() == "2");
         dlg.OnToggleBtnListener(Play.Btn("Score"));
