@@ -417,7 +417,7 @@ public class AppData
         beginSwitchTime = Utils.GetDateTime(DateTime.Now); //把当前作为开始切换时间
         if (outTime != 0)
         {
-            outSpanTime = curTime - outTime;
+            outSpanTime = curTime > outTime ? curTime - outTime : 0;
             totalTime -= outSpanTime;        // 剩余结束时间 = 原来的剩余时间 - 离开时长
             curQuickTime -= outSpanTime;     // 当前加速剩余时间 = 原来的剩余加速时间 - 离开时长
             curEveryDayCoinTime += outSpanTime;    //每日金币计时累积 增加时长

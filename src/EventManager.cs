@@ -57,7 +57,7 @@ public class EventManager : MonoSingleton<EventManager>
 
     public void DelEvent(EventKey key, CallBack callBack)
     {
-        var flag = CheckAddDelegate(key, callBack);
+        var flag = CheckDelDelegate(key, callBack);
 
         if (flag)
         {
@@ -67,7 +67,7 @@ public class EventManager : MonoSingleton<EventManager>
 
     public void DelEvent<T>(EventKey key, CallBack<T> callBack)
     {
-        var flag = CheckAddDelegate(key, callBack);
+        var flag = CheckDelDelegate(key, callBack);
 
         if (flag)
         {
@@ -77,7 +77,7 @@ public class EventManager : MonoSingleton<EventManager>
 
     public void DelEvent<T, U>(EventKey key, CallBack<T, U> callBack)
     {
-        var flag = CheckAddDelegate(key, callBack);
+        var flag = CheckDelDelegate(key, callBack);
 
         if (flag)
         {
@@ -87,7 +87,7 @@ public class EventManager : MonoSingleton<EventManager>
 
     public void DelEvent<T, U, V>(EventKey key, CallBack<T, U, V> callBack)
     {
-        var flag = CheckAddDelegate(key, callBack);
+        var flag = CheckDelDelegate(key, callBack);
 
         if (flag)
         {
@@ -146,14 +146,17 @@ public class EventManager : MonoSingleton<EventManager>
 
             if (callBack != null)
             {
-                try
+                foreach (CallBack item in callBack.GetInvocationList())
                 {
-                    callBack();
-                }
-                catch (Exception e)
-                {
-                    DelEvent(key, callBack);
-                    Debug.LogError("error:" + e.Message);
+                    try
+                    {
+                        item();
+                    }
+                    catch (Exception e)
+                    {
+                        DelEvent(key, item);
+                        Debug.LogError("error:" + e.Message);
+                    }
                 }
             }
             else
@@ -171,14 +174,17 @@ public class EventManager : MonoSingleton<EventManager>
 
             if (callBack != null)
             {
-                try
+                foreach (CallBack<T> item in callBack.GetInvocationList())
                 {
-                    callBack(arg0);
-                }
-                catch (Exception e)
-                {
-                    DelEvent(key, callBack);
-                    Debug.LogError("error:" + e.Message);
+                    try
+                    {
+                        item(arg0);
+                    }
+                    catch (Exception e)
+                    {
+                        DelEvent(key, item);
+                        Debug.LogError("error:" + e.Message);
+                    }
                 }
             }
             else
@@ -196,14 +202,17 @@ public class EventManager : MonoSingleton<EventManager>
 
             if (callBack != null)
             {
-                try
+                foreach (CallBack<T, U> item in callBack.GetInvocationList())
                 {
-                    callBack(arg0, arg1);
-                }
-                catch (Exception e)
-                {
-                    DelEvent(key, callBack);
-                    Debug.LogError("error:" + e.Message);
+                    try
+                    {
+                        item(arg0, arg1);
+                    }
+                    catch (Exception e)
+                    {
+                        DelEvent(key, item);
+                        Debug.LogError("error:" + e.Message);
+                    }
                 }
             }
             else
@@ -221,14 +230,17 @@ public class EventManager : MonoSingleton<EventManager>
 
             if (callBack != null)
             {
-                try
+                foreach (CallBack<T, U, V> item in callBack.GetInvocationList())
                 {
-                    callBack(arg0, arg1, arg2);
-                }
-                catch (Exception e)
-                {
-                    DelEvent(key, callBack);
-                    Debug.LogError("error:" + e.Message);
+                    try
+                    {
+                        item(arg0, arg1, arg2);
+                    }
+                    catch (Exception e)
+                    {
+                        DelEvent(key, item);
+                        Debug.LogError("error:" + e.Message);
+                    }
                 }
             }
             else

@@ -67,7 +67,10 @@ public class ResourceManager : MonoSingleton<ResourceManager>
         loadCount = manifest.GetAllAssetBundles().Length;
         foreach (var item in manifest.GetAllAssetBundles())
         {
-            assetBundleQueue.Add(item);
+            if (!assetBundleQueue.Contains(item))
+            {
+                assetBundleQueue.Add(item);
+            }
             foreach (var s in manifest.GetAllDependencies(item))
             {
                 if (!assetBundleQueue.Contains(s))

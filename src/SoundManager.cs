@@ -99,6 +99,7 @@ public class SoundManager : MonoSingleton<SoundManager>
             if (audio == null)
             {
                 audio = effectRoot.AddComponent<AudioSource>();
+                audio.volume = volume;
                 effectAudios.Add(audio);
             }
             audio.clip = info.clip;

@@ -255,6 +255,10 @@ public class UIMgr : MonoSingleton<UIMgr>
         else
         {
             var index = _showDlgs.FindIndex(obj => obj.id == id); //本身就是Find ,Find匹配到第一个元素相等时，就停止搜素
+            if (index < 0)
+            {
+                return;
+            }
             var curDlg = _showDlgs[index];
             _showDlgs[index].OnHide();
             _showDlgs.RemoveAt(index);

@@ -393,7 +393,7 @@ namespace SDK
                 return;
             }
 
-            jc.CallStatic("getIsNetwork", type);
+            jc.CallStatic("jumpShop", type);
         }
 
         public void JumpApk()

@@ -199,7 +199,7 @@ namespace SDK
         public void IsBanner(string str)
         {
             Debug.Log("IsBanner----> str :"+ str);
-            if (str == "ture")
+            if (str == "true")
             {
                 SDKTool.Instance.isBanner = true;
             }
@@ -212,7 +212,7 @@ namespace SDK
         public void IsInterstitial(string str)
         {
             Debug.Log("IsInterstitial----> str :" + str);
-            if (str == "ture")
+            if (str == "true")
             {
                 SDKTool.Instance.isInterstitial = true;
             }
@@ -225,7 +225,7 @@ namespace SDK
         public void IsVideo(string str)
         {
             Debug.Log("IsVideo----> str :" + str);
-            if (str == "ture")
+            if (str == "true")
             {
                 SDKTool.Instance.isVideo = true;
             }
@@ -238,7 +238,7 @@ namespace SDK
         public void IsScreenVide(string str)
         {
             Debug.Log("IsScreenVide----> str :" + str);
-            if (str == "ture")
+            if (str == "true")
             {
                 SDKTool.Instance.isScreenVide = true;
             }
@@ -251,7 +251,7 @@ namespace SDK
         public void IsFPS(string str)
         {
             Debug.Log("IsFPS----> str :" + str);
-            if (str == "ture")
+            if (str == "true")
             {
                 SDKTool.Instance.isFPS = true;
             }
@@ -264,7 +264,7 @@ namespace SDK
         public void IsNetwork(string str)
         {
             Debug.Log("IsNetwork----> str :" + str);
-            if (str == "ture")
+            if (str == "true")
             {
                 SDKTool.Instance.isNetwork = true;
             }

@@ -69,8 +69,7 @@ namespace com.cloud.sdk.controls
         public static void getVibrations(int time, bool isVibrations) => Log("getVibrations", time, isVibrations);
         public static void doExit() => Log("doExit");
         public static void jumpApk() => Log("jumpApk");
-        // AndroidSDKControll.JumpShop calls getIsNetwork with the shop type.
-        public static void getIsNetwork(string type) => Log("getIsNetwork", type);
+        public static void jumpShop(string type) => Log("jumpShop", type);
 
         public static string privacy() => "HX";
         public static string getAppVersion() => "1.0.0";

@@ -331,5 +331,14 @@ public class DialogTests
         Assert.Equal(1, paid);
         Assert.Equal(new[] { "showAd Video 1", "showAd Banner 1 home", "hideAd Banner home", "uMStatistics 7 scene" }, SDKController.Calls.TakeLast(4));
         Assert.True(sdk.isVideo && sdk.isBanner);
+        sdk.JumpShop("market");
+        Assert.Equal("jumpShop market", SDKController.Calls.Last());
+        // The iOS side reports availability as "true"/"false".
+        sdk.isBanner = sdk.isInterstitial = sdk.isVideo = sdk.isScreenVide = false;
+        SDK.IosSDKControll.Ins.IsBanner("true");
+        SDK.IosSDKControll.Ins.IsInterstitial("true");
+        SDK.IosSDKControll.Ins.IsVideo("true");
+        SDK.IosSDKControll.Ins.IsScreenVide("true");
+        Assert.True(sdk.isBanner && sdk.isInterstitial && sdk.isVideo && sdk.isScreenVide);
     }
 }

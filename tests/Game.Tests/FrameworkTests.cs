@@ -28,6 +28,26 @@ public class FrameworkTests
         var music = Host.Field<AudioSource>(SoundManager.Instance, "musicAudio");
         Assert.True(music.isPlaying && music.loop);
         Assert.Contains(music.clip.name, new[] { "SoundMain", "SoundMain2" });
+
+        // A lowered volume holds for an effect source made when all are busy.
+        var sound = SoundManager.Instance;
+        sound.volume = 0.3f;
+        var effects = Host.Field<System.Collections.Generic.List<AudioSource>>(sound, "effectAudios");
+        for (int n = effects.Count; n >= 0; n--) sound.Play(SoundId.SoundBuff, true, null, -1);
+        Assert.All(effects, a => Assert.Equal(0.3f, a.volume));
+    }
+
+    [Fact]
+    public void ABundleListedAfterItWasADependencyLoadsOnce()
+    {
+        Play.Boot();
+        var manifest = new AssetBundleManifest { name = "AssetBundleManifest" };
+        manifest.Add("prefabs", "sprites");
+        manifest.Add("sprites");
+        AssetBundle.Register("AssetBundles", manifest);
+        Play.UntilMain();
+        Play.Frames(5);
+        Assert.Equal(1, ResourceManager.Instance.loadPercent);
     }
 
     [Fact]
@@ -47,6 +67,15 @@ public class FrameworkTests
         Assert.Equal(12345, AppData.Instance.coinCount);
         Assert.Equal(7, AppData.Instance.coinRatesDic[3]);
         Assert.Equal(20, AppData.Instance.curEnergy);
+
+        // The clock set back an hour: no time away, nothing gained or lost.
+        AppData.Instance.SaveData();
+        json = PlayerPrefs.GetString("AppData");
+        outTime = long.Parse(Regex.Match(json, "\"outTime\":(\\d+)").Groups[1].Value);
+        PlayerPrefs.SetString("AppData", json.Replace("\"outTime\":" + outTime, "\"outTime\":" + (outTime + 3600)));
+        Play.Boot(dir);
+        Assert.Equal(20, AppData.Instance.curEnergy);
+        Assert.True(AppData.Instance.totalTime >= 0);
     }
 
     [Fact]
@@ -87,6 +116,11 @@ public class FrameworkTests
         Assert.Equal("退出游戏!", label.text);
         LocalizationManager.Instance.ChangeLanguage(SystemLanguage.English);
         Assert.Equal("Exit Game!", label.text);
+        // A listener that throws is dropped alone; the label still follows.
+        EventManager.Instance.AddEvent(EventKey.EventLanguageChange, () => throw new System.Exception("bad listener"));
+        LocalizationManager.Instance.ChangeLanguage(SystemLanguage.ChineseSimplified);
+        LocalizationManager.Instance.ChangeLanguage(SystemLanguage.English);
+        Assert.Equal("Exit Game!", label.text);
     }
 
     [Fact]
@@ -104,6 +138,7 @@ public class FrameworkTests
         ui.DelDlg();
         Assert.False(set.gameObject.activeSelf);
         Assert.Null(ui.GetDlg<SetDlg>(DlgId.DlgSet, true));
+        ui.DelDlg(DlgId.DlgTask);
         ui.DelDlg(DlgId.DlgTask);
         Assert.False(ui.IsShowDlg());
 
