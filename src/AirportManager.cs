@@ -76,8 +76,9 @@ public class AirportManager : MonoBehaviour
         {
             box.SetId(id);
             SaveAirInfo();
+            return true;
         }
-        return true;
+        return false;
     }
 
     public Box GetAirport(int index)

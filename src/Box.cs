@@ -27,7 +27,7 @@ public class Box : MonoBehaviour
     private Coroutine buyPlaneCoroutine;
     private float timer;
     private float tempTime;
-    private int planeProfit;
+    private double planeProfit;
     private GameObject partic;
     private void Update()
     {
@@ -58,7 +58,7 @@ public class Box : MonoBehaviour
         planeCoin.gameObject.SetActive(true);
         if (airPort.GetComponentInChildren<DragOnPic>())
         {
-            planeProfit = (int)(Math.Pow(2, airPort.GetComponentInChildren<DragOnPic>().id - 1) * 25 * AppData.Instance.planeProfitRate);
+            planeProfit = Math.Floor(Math.Pow(2, airPort.GetComponentInChildren<DragOnPic>().id - 1) * 25 * AppData.Instance.planeProfitRate);
             planeCoin.GetComponent<Text>().text = "+" + SetNumGUI(planeProfit) + string.Empty;
             AppData.Instance.coinCount += planeProfit;
             MonoSingleton<UIMgr>.Instance.GetLayer<MainLayer>(Enums.LayerId.LayerMain).OnRefresh();

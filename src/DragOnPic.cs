@@ -71,7 +71,7 @@ public class DragOnPic : BaseImage, IBeginDragHandler, IDragHandler, IEndDragHan
         {
             return;
         }
-        if (target.transform.parent.tag == "Box")
+        if (target != null && target.transform.parent.tag == "Box")
         {
             if (targetObj != null && targetObj != target)
             {
@@ -142,6 +142,8 @@ public class DragOnPic : BaseImage, IBeginDragHandler, IDragHandler, IEndDragHan
                         transform.localPosition = Vector3.zero;
                         target.transform.SetParent(myParent);
                         target.transform.localPosition = Vector3.zero;
+                        AirportManager.Instance.SaveAirInfo();
+                        cg.blocksRaycasts = true;
                         return;
                     }
                     target.SetActive(false);

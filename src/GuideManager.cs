@@ -224,6 +224,7 @@ public class GuidePlaneRateBtn : BaseGuide
     public GameObject target;
     [SerializeField] private GameObject tip;
     private GameObject lastTargetRoot;
+    private UnityAction<bool> toggleListener;
 
     public override void OnEnable()
     {
@@ -246,6 +247,10 @@ public class GuidePlaneRateBtn : BaseGuide
         if (target.GetComponent<Button>() != null)
         {
             target.GetComponent<Button>().onClick.RemoveListener(OnClickListener);
+        }
+        if (target.GetComponent<Toggle>() != null)
+        {
+            target.GetComponent<Toggle>().onValueChanged.RemoveListener(toggleListener);
         }
 
         base.Disable();
@@ -299,10 +304,11 @@ public class GuidePlaneRateBtn : BaseGuide
         tip.GetComponent<RectTransform>().anchoredPosition = new Vector3(-36, 392, 0);
         if (target.GetComponent<Toggle>() != null)
         {
-            target.GetComponent<Toggle>().onValueChanged.AddListener(value =>
+            toggleListener = value =>
             {
                 OnToggleClick(target.GetComponent<Toggle>(), value);
-            });
+            };
+            target.GetComponent<Toggle>().onValueChanged.AddListener(toggleListener);
         }
     }
 }

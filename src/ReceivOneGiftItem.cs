@@ -310,6 +310,7 @@ public class GuideWingmanLockBtn : BaseGuide
 {
     public GameObject target;
     private GameObject lastTargetRoot;
+    private UnityEngine.Events.UnityAction<bool> toggleListener;
     [SerializeField] private GameObject tip;
     public override void OnEnable()
     {
@@ -331,6 +332,10 @@ public class GuideWingmanLockBtn : BaseGuide
         if (target.GetComponent<Button>() != null)
         {
             target.GetComponent<Button>().onClick.RemoveListener(OnClickListener);
+        }
+        if (target.GetComponent<Toggle>() != null)
+        {
+            target.GetComponent<Toggle>().onValueChanged.RemoveListener(toggleListener);
         }
         base.Disable();
     }
@@ -380,9 +385,10 @@ public class GuideWingmanLockBtn : BaseGuide
 
         if (target.GetComponent<Toggle>() != null)
         {
-            target.GetComponent<Toggle>().onValueChanged.AddListener((bool value) => {
+            toggleListener = (bool value) => {
                 OnToggleClick(target.GetComponent<Toggle>(), value);
-            });
+            };
+            target.GetComponent<Toggle>().onValueChanged.AddListener(toggleListener);
         }
     }
 }

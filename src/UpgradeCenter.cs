@@ -2,8 +2,8 @@
  * Coordinates the upgrade tabs. Each UpgradeInfo ties an UpgradeType to a tab toggle and a panel,
  * and only the chosen panel stays active. Choosing a tab through either SetSelect overload moves
  * the player forward, hides the main layer's slider tip, fires first-time guide events, swaps
- * panels and hides that tab's arrow; HideUpgrade reverses this. lastSelect records the chosen tab,
- * and SetParam relies on it to find the panel to update. The wingman tab, expected at index 1 of
+ * panels and hides that tab's arrow; HideUpgrade reverses this and forgets the chosen tab.
+ * lastSelect records the chosen tab, and SetParam relies on it to find the panel to update. The wingman tab, expected at index 1 of
  * infos, stays non-interactable behind a lock until the current level passes 5.
  */
 using UnityEngine;
@@ -112,6 +112,7 @@ public class UpgradeCenter : MonoBehaviour
             item.upgrade.gameObject.SetActive(false);
             item.toggle.SetSelect(false);
         }
+        this.lastSelect = null;
       
     }
 

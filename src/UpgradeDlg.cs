@@ -69,10 +69,15 @@ public class UpgradeDlg : BaseDlg
         // stay paired.
         transform.GetComponent<Canvas>().sortingOrder = 3;
 
-        // Without an available video only the free reward and the hide button remain.
+        // Without an available video only the free reward and the hide button remain; with one
+        // the double button shows again.
         if (!SDKTool.Instance.isVideo)
         {
             doubleBtn.SetActive(false);
+        }
+        else
+        {
+            doubleBtn.SetActive(true);
         }
 
         SDKTool.Instance.UMStatistics(48, "升级时界面展示次数");
@@ -128,8 +133,8 @@ public class UpgradeDlg : BaseDlg
 
         level.text = AppData.Instance.playerLevel.ToString();
         // Coins grow by a factor of 3.3 per level from 400000 at level 10. Level 11 gives 1320000,
-        // which SetNumGUI shows as 1.3M. The amount is cast to int before formatting.
-        coin.text = "金币+" + SetNumGUI((int)(Mathf.Pow(3.3f, AppData.Instance.playerLevel - 10) * 400000));
+        // which SetNumGUI shows as 1.3M.
+        coin.text = "金币+" + SetNumGUI((double)(Mathf.Pow(3.3f, AppData.Instance.playerLevel - 10) * 400000));
         // playerLevel / 2 is integer division, so level 7 shows +3 and level 8 shows +4.
         diamonds.text = "+" + SetNumGUI((int)Mathf.Ceil(AppData.Instance.playerLevel / 2));
 
@@ -144,9 +149,9 @@ public class UpgradeDlg : BaseDlg
         switch (btn.name) 
         {
             case "FreeBtn":
-                // Coins are paid only when curLevel is at least 10, using the same formula
-                // OnRefresh displays; diamonds are paid in every case.
-                if(AppData.Instance.curLevel >= 10)
+                // Coins are paid only when playerLevel is at least 10, as OnRefresh shows them,
+                // using the same formula; diamonds are paid in every case.
+                if(AppData.Instance.playerLevel >= 10)
                 {
                     MonoSingleton<UIMgr>.Instance.GetLayer<MainLayer>(Enums.LayerId.LayerMain)
                     .CollectCoins(10, Mathf.Pow(3.3f, AppData.Instance.playerLevel - 10) * 400000);
@@ -176,7 +181,7 @@ public class UpgradeDlg : BaseDlg
 
                     SDKTool.Instance.UMStatistics(49, "升级界面视频点击次数");
 
-                    if (AppData.Instance.curLevel >= 10)
+                    if (AppData.Instance.playerLevel >= 10)
                     {
                         MonoSingleton<UIMgr>.Instance.GetLayer<MainLayer>(Enums.LayerId.LayerMain)
                       .CollectCoins(10, Mathf.Pow(3.3f, AppData.Instance.playerLevel - 10) * 400000*2);

@@ -76,8 +76,8 @@ public class UpgradePlane : BaseUpgrade
             {
                 case PlaneAttribute.AttributeFiringRate:
                     this.firingRatelv.text = "(LV" + item.Value.lv +")";
-                    // The cast to long drops any fraction before formatting.
-                    this.firingRatePower.text = SetNumGUI((long)item.Value.value);
+                    // Math.Floor drops any fraction before formatting.
+                    this.firingRatePower.text = SetNumGUI(System.Math.Floor(item.Value.value));
                     this.firingRateCost.text = SetNumGUI((long)item.Value.coin);
                     // Strict comparison: a price equal to sliderCoin counts as unaffordable, so a
                     // price of 500 with 500 coins shows red and no dot. This matches the purchase
@@ -95,7 +95,7 @@ public class UpgradePlane : BaseUpgrade
                     break;
                 case PlaneAttribute.AttributeFire:
                     this.firLv.text = "(LV" + item.Value.lv + ")";
-                    this.firPower.text = SetNumGUI((long)item.Value.value);
+                    this.firPower.text = SetNumGUI(System.Math.Floor(item.Value.value));
                     // The firepower row uses the same formatting and the same affordability rule
                     // as the fire-rate row.
                     this.firingCost.text = SetNumGUI((long)item.Value.coin);
@@ -188,8 +188,8 @@ public class UpgradePlane : BaseUpgrade
                 else
                 {
                     // From 200 on, integer division adds one row per 30 levels: 200 and 229 give
-                    // 10, 230 gives 11, and 260 gives 12.
-                    AppData.Instance.bulletRow = 10 + (AppData.Instance.planeDic[PlaneAttribute.AttributeFiringRate] - 200) / 30;
+                    // 11, 230 gives 12, and 260 gives 13.
+                    AppData.Instance.bulletRow = 11 + (AppData.Instance.planeDic[PlaneAttribute.AttributeFiringRate] - 200) / 30;
                 }
 
 

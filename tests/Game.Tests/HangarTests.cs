@@ -38,6 +38,7 @@ public class HangarTests
         main.OnBtnListener(Play.Btn("PlaneBtn"));
         Assert.Equal("NoticeDlg0", Play.Notice());
         Assert.Equal(3, d.coinRatesDic[1]);
+        Assert.False(AirportManager.Instance.CreatePlane(1));
 
         Boxes[3].SetId(-2);
         Play.Frames(1);
@@ -81,6 +82,29 @@ public class HangarTests
     }
 
     [Fact]
+    public void LevelUpDialogPaysTheCoinsItShowsAndOffersTheDoubleOnceAVideoIsThere()
+    {
+        Play.ToMain();
+        var d = AppData.Instance;
+        d.quickRate = 0;
+        d.playerLevel = 20; // the stage level stays 1
+        SDKTool.Instance.isVideo = false;
+        UIMgr.Instance.ShowDlg(DlgId.DlgUpgrade);
+        var dlg = Play.Dlg<UpgradeDlg>(DlgId.DlgUpgrade);
+        Assert.False(Host.Field<GameObject>(dlg, "doubleBtn").activeSelf);
+        double reward = Mathf.Pow(3.3f, 10) * 400000;
+        Assert.Equal("金币+61.2B", Host.Field<Text>(dlg, "coin").text);
+        var coins = d.coinCount;
+        dlg.OnBtnListener(Play.Btn("FreeBtn"));
+        Play.Seconds(2);
+        Assert.Equal(coins + reward, d.coinCount, 1.0);
+
+        SDKTool.Instance.isVideo = true;
+        UIMgr.Instance.ShowDlg(DlgId.DlgUpgrade);
+        Assert.True(Host.Field<GameObject>(dlg, "doubleBtn").activeSelf);
+    }
+
+    [Fact]
     public void DragsMoveSwapAndSellPlanesAndIgnoreGiftBoxMistakes()
     {
         var main = Play.ToMain();
@@ -106,6 +130,17 @@ public class HangarTests
         Saved();
         Play.Seconds(3);
         Assert.Equal(coins + 1600 * 0.02, d.coinCount, 1);
+
+        // Dragged over nothing, the plane goes back; two top-level planes swap and stay draggable.
+        Drag(Pic(0), null);
+        Boxes[2].SetId(30);
+        Boxes[3].SetId(30);
+        Play.Frames(20);
+        var top = Pic(3);
+        Drag(top, Pic(2).gameObject);
+        Assert.Equal(new[] { 1, -1, 30, 30 }, Board);
+        Saved();
+        Assert.True(top.GetComponent<CanvasGroup>().blocksRaycasts);
     }
 
     [Fact]
@@ -152,6 +187,14 @@ public class HangarTests
         Play.Seconds(3.2f); // level 2 pays every (50.4 / 10.6 + 1) / 2 s, level 1 every (50.4 / 9.6 + 1) / 2 s
         Assert.Equal(coins + (2 + 1) * 25 * 5, d.coinCount, 1);
         Assert.Equal("64", Host.Field<Text>(main, "avProfit").text);
+
+        // A level-30 plane pays 2^29 * 25 * 5 a time, past the int range.
+        Boxes[0].SetId(30);
+        Boxes[1].SetId(-2);
+        Play.Frames(1);
+        coins = d.coinCount;
+        for (int i = 0; i < 200 && d.coinCount == coins; i++) Play.Frames(1);
+        Assert.Equal(coins + Math.Pow(2, 29) * 25 * 5, d.coinCount);
     }
 
     [Fact]
@@ -215,5 +258,15 @@ public class HangarTests
         rows[1].OnBtnListener(Play.Btn("BuyPlaneBtn"));
         Assert.Equal("NoticeDlg0", Play.Notice());
         Assert.Equal(10000, d.coinCount);
+
+        // The level-1 row charges the price it shows, in its coin slot and in its diamond slot.
+        Boxes[2].SetId(-2);
+        Boxes[3].SetId(-2);
+        Play.Frames(1);
+        rows[0].OnBtnListener(Play.Btn("BuyPlaneBtn"));
+        Assert.Equal(10000 - 100, d.coinCount, 1);
+        d.curMaxPlaneLevel = 3;
+        rows[0].OnBtnListener(Play.Btn("BuyPlaneBtn"));
+        Assert.Equal(10000 - 100 - 107, d.coinCount, 1);
     }
 }

@@ -22,6 +22,9 @@ public class UpgradeTests
         center.SetSelect(UpgradeType.UpgradePlane);
         var plane = Panel<UpgradePlane>(center, 0);
         Assert.True(plane.gameObject.activeSelf);
+        center.HideUpgrade();
+        center.SetSelect(UpgradeType.UpgradePlane);
+        Assert.True(plane.gameObject.activeSelf);
         data.sliderCoin = 1000;
         var price = data.GetPlaneAttribute();
         plane.OnBtnLisitener(Play.Btn("FiringRateBtn"));
@@ -91,6 +94,11 @@ public class UpgradeTests
         Play.Seconds(1);
         Assert.Equal(1, data.selectWingman);
         Assert.True(data.isFree);
+        // Wingman 1 raises Size and Rate once each, Rate from its own level.
+        data.wingmanDic[1][WingmanAttribute.AttributeSize] = 3;
+        data.sliderCoin = 100000;
+        wingman.OnBtnLisitener(Play.Btn("FiringRateBtn"));
+        Assert.Equal((4, 2), (data.wingmanDic[1][WingmanAttribute.AttributeSize], data.wingmanDic[1][WingmanAttribute.AttributeRate]));
     }
 
     [Fact]
