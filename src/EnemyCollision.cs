@@ -13,8 +13,11 @@ public class EnemyCollision : BaseEnemy
         if (other.CompareTag("Enemy"))
         {
             var otherIt = other.GetComponent<BaseEnemy>();
-            otherIt.dir = -otherIt.dir;
-            otherIt.ran = -otherIt.ran;
+            if (otherIt.GetComponent<EnemyCollision>() == null)
+            {
+                otherIt.dir = -otherIt.dir;
+                otherIt.ran = -otherIt.ran;
+            }
             dir = -dir;
             ran = -ran;
             

@@ -1,5 +1,6 @@
 using LitJson;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class EnemyConfig : BaseConfig
@@ -22,9 +23,9 @@ public class EnemyConfig : BaseConfig
                 name = data[i][1],
                 enemyType = (Constants.EnemyType)int.Parse(data[i][2]),
                 hp = int.Parse(data[i][3]),
-                speed = float.Parse(data[i][4]),
-                maxSpeed = float.Parse(data[i][5]),
-                size = float.Parse(data[i][6])
+                speed = float.Parse(data[i][4], CultureInfo.InvariantCulture),
+                maxSpeed = float.Parse(data[i][5], CultureInfo.InvariantCulture),
+                size = float.Parse(data[i][6], CultureInfo.InvariantCulture)
             };
             infos.Add(info);
         }

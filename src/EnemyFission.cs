@@ -82,6 +82,7 @@ public class EnemyFission : BaseEnemy {
             enemy.transform.GetComponent<BaseEnemy>().SetSize(1);
             enemy.transform.GetComponent<BaseEnemy>().maxHp = (int)Math.Ceiling(0.01f * maxHp);
             enemy.transform.GetComponent<BaseEnemy>().hp = enemy.transform.GetComponent<BaseEnemy>().maxHp;
+            MonoSingleton<EnemyManager>.Instance.enemyCount++;
 
             // Wait sec.
             yield return new WaitForSeconds(1.0f);

@@ -14,6 +14,7 @@ public class EnemyScale : BaseEnemy
 
     public override void OnStore()
     {
+        tw.Kill();
         ScaleSelf();
         base.OnStore();
     }
@@ -98,7 +99,7 @@ public class EnemyScale : BaseEnemy
     {
         int nowLevel = EnemyManager.GetSizeLevel(size);
         float nextSize = EnemyManager.GetSize(nowLevel + 1);
-        tw = transform.DOScale(new Vector3(EnemyManager.GetSize(nowLevel) + sizeBuff, EnemyManager.GetSize(nowLevel) + sizeBuff, EnemyManager.GetSize(nowLevel) + sizeBuff), 1);
+        tw = transform.DOScale(new Vector3(nextSize + sizeBuff, nextSize + sizeBuff, nextSize + sizeBuff), 1);
         tw.SetLoops(1000, LoopType.Yoyo);
     }
 }

@@ -111,5 +111,6 @@ public class EnemyShield : BaseEnemy
     {
         base.OnStore();
         timer = 0;
+        isShield = false;
     }
 }

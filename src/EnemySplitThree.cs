@@ -18,7 +18,7 @@ public class EnemySplitThree : BaseEnemy
 
         MonoSingleton<UIMgr>.Instance.GetLayer<MainLayer>(Enums.LayerId.LayerMain).SunLine();
         MonoSingleton<EventManager>.Instance.TriggerEvent(EventKey.EventShockBig);
-        MonoSingleton<EnemyManager>.Instance.enemyCount += 1;
+        MonoSingleton<EnemyManager>.Instance.enemyCount += 2;
         MonoSingleton<SoundManager>.Instance.Play(Enums.SoundId.SoundDivision, false, null, 6);
         //分裂效果
         effectDivision = MonoSingleton<PoolManager>.Instance.GetUnit(PoolManager.PoolType.PoolEffect, item => { return ((BaseEffect)item).id == 7; }).gameObject;

@@ -105,9 +105,10 @@ public class GameLayer : BaseLayer
         for (int i = 0; i < num; ++i)
         {
             GameObject _coinObj = Instantiate(coinObj, coinObj.transform.parent);
-            // Subtracting half the screen size makes the position relative to the screen centre;
-            // one coin sound plays per spawned coin.
-            _coinObj.transform.position = Camera.main.WorldToScreenPoint(enemyPos) - new Vector3(Screen.width / 2, Screen.height / 2);
+            // Subtracting half the screen size makes the position relative to the screen centre,
+            // where the coins' parent sits, so it is set as the local position; one coin sound
+            // plays per spawned coin.
+            _coinObj.transform.localPosition = Camera.main.WorldToScreenPoint(enemyPos) - new Vector3(Screen.width / 2, Screen.height / 2);
             Debug.Log( _coinObj.transform.position);
             _coinObj.SetActive(true);
 

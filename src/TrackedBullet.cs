@@ -58,6 +58,8 @@ public class TrackedBullet : BaseBullet {
             targetTrans = GetTran();
             if (targetTrans != null) {
                 Target = targetTrans;
+            } else {
+                Target = null;
             }
         }
 
@@ -91,6 +93,7 @@ public class TrackedBullet : BaseBullet {
     
     private Transform GetTran() {
         maxHp = 0;
+        baseEnemy = null;
         enemies = MonoSingleton<EnemyManager>.Instance.GetDisEnemy();
         Debug.Log(enemies.Length);
         if (enemies.Length > 0) {

@@ -159,6 +159,14 @@ public class BattleTests : IDisposable
         Play.Seconds(5);
         Assert.False(Dyn.isStart);
         Assert.Equal(Mathf.Min(Enemies.maxPropProbability, p + Enemies.propProbabilityStep), AppData.Instance.propProbability, 3);
+
+        // A relive offer left to run out ends the game with the same step.
+        Start(3);
+        p = AppData.Instance.propProbability;
+        Spawn(Constants.EnemyType.EnemyNormal, Player.Instance.transform.position, 1000);
+        Play.Seconds(7);
+        Assert.False(UI("relive").activeSelf);
+        Assert.Equal(Mathf.Min(Enemies.maxPropProbability, p + Enemies.propProbabilityStep), AppData.Instance.propProbability, 3);
     }
 
     [Fact]
@@ -239,6 +247,12 @@ public class BattleTests : IDisposable
         Assert.True(tracked.transform.position.x < trackedX);
         Assert.Contains(Enumerable.Range(1, 17), i => scales[i] > scales[i - 1] + 0.01f);
         Assert.Contains(Enumerable.Range(1, 17), i => scales[i] < scales[i - 1] - 0.01f);
+
+        // Taken again from the pool at the same size, it still grows and shrinks.
+        PoolManager.Instance.SetUnit(scale);
+        var again = Still(Constants.EnemyType.EnemyScale, 0, 0.3f, 50);
+        for (int i = 0; i < 8; i++, Play.Seconds(0.25f)) scales[i] = again.transform.localScale.x;
+        Assert.True(scales.Take(8).Max() > scales.Take(8).Min() + 0.3f);
     }
 
     [Fact]
@@ -251,11 +265,14 @@ public class BattleTests : IDisposable
         var prey = Still(Constants.EnemyType.EnemyNormal, 0.5f, 0, 20, 1);
         prey.hp = 7;
         var split = Still(Constants.EnemyType.EnemySplitThree, 0, 0.3f, 40);
+        int count = Enemies.enemyCount;
         split.hp = 0;
         Assert.Equal(3, Live<EnemySplitThree>().Count(e => e.size == Enemies.sizeArray[1] && e.maxHp == 20));
+        Assert.Equal(count + 2, Enemies.enemyCount);
         Play.Seconds(11);
         var minions = Live<EnemyFission>().Where(e => e.size == 1).ToList();
         Assert.NotEmpty(minions);
+        Assert.Equal(count + 2 + minions.Count, Enemies.enemyCount);
         Assert.All(minions, m => Assert.Equal((3, 3d), (m.maxHp, m.hp)));
         Play.Seconds(4);
         Assert.False(prey.gameObject.activeSelf);
@@ -314,6 +331,12 @@ public class BattleTests : IDisposable
         Shoot();
         Play.Frames(2);
         Assert.True(shield.hp < 40);
+        // Divided with its shield up, it comes back from the pool unshielded.
+        Play.Seconds(3);
+        Assert.True(shield._isShield);
+        shield.hp = 0;
+        Assert.Same(shield, PoolManager.Instance.GetUnit(PoolManager.PoolType.PoolEnemy, u => u == shield));
+        Assert.False(shield._isShield);
     }
 
     [Fact]
@@ -334,6 +357,16 @@ public class BattleTests : IDisposable
         var hit = Spawn(Constants.EnemyType.EnemyCollision, Enemies.transform.position + new Vector3(0.6f, 0, 0), 50);
         hit.ran = 1;
         var other = Spawn(Constants.EnemyType.EnemyNormal, Enemies.transform.position + new Vector3(0.4f, 0, 0), 50);
+        other.ran = -1;
+        Play.Frames(3);
+        Assert.Equal((1, -1f, 1, 1f), (hit.dir, hit.ran, other.dir, other.ran));
+
+        // Two of the kind bounce off each other too.
+        PoolManager.Instance.SetUnit(hit);
+        PoolManager.Instance.SetUnit(other);
+        hit = Spawn(Constants.EnemyType.EnemyCollision, Enemies.transform.position + new Vector3(0.6f, 0, 0), 50);
+        hit.ran = 1;
+        other = Spawn(Constants.EnemyType.EnemyCollision, Enemies.transform.position + new Vector3(0.4f, 0, 0), 50);
         other.ran = -1;
         Play.Frames(3);
         Assert.Equal((1, -1f, 1, 1f), (hit.dir, hit.ran, other.dir, other.ran));
@@ -388,5 +421,16 @@ public class BattleTests : IDisposable
             Assert.True(e.hp < 100000, $"wingman {w}");
             PoolManager.Instance.SetUnit(e);
         }
+        // A tracked shot that found its target loses it once no enemy is left, and goes back to the pool.
+        AppData.Instance.selectWingman = -1;
+        var last = Spawn(Constants.EnemyType.EnemyNormal, CallPlayer.Instance.transform.position + new Vector3(0, 0, 0.7f), 100000, 4);
+        last.enemySpeed = 0;
+        var shot = (TrackedBullet)PoolManager.Instance.GetUnit(PoolManager.PoolType.PoolBullet, u => ((BaseBullet)u).id == 4);
+        shot.transform.position = CallPlayer.Instance.transform.position;
+        Play.Seconds(0.3f);
+        Assert.Equal(last.transform, shot.Target);
+        PoolManager.Instance.SetUnit(last);
+        Play.Seconds(1);
+        Assert.False(shot.gameObject.activeSelf);
     }
 }

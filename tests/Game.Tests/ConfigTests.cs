@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -21,5 +22,19 @@ public class ConfigTests
         Assert.Equal(20, level.GetBatchInfo(0).enemyHpCount);
         Assert.Equal(10, level.GetBatchInfo(1).enemyHpCount);
         Assert.Equal(new List<float> { 0.5f, 0.5f }, level.GetBatchInfo(1).sizeProbability);
+    }
+
+    [Fact]
+    public void EnemyConfigReadsDottedDecimalsUnderACommaLocale()
+    {
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            var config = ScriptableObject.CreateInstance<EnemyConfig>();
+            config.ReSetData(null, new List<List<string>> { new List<string> { "0", "EnemyNormal", "0", "10", "0.2", "0.4", "1.7" } });
+            Assert.Equal((0.2f, 0.4f, 1.7f), (config.infos[0].speed, config.infos[0].maxSpeed, config.infos[0].size));
+        }
+        finally { CultureInfo.CurrentCulture = culture; }
     }
 }

@@ -141,8 +141,12 @@ public class GuideTests
         Assert.Single(Host.Field<System.Collections.Generic.List<SkillItem>>(game, "items"), i => i.id == 2 && i.gameObject.activeSelf);
         var coins = Host.Field<GameObject>(game, "coinObj").transform.parent;
         int before = coins.childCount;
+        coins.position = new Vector3(Screen.width / 2, Screen.height / 2, 0); // the canvas centres its layers
         for (int i = 0; i < 10; i++) game.CollectCoin(Vector3.zero);
         Assert.True(coins.childCount > before);
+        Vector3 coin = coins.GetChild(coins.childCount - 1).position, at = Camera.main.WorldToScreenPoint(Vector3.zero);
+        Assert.Equal(at.x, coin.x, 2);
+        Assert.Equal(at.y, coin.y, 2);
 
         game.OnBtnListener("PauseBtn");
         var pause = ui.GetDlg<PauseDlg>(Enums.DlgId.DlgPause);
