@@ -222,7 +222,7 @@ public class BaseEnemy : UnitPool
             dir = -1;
         }
         //下超出屏幕(回正)
-        BottomScreenPos = Camera.main.WorldToScreenPoint(transform.position + 0.1f * (size + sizeBuff) * Vector3.forward);
+        BottomScreenPos = Camera.main.WorldToScreenPoint(transform.position + 0.1f * (size + sizeBuff) * Vector3.back);
         if (BottomScreenPos.y < 0)
         {
             transform.localPosition = new Vector3(transform.localPosition.x, 0, -0.6f);
@@ -237,6 +237,7 @@ public class BaseEnemy : UnitPool
             if (!GetComponent<EnemyCure>() && item.GetComponent<EnemyCure>() && hp < maxHp)
             {
                 blood.SetActive(true);
+                break;
             }
             else
             {

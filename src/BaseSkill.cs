@@ -37,7 +37,7 @@ public class BaseSkill : UnitPool
             d = -1;
         }
         
-        BottomScreenPos = Camera.main.WorldToScreenPoint(transform.position+Vector3.down*transform.localScale.y*1);
+        BottomScreenPos = Camera.main.WorldToScreenPoint(transform.position+Vector3.back*transform.localScale.y*1);
         if (BottomScreenPos.y < 0)
         {
             d = 1;

@@ -26,7 +26,7 @@ public class EnemyAutotherapy : BaseEnemy
                 {
                     blood.SetActive(true);
                 }
-                hp += AppData.Instance.curLevel;
+                hp = System.Math.Min(hp + AppData.Instance.curLevel, maxHp);
                 enemyHp.SetHp(hp);
             }
             else

@@ -306,8 +306,8 @@ public class EnemyManager : MonoSingleton<EnemyManager> {
         }
         else {
             if (isBatchFirst) {
-                batchInfo.enemyHpCount += enemyHpCount;
                 enemyHpCount = UnityEngine.Random.Range(Mathf.CeilToInt(planeFire), 3 * (Mathf.CeilToInt(planeFire)));
+                batchInfo.enemyHpCount += enemyHpCount;
                 size = sizeArray[2];
                 isBatchFirst = false;
             }

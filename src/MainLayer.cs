@@ -760,8 +760,8 @@ public class MainLayer : BaseLayer
 
         synthesisPlayerLevel.text = AppData.Instance.playerLevel.ToString();
         synthesisCurLevelExp.text = SetNumGUI(AppData.Instance.curLevelExp);
-        synthesisCurLevelExpSlider.value = (float)AppData.Instance.curLevelExp;
         synthesisCurLevelExpSlider.maxValue = (int)Mathf.Pow(2.2f, (AppData.Instance.playerLevel - 1)) * 6;
+        synthesisCurLevelExpSlider.value = (float)AppData.Instance.curLevelExp;
         synthesisDiamonds.text = SetNumGUI(AppData.Instance.diamonds);
         curDiamonds.text = synthesisDiamonds.text;
         synthesisCurEnergy.text = curEnergy.text;

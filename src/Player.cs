@@ -50,6 +50,7 @@ public class Player : MonoSingleton<Player>
     private float tmpSpeedBuff = 1f; //速度buff缓存
     private float rota;
     private Coroutine takeSkill;
+    private Coroutine takeCoinUp;
     private Coroutine slowPlayer;
     private Coroutine shootingUp;
     private Coroutine firingUp;
@@ -332,12 +333,12 @@ public class Player : MonoSingleton<Player>
 
     public void TakeCoinUp()
     {
-        if (takeSkill != null)
+        if (takeCoinUp != null)
         {
-            StopCoroutine(takeSkill);
-            takeSkill = null;
+            StopCoroutine(takeCoinUp);
+            takeCoinUp = null;
         }
-        takeSkill = StartCoroutine(ITakeCoinUp());
+        takeCoinUp = StartCoroutine(ITakeCoinUp());
     }
 
     IEnumerator ITakeCoinUp()
@@ -368,7 +369,7 @@ public class Player : MonoSingleton<Player>
         yield return new WaitForSeconds(propTime);
         Singleton<DynamicData>.Instance.isGoldCoin = false;
         coinObj.SetActive(Singleton<DynamicData>.Instance.isGoldCoin);
-        Singleton<DynamicData>.Instance.bulletColor = 0;
+        Singleton<DynamicData>.Instance.bulletColor = Singleton<DynamicData>.Instance.bulletColor==3? 2: 0;
     }
 
     public void CallPlayer(float propTime)
@@ -427,7 +428,7 @@ public class Player : MonoSingleton<Player>
         Singleton<DynamicData>.Instance.bulletColor = Singleton<DynamicData>.Instance.bulletColor==1? 3: 2;
         yield return new WaitForSeconds(propTime);
         Singleton<DynamicData>.Instance.fireUp = 0;
-        Singleton<DynamicData>.Instance.bulletColor = 0;
+        Singleton<DynamicData>.Instance.bulletColor = Singleton<DynamicData>.Instance.bulletColor==3? 1: 0;
     }
 
     //复活无敌

@@ -8,7 +8,7 @@ public class TrackedBulletRotate : MonoBehaviour{
     }
  
     void OnDisable(){
-        transform.rotation=new Quaternion(0f,0f,0f,0f);
+        transform.rotation=Quaternion.identity;
         timer = 90;
     }
 }
