@@ -147,6 +147,7 @@ public class TrackedBullet : BaseBullet {
 
     public override void OnRestore() {
 		CurrentVelocity = 0;
+		lifeTime = 0;
 		base.OnRestore();
 	}
 }

@@ -432,5 +432,10 @@ public class BattleTests : IDisposable
         PoolManager.Instance.SetUnit(last);
         Play.Seconds(1);
         Assert.False(shot.gameObject.activeSelf);
+        // Fired again, it takes off anew and finds the next target.
+        last = Spawn(Constants.EnemyType.EnemyNormal, CallPlayer.Instance.transform.position + new Vector3(0, 0, 0.7f), 100000, 4);
+        Assert.Same(shot, PoolManager.Instance.GetUnit(PoolManager.PoolType.PoolBullet, u => u == shot));
+        Play.Seconds(0.3f);
+        Assert.Equal(last.transform, shot.Target);
     }
 }
