@@ -58,6 +58,8 @@ public class TrackedBullet : BaseBullet {
             targetTrans = GetTran();
             if (targetTrans != null) {
                 Target = targetTrans;
+            } else {
+                Target = null;
             }
         }
 
@@ -91,6 +93,7 @@ public class TrackedBullet : BaseBullet {
     
     private Transform GetTran() {
         maxHp = 0;
+        baseEnemy = null;
         enemies = MonoSingleton<EnemyManager>.Instance.GetDisEnemy();
         Debug.Log(enemies.Length);
         if (enemies.Length > 0) {
@@ -144,6 +147,7 @@ public class TrackedBullet : BaseBullet {
 
     public override void OnRestore() {
 		CurrentVelocity = 0;
+		lifeTime = 0;
 		base.OnRestore();
 	}
 }
