@@ -1,5 +1,6 @@
 using LitJson;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class BatchConfig : BaseConfig
@@ -20,7 +21,7 @@ public class BatchConfig : BaseConfig
             {
                 index = int.Parse(data[i][0]),
                 enemyHpCount = int.Parse(data[i][1]),
-                propProbability = float.Parse(data[i][2]),
+                propProbability = float.Parse(data[i][2], CultureInfo.InvariantCulture),
                 intervalTime = new Constants.RandomInfo(data[i][3]),
                 enemySpeed = new Constants.RandomInfo(data[i][4])
             };

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using LitJson;
 public class PlaneConfig : BaseConfig
@@ -19,9 +20,9 @@ public class PlaneConfig : BaseConfig
             {
                 id = int.Parse(data[i][0]),
                 name = data[i][1],
-                speed = float.Parse(data[i][2]),
+                speed = float.Parse(data[i][2], CultureInfo.InvariantCulture),
                 atk = long.Parse(data[i][3]),
-                fireRate = float.Parse(data[i][4]),
+                fireRate = float.Parse(data[i][4], CultureInfo.InvariantCulture),
                 profit = long.Parse(data[i][5]),
                 imgPlane = data[i][7],
                 uiPlane = data[i][8],

@@ -82,8 +82,8 @@ namespace Constants
         public RandomInfo(string cell)
         {
             string[] values = cell.Trim('[', ']', ' ').Split(',');
-            min = float.Parse(values[0]);
-            max = float.Parse(values[values.Length - 1]);
+            min = float.Parse(values[0], System.Globalization.CultureInfo.InvariantCulture);
+            max = float.Parse(values[values.Length - 1], System.Globalization.CultureInfo.InvariantCulture);
         }
     }
 

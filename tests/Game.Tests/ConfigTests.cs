@@ -25,7 +25,7 @@ public class ConfigTests
     }
 
     [Fact]
-    public void EnemyConfigReadsDottedDecimalsUnderACommaLocale()
+    public void ConfigsReadDottedDecimalsUnderACommaLocale()
     {
         var culture = CultureInfo.CurrentCulture;
         CultureInfo.CurrentCulture = new CultureInfo("de-DE");
@@ -34,6 +34,9 @@ public class ConfigTests
             var config = ScriptableObject.CreateInstance<EnemyConfig>();
             config.ReSetData(null, new List<List<string>> { new List<string> { "0", "EnemyNormal", "0", "10", "0.2", "0.4", "1.7" } });
             Assert.Equal((0.2f, 0.4f, 1.7f), (config.infos[0].speed, config.infos[0].maxSpeed, config.infos[0].size));
+            var batch = ScriptableObject.CreateInstance<BatchConfig>();
+            batch.ReSetData(null, new List<List<string>> { new List<string> { "1", "10", "0.1", "[1,2]", "[3,4]", "[0.5,0.5]" } });
+            Assert.Equal((0.1f, 0.5f), (batch.infos[0].propProbability, batch.infos[0].sizeProbability[0]));
         }
         finally { CultureInfo.CurrentCulture = culture; }
     }
