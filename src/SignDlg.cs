@@ -18,7 +18,7 @@ public class DailyItem : MonoBehaviour
 
     public void OnShow(DailyInfo info)
     {
-        if(AppData.Instance.lastDailyDay == Utils.today.Day)//今天签到过)
+        if(AppData.Instance.lastDailyDay == Utils.today.DayOfYear)//今天签到过)
         {
             if (info.index <= AppData.Instance.lastDailyAwardIndex)
             {
@@ -31,16 +31,15 @@ public class DailyItem : MonoBehaviour
                 select.SetActive(false);
             }
         }
-        else if (AppData.Instance.lastDailyDay == Utils.today.Day - 1 || AppData.Instance.lastDailyDay == Utils.today.Day + 30|| AppData.Instance.lastDailyDay == Utils.today.Day + 29)//昨天签到过
+        else if (AppData.Instance.lastDailyDay == Utils.today.AddDays(-1).DayOfYear)//昨天签到过
         {
-            if(info.index < AppData.Instance.lastDailyAwardIndex)
+            int last = AppData.Instance.lastDailyAwardIndex % 7;//满7天后从第1天重新开始
+            if(info.index <= last)
             {
                 mask.SetActive(true);
-                select.SetActive(true);
-
-                AppData.Instance.isSignDot = true;//有签到红点 
+                select.SetActive(false);
             }
-            else if (info.index > AppData.Instance.lastDailyAwardIndex)
+            else if (info.index > last + 1)
             {
                 mask.SetActive(false);
                 select.SetActive(false);
@@ -48,7 +47,9 @@ public class DailyItem : MonoBehaviour
             else
             {
                 mask.SetActive(false);
-                select.SetActive(false);
+                select.SetActive(true);
+
+                AppData.Instance.isSignDot = true;//有签到红点 
             }
         }
         else//大于一天
@@ -152,7 +153,7 @@ public class SignDlg : BaseDlg
             items[i].OnShow(infos[i]);
         }
 
-        if (AppData.Instance.lastDailyDay == Utils.today.Day)
+        if (AppData.Instance.lastDailyDay == Utils.today.DayOfYear)
         {
             HideBtn();
         }
@@ -224,8 +225,8 @@ public class SignDlg : BaseDlg
                     {
                         AppData.Instance.videoCount--;
                         SDKTool.Instance.UMStatistics(23, "签到页面双倍签到点击次数");
-                        AppData.Instance.lastDailyDay = Utils.today.Day;
-                        AppData.Instance.lastDailyAwardIndex++;
+                        AppData.Instance.lastDailyDay = Utils.today.DayOfYear;
+                        AppData.Instance.lastDailyAwardIndex = AppData.Instance.lastDailyAwardIndex % 7 + 1;
                         isDouble = true;
 
                         ChestOpen();
@@ -244,8 +245,8 @@ public class SignDlg : BaseDlg
                 else
                 {
                     SDKTool.Instance.UMStatistics(22, "签到页面普通签到点击次数");
-                    AppData.Instance.lastDailyDay = Utils.today.Day;
-                    AppData.Instance.lastDailyAwardIndex++;
+                    AppData.Instance.lastDailyDay = Utils.today.DayOfYear;
+                    AppData.Instance.lastDailyAwardIndex = AppData.Instance.lastDailyAwardIndex % 7 + 1;
 
                     ChestOpen();
                     AppData.Instance.isSignDot = false;//取消签到红点

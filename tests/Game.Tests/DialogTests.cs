@@ -35,21 +35,37 @@ public class DialogTests
         Assert.False(Host.Field<GameObject>(sign, "doubleBtn").GetComponent<Button>().interactable);
 
         // The next day: day 2 doubled by the video.
-        data.lastDailyDay = Utils.today.AddDays(-1).Day;
+        data.lastDailyDay = Utils.today.AddDays(-1).DayOfYear;
         main.OnBtnListener(Play.Btn("SignBtn"));
         Assert.True(Host.Field<GameObject>(sign, "doubleBtn").GetComponent<Button>().interactable);
         sign.OnBtnListener(Play.Btn("DoubleBtn"));
         Play.Seconds(3);
         Assert.Equal(d + 20 + 60, data.diamonds, 3);
         Assert.Equal(2, data.dailyCount);
-        Assert.Equal(Utils.today.Day, data.lastDailyDay);
+        Assert.Equal(Utils.today.DayOfYear, data.lastDailyDay);
 
         // Day 3 signed the plain way pays the plain table again.
-        data.lastDailyDay = Utils.today.AddDays(-1).Day;
+        data.lastDailyDay = Utils.today.AddDays(-1).DayOfYear;
         main.OnBtnListener(Play.Btn("SignBtn"));
         sign.OnBtnListener(Play.Btn("SignBtn"));
         Play.Seconds(3);
         Assert.Equal(d + 20 + 60 + 40, data.diamonds, 3);
+
+        // Each next day shows the claimed days masked and today's highlighted, with the red dot; after day 7 a new week.
+        var items = Host.Field<System.Collections.Generic.List<DailyItem>>(sign, "items");
+        for (int day = 4; day <= 8; day++)
+        {
+            data.lastDailyDay = Utils.today.AddDays(-1).DayOfYear;
+            data.isSignDot = false;
+            main.OnBtnListener(Play.Btn("SignBtn"));
+            Assert.True(data.isSignDot);
+            Assert.True(Host.Field<GameObject>(items[(day - 1) % 7], "select").activeSelf);
+            Assert.Equal((day - 1) % 7, items.Count(i => Host.Field<GameObject>(i, "mask").activeSelf));
+            sign.OnBtnListener(Play.Btn("SignBtn"));
+            Play.Seconds(3);
+        }
+        Assert.Equal(d + 20 + 60 + 40 + 50 + 60 + 70 + 80 + 20, data.diamonds, 3);
+        Assert.Equal(1, data.lastDailyAwardIndex);
     }
     [Fact]
     public void TurntableSpendsTicketsPaysPrizesMultipliesAfterTheBoxVideoAndSellsTicketsForAVideo()
