@@ -166,6 +166,8 @@ public class EnergyDlg : BaseDlg
 
             SDKTool.Instance.UMStatistics(8, "消耗红钻兑换体力次数");
 
+            tempdiamonds = Math.Min(tempdiamonds, Math.Ceiling((80 - AppData.Instance.curEnergy) / 5d));//只扣补满体力所需的钻石
+            tempEnergy = tempdiamonds * 5;
             AppData.Instance.diamonds -= tempdiamonds;
 
             AppData.Instance.curEnergy += (int)tempEnergy;

@@ -66,6 +66,7 @@ public class EnergyUpDlg : BaseDlg
             {
                 AppData.Instance.energyAdCount += 1;
                 AppData.Instance.curEnergy += 20;
+                curAdCount.text = "(" + AppData.Instance.energyAdCount + "/5)";
                 SDKTool.Instance.UMStatistics(45, "体力不足时点击视频次数");
             });
         }

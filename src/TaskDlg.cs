@@ -133,17 +133,15 @@ public class TaskDlg : BaseDlg
                         
                     long todayProfit = AppData.Instance.averageProfit * 3600 * 2;
                     
+                    btn.transform.GetComponent<Image>().raycastTarget = false;
                     CollectCoin(coinObj, Vector3.zero, coinImg.gameObject, 10, todayProfit);
                 }
                 else
                 {
                     MonoSingleton<UIMgr>.Instance.ShowDlg(Enums.DlgId.DlgNotice, "4");
                 }
-                
-                btn.transform.GetComponent<Image>().raycastTarget = false;
                 break;
             case "AdRewardBtn":
-                btn.transform.GetComponent<Image>().raycastTarget = false;
                 if (!SDKTool.Instance.isVideo)
                 {
                     if (AppData.Instance.diamonds >= 12)
@@ -154,8 +152,9 @@ public class TaskDlg : BaseDlg
                     
                         diamonds.text = SetNumGUI(AppData.Instance.diamonds); 
                         
-                        long todayProfit = AppData.Instance.averageProfit * 3600 * 2;
+                        long todayProfit = AppData.Instance.averageProfit * 3600;
                     
+                        btn.transform.GetComponent<Image>().raycastTarget = false;
                         CollectCoin(coinObj, Vector3.zero, coinImg.gameObject, 10, todayProfit);
                     }
                     else
@@ -183,6 +182,7 @@ public class TaskDlg : BaseDlg
                     
                             long todayProfit = AppData.Instance.averageProfit * 3600;
                 
+                            btn.transform.GetComponent<Image>().raycastTarget = false;
                             CollectCoin(coinObj, Vector3.zero, coinImg.gameObject, 10, todayProfit);
                         }
                         else

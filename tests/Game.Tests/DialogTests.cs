@@ -153,6 +153,14 @@ public class DialogTests
         dlg.OnBtnListener(Btn("RewardBtn"));
         Assert.Equal(19, data.diamonds);
         Assert.True(Play.Dlg<NoticeDlg>(Enums.DlgId.DlgNotice).gameObject.activeSelf);
+
+        // Without videos the one-hour button sells one hour of income for 12 diamonds.
+        SDKTool.Instance.isVideo = false;
+        data.diamonds = 12;
+        dlg.OnBtnListener(Btn("AdRewardBtn"));
+        Play.Seconds(2);
+        Assert.Equal(0, data.diamonds);
+        Assert.Equal(coins + 5 * 7200 + 5 * 3600, data.coinCount);
     }
     [Fact]
     public void TwoPlayersLogInAndTheRankShowsBothInOrderWithTheirOwnPlaceForBothTogglesAndEmptiesWhenTheServerIsDown()

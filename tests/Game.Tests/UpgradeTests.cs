@@ -172,6 +172,14 @@ public class UpgradeTests
         Assert.Equal(0, data.diamonds);
         Assert.Equal(65, data.curEnergy);
 
+        // Near the cap only the diamonds needed to fill up to 80 are spent.
+        data.diamonds = 5;
+        data.curEnergy = 72;
+        main.OnBtnListener(Play.Btn("AddEnergyBtn"));
+        for (int i = 0; i < 4; i++) dlg.OnBtnListener("UpBtn");
+        dlg.OnBtnListener("ExchangeBtn");
+        Assert.Equal((3d, 80), (data.diamonds, data.curEnergy));
+
         data.curEnergy = 20;
         main.OnBtnListener(Play.Btn("AdEnergyBtn"));
         var up = Play.Dlg<EnergyUpDlg>(DlgId.DlgEnergyUp);
