@@ -21,10 +21,10 @@ public class GetCoinDlg : BaseDlg
                 OnHide();
                 break;
             case "OfflineBtn":
-                obj.transform.GetComponent<Image>().raycastTarget = false;
                 //钻石领取离线现在
                 if (AppData.Instance.diamonds >= 20)
                 {
+                    obj.transform.GetComponent<Image>().raycastTarget = false;
                     SDKTool.Instance.UMStatistics(28, "立即获得2小时收益点击次数");
                     AppData.Instance.diamonds -= 20;
                     long coin = AppData.Instance.averageProfit * 3600 * 2;

@@ -348,7 +348,7 @@ public class TurntableDlg : BaseDlg
         switch (index)
         {
             case 0:
-                temProfit = ((int)AverageProfit()) * 60;
+                temProfit = ((long)AverageProfit()) * 60;
                 if (lastIndex == 2 && AppData.Instance.isTurntableDouble)
                 {
                     temProfit = temProfit * 3;
@@ -363,7 +363,7 @@ public class TurntableDlg : BaseDlg
                 coin.text = SetNumGUI(temProfit);
                 break;
             case 1:
-                temProfit = ((int)AverageProfit()) * 360;
+                temProfit = ((long)AverageProfit()) * 360;
                 if (lastIndex == 2 && AppData.Instance.isTurntableDouble)
                 {
                     temProfit = temProfit * 3;
@@ -391,7 +391,7 @@ public class TurntableDlg : BaseDlg
                 adFreeBtn.SetActive(true);
                 break;
             case 3:
-                temProfit = ((int)AverageProfit()) * 1800;
+                temProfit = ((long)AverageProfit()) * 1800;
                 if (lastIndex == 2 && AppData.Instance.isTurntableDouble)
                 {
                     temProfit = temProfit * 3;

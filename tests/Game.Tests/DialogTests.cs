@@ -115,6 +115,12 @@ public class DialogTests
         Assert.Equal(5, data.gratisCount);
         Assert.Equal("5", Host.Field<Text>(dlg, "second").text);
         Assert.Contains("hideAd Banner 1", SDKController.Calls);
+
+        // A high-level plane earns over 1.2 million a second: half an hour of it is counted in long.
+        data.airIds[1] = 20;
+        Host.Set(dlg, "index", 3);
+        typeof(TurntableDlg).GetMethod("ShowReward", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(dlg, null);
+        Assert.Equal(1800 * (long)dlg.AverageProfit(), Host.Field<long>(dlg, "temProfit"));
     }
     [Fact]
     public void AchievementRowsBecomeClaimableFromMergeCountsAndPayDiamondsOnce()
