@@ -254,6 +254,10 @@ public class TaskItem : MonoBehaviour
         rewardBtn.raycastTarget = false;
         if (_info.type == 0)
         {
+            CollectCoin(coinObj, Vector3.zero, coinImg.gameObject, 10, 10);
+        }
+        else
+        {
             CollectCoin(diamondsObj, Vector3.zero, diamondsImg.gameObject, 10, 10);
         }
     }
@@ -262,6 +266,7 @@ public class TaskItem : MonoBehaviour
     {
         float num = 0;
         float aveAngle = (2 * Mathf.PI) / (float)count;//获取平均值
+        int arrived = 0;//已到达的数量，最后一个到达时发放奖励
         for (int i = 0; i < count; i++)
         {
             GameObject go = Instantiate(collectObj, collectObj.transform.parent);
@@ -294,13 +299,14 @@ public class TaskItem : MonoBehaviour
                 }
                 
                 Destroy(go);
-                if (_info.type == 0)
+                arrived++;
+                if (arrived == count && _info.type == 0)
                 {
                     AppData.Instance.coinCount += _info.reward;
                 }
-                else
+                else if (arrived == count)
                 {
-                    AppData.Instance.coinCount += _info.reward;
+                    AppData.Instance.diamonds += _info.reward;
                 }
                 
                 

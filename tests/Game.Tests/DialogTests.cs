@@ -167,6 +167,19 @@ public class DialogTests
         Play.Seconds(2);
         Assert.Equal(0, data.diamonds);
         Assert.Equal(coins + 5 * 7200 + 5 * 3600, data.coinCount);
+
+        // A task row pays its reward once: coins for a coin task (type 0), diamonds for the daily tasks.
+        var task = Host.Make<TaskItem>("TaskItem", dlg.transform);
+        task.OnShow(new Constants.TaskInfo { taskId = 9, taskTip = "", reward = 500, type = 0 });
+        data.quickRate = 0; // the hangar's idle income paused
+        coins = data.coinCount;
+        task.OnBtnListener();
+        Play.Seconds(2);
+        Assert.Equal(coins + 500, data.coinCount);
+        task.OnShow(ConfigManager.Instance.taskConfig.infos[0]);
+        task.OnBtnListener();
+        Play.Seconds(2);
+        Assert.Equal((double)ConfigManager.Instance.taskConfig.infos[0].reward, data.diamonds);
     }
     [Fact]
     public void TwoPlayersLogInAndTheRankShowsBothInOrderWithTheirOwnPlaceForBothTogglesAndEmptiesWhenTheServerIsDown()
