@@ -331,9 +331,9 @@ public class TurntableDlg : BaseDlg
         {
             for (int i = 0; i < curPlaneIds.Count; i++)
             {
-                tempProfit = (tempProfit + ((int)((Mathf.Pow(2, curPlaneIds[i] - 1) * 25.0f) * AppData.Instance.planeProfitRate / ((50.4f / (float)(curPlaneIds[i] + 8.6f)) + 1.0f))));
+                tempProfit = (tempProfit + ((long)((Mathf.Pow(2, curPlaneIds[i] - 1) * 25.0f) * AppData.Instance.planeProfitRate / ((50.4f / (float)(curPlaneIds[i] + 8.6f)) + 1.0f))));
             }
-            AppData.Instance.averageProfit = (int)tempProfit;
+            AppData.Instance.averageProfit = (long)tempProfit;
         }
         return tempProfit;
     }

@@ -121,6 +121,8 @@ public class DialogTests
         Host.Set(dlg, "index", 3);
         typeof(TurntableDlg).GetMethod("ShowReward", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(dlg, null);
         Assert.Equal(1800 * (long)dlg.AverageProfit(), Host.Field<long>(dlg, "temProfit"));
+        data.airIds[1] = 30; // the top plane alone earns about 5.8 billion a second
+        Assert.InRange(dlg.AverageProfit(), 5.8e9f, 5.9e9f);
     }
     [Fact]
     public void AchievementRowsBecomeClaimableFromMergeCountsAndPayDiamondsOnce()
