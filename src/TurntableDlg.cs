@@ -331,9 +331,9 @@ public class TurntableDlg : BaseDlg
         {
             for (int i = 0; i < curPlaneIds.Count; i++)
             {
-                tempProfit = (tempProfit + ((int)((Mathf.Pow(2, curPlaneIds[i] - 1) * 25.0f) * AppData.Instance.planeProfitRate / ((50.4f / (float)(curPlaneIds[i] + 8.6f)) + 1.0f))));
+                tempProfit = (tempProfit + ((long)((Mathf.Pow(2, curPlaneIds[i] - 1) * 25.0f) * AppData.Instance.planeProfitRate / ((50.4f / (float)(curPlaneIds[i] + 8.6f)) + 1.0f))));
             }
-            AppData.Instance.averageProfit = (int)tempProfit;
+            AppData.Instance.averageProfit = (long)tempProfit;
         }
         return tempProfit;
     }
@@ -348,7 +348,7 @@ public class TurntableDlg : BaseDlg
         switch (index)
         {
             case 0:
-                temProfit = ((int)AverageProfit()) * 60;
+                temProfit = ((long)AverageProfit()) * 60;
                 if (lastIndex == 2 && AppData.Instance.isTurntableDouble)
                 {
                     temProfit = temProfit * 3;
@@ -363,7 +363,7 @@ public class TurntableDlg : BaseDlg
                 coin.text = SetNumGUI(temProfit);
                 break;
             case 1:
-                temProfit = ((int)AverageProfit()) * 360;
+                temProfit = ((long)AverageProfit()) * 360;
                 if (lastIndex == 2 && AppData.Instance.isTurntableDouble)
                 {
                     temProfit = temProfit * 3;
@@ -391,7 +391,7 @@ public class TurntableDlg : BaseDlg
                 adFreeBtn.SetActive(true);
                 break;
             case 3:
-                temProfit = ((int)AverageProfit()) * 1800;
+                temProfit = ((long)AverageProfit()) * 1800;
                 if (lastIndex == 2 && AppData.Instance.isTurntableDouble)
                 {
                     temProfit = temProfit * 3;

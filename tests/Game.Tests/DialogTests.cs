@@ -35,21 +35,37 @@ public class DialogTests
         Assert.False(Host.Field<GameObject>(sign, "doubleBtn").GetComponent<Button>().interactable);
 
         // The next day: day 2 doubled by the video.
-        data.lastDailyDay = Utils.today.AddDays(-1).Day;
+        data.lastDailyDay = Utils.today.AddDays(-1).DayOfYear;
         main.OnBtnListener(Play.Btn("SignBtn"));
         Assert.True(Host.Field<GameObject>(sign, "doubleBtn").GetComponent<Button>().interactable);
         sign.OnBtnListener(Play.Btn("DoubleBtn"));
         Play.Seconds(3);
         Assert.Equal(d + 20 + 60, data.diamonds, 3);
         Assert.Equal(2, data.dailyCount);
-        Assert.Equal(Utils.today.Day, data.lastDailyDay);
+        Assert.Equal(Utils.today.DayOfYear, data.lastDailyDay);
 
         // Day 3 signed the plain way pays the plain table again.
-        data.lastDailyDay = Utils.today.AddDays(-1).Day;
+        data.lastDailyDay = Utils.today.AddDays(-1).DayOfYear;
         main.OnBtnListener(Play.Btn("SignBtn"));
         sign.OnBtnListener(Play.Btn("SignBtn"));
         Play.Seconds(3);
         Assert.Equal(d + 20 + 60 + 40, data.diamonds, 3);
+
+        // Each next day shows the claimed days masked and today's highlighted, with the red dot; after day 7 a new week.
+        var items = Host.Field<System.Collections.Generic.List<DailyItem>>(sign, "items");
+        for (int day = 4; day <= 8; day++)
+        {
+            data.lastDailyDay = Utils.today.AddDays(-1).DayOfYear;
+            data.isSignDot = false;
+            main.OnBtnListener(Play.Btn("SignBtn"));
+            Assert.True(data.isSignDot);
+            Assert.True(Host.Field<GameObject>(items[(day - 1) % 7], "select").activeSelf);
+            Assert.Equal((day - 1) % 7, items.Count(i => Host.Field<GameObject>(i, "mask").activeSelf));
+            sign.OnBtnListener(Play.Btn("SignBtn"));
+            Play.Seconds(3);
+        }
+        Assert.Equal(d + 20 + 60 + 40 + 50 + 60 + 70 + 80 + 20, data.diamonds, 3);
+        Assert.Equal(1, data.lastDailyAwardIndex);
     }
     [Fact]
     public void TurntableSpendsTicketsPaysPrizesMultipliesAfterTheBoxVideoAndSellsTicketsForAVideo()
@@ -99,6 +115,14 @@ public class DialogTests
         Assert.Equal(5, data.gratisCount);
         Assert.Equal("5", Host.Field<Text>(dlg, "second").text);
         Assert.Contains("hideAd Banner 1", SDKController.Calls);
+
+        // A high-level plane earns over 1.2 million a second: half an hour of it is counted in long.
+        data.airIds[1] = 20;
+        Host.Set(dlg, "index", 3);
+        typeof(TurntableDlg).GetMethod("ShowReward", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(dlg, null);
+        Assert.Equal(1800 * (long)dlg.AverageProfit(), Host.Field<long>(dlg, "temProfit"));
+        data.airIds[1] = 30; // the top plane alone earns about 5.8 billion a second
+        Assert.InRange(dlg.AverageProfit(), 5.8e9f, 5.9e9f);
     }
     [Fact]
     public void AchievementRowsBecomeClaimableFromMergeCountsAndPayDiamondsOnce()
@@ -137,6 +161,27 @@ public class DialogTests
         dlg.OnBtnListener(Btn("RewardBtn"));
         Assert.Equal(19, data.diamonds);
         Assert.True(Play.Dlg<NoticeDlg>(Enums.DlgId.DlgNotice).gameObject.activeSelf);
+
+        // Without videos the one-hour button sells one hour of income for 12 diamonds.
+        SDKTool.Instance.isVideo = false;
+        data.diamonds = 12;
+        dlg.OnBtnListener(Btn("AdRewardBtn"));
+        Play.Seconds(2);
+        Assert.Equal(0, data.diamonds);
+        Assert.Equal(coins + 5 * 7200 + 5 * 3600, data.coinCount);
+
+        // A task row pays its reward once: coins for a coin task (type 0), diamonds for the daily tasks.
+        var task = Host.Make<TaskItem>("TaskItem", dlg.transform);
+        task.OnShow(new Constants.TaskInfo { taskId = 9, taskTip = "", reward = 500, type = 0 });
+        data.quickRate = 0; // the hangar's idle income paused
+        coins = data.coinCount;
+        task.OnBtnListener();
+        Play.Seconds(2);
+        Assert.Equal(coins + 500, data.coinCount);
+        task.OnShow(ConfigManager.Instance.taskConfig.infos[0]);
+        task.OnBtnListener();
+        Play.Seconds(2);
+        Assert.Equal((double)ConfigManager.Instance.taskConfig.infos[0].reward, data.diamonds);
     }
     [Fact]
     public void TwoPlayersLogInAndTheRankShowsBothInOrderWithTheirOwnPlaceForBothTogglesAndEmptiesWhenTheServerIsDown()
