@@ -205,7 +205,7 @@ public class DragOnPic : BaseImage, IBeginDragHandler, IDragHandler, IEndDragHan
             transform.gameObject.SetActive(false);
             Destroy(this);
             coinValue = AppData.Instance.coinRatesDic[id];
-            MonoSingleton<UIMgr>.Instance.GetLayer<MainLayer>(Enums.LayerId.LayerMain).DelAreaPlane((int)(Mathf.Pow(3.1f, id - 2) * 1600 * Mathf.Pow((id > 1 ? 1.175f : 1.07f), coinValue) * 0.02f));
+            MonoSingleton<UIMgr>.Instance.GetLayer<MainLayer>(Enums.LayerId.LayerMain).DelAreaPlane((long)(Mathf.Pow(3.1f, id - 2) * 1600 * Mathf.Pow((id > 1 ? 1.175f : 1.07f), coinValue) * 0.02f));
         }
         else if (target.tag == "AirportMain")
         {

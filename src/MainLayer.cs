@@ -804,9 +804,9 @@ public class MainLayer : BaseLayer
 
             for (int i = 0; i < airIds.Count; i++)
             {
-                profit += (int)(System.Math.Pow(2, airIds[i] - 1) * 25 * AppData.Instance.planeProfitRate / (50.4f / (airIds[i] + 8.6f) + 1));
+                profit += (long)(System.Math.Pow(2, airIds[i] - 1) * 25 * AppData.Instance.planeProfitRate / (50.4f / (airIds[i] + 8.6f) + 1));
             }
-            AppData.Instance.averageProfit = (int)profit;
+            AppData.Instance.averageProfit = (long)profit;
         }
     }
 
@@ -2038,7 +2038,7 @@ public class MainLayer : BaseLayer
         boss.SetActive(false);
     }
 
-    public void DelAreaPlane(int coin)
+    public void DelAreaPlane(long coin)
     {
         if (delAreaPlane != null)
         {
@@ -2048,7 +2048,7 @@ public class MainLayer : BaseLayer
         delAreaPlane = StartCoroutine(IDelAreaPlane(coin));
     }
 
-    private IEnumerator IDelAreaPlane(int coin)
+    private IEnumerator IDelAreaPlane(long coin)
     {
         yield return new WaitForSeconds(0.5f);
         CollectCoin(delArea.transform.localPosition, 10, (double)coin);

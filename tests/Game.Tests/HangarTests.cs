@@ -141,6 +141,11 @@ public class HangarTests
         Assert.Equal(new[] { 1, -1, 30, 30 }, Board);
         Saved();
         Assert.True(top.GetComponent<CanvasGroup>().blocksRaycasts);
+        // A top-level plane sells for more than the int range.
+        coins = d.coinCount;
+        Drag(top, Host.Field<GameObject>(main, "delArea"));
+        Play.Seconds(3);
+        Assert.True(d.coinCount - coins > int.MaxValue);
     }
 
     [Fact]
@@ -195,6 +200,9 @@ public class HangarTests
         coins = d.coinCount;
         for (int i = 0; i < 200 && d.coinCount == coins; i++) Play.Frames(1);
         Assert.Equal(coins + Math.Pow(2, 29) * 25 * 5, d.coinCount);
+        AirportManager.Instance.SaveAirInfo();
+        main.OnRefresh();
+        Assert.True(d.averageProfit > int.MaxValue);
     }
 
     [Fact]
