@@ -1579,7 +1579,7 @@ public class MainLayer : BaseLayer
             //离线时间内的钱
             if (AppData.Instance.outTime != 0)
             {
-                AppData.Instance.everyDayCoin += (long)((int)(Utils.GetDateTime(DateTime.Now) - AppData.Instance.outTime) * AppData.Instance.GetCoinDailyAttribute()[CoinDailyAttribute.AttributeDailyIncome].value * 0.01f);
+                AppData.Instance.everyDayCoin += (long)((int)AppData.Instance.outSpanTime * AppData.Instance.GetCoinDailyAttribute()[CoinDailyAttribute.AttributeDailyIncome].value * 0.01f);
             }
             OnRefresh();
         }

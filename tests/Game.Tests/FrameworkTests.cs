@@ -73,9 +73,12 @@ public class FrameworkTests
         json = PlayerPrefs.GetString("AppData");
         outTime = long.Parse(Regex.Match(json, "\"outTime\":(\\d+)").Groups[1].Value);
         PlayerPrefs.SetString("AppData", json.Replace("\"outTime\":" + outTime, "\"outTime\":" + (outTime + 3600)));
+        double daily = AppData.Instance.everyDayCoin;
         Play.Boot(dir);
         Assert.Equal(20, AppData.Instance.curEnergy);
         Assert.True(AppData.Instance.totalTime >= 0);
+        Play.UntilMain();
+        Assert.Equal(daily, AppData.Instance.everyDayCoin);
     }
 
     [Fact]
