@@ -162,9 +162,9 @@ public class RankDlg : BaseDlg
 
         Net.UpLoadSelfRankRequest upLoadSelfRankRequest = new Net.UpLoadSelfRankRequest();
         upLoadSelfRankRequest.deviceID = AppData.Instance.id;
-        // Coins are sent as text from coinCount.ToString(), while score is curLevel; RankItem
-        // parses coin back with double.Parse.
-        upLoadSelfRankRequest.coin = AppData.Instance.coinCount.ToString();
+        // Coins are sent as text with a dot for decimals, while score is curLevel; RankItem
+        // parses coin back with double.Parse the same way.
+        upLoadSelfRankRequest.coin = AppData.Instance.coinCount.ToString(System.Globalization.CultureInfo.InvariantCulture);
         upLoadSelfRankRequest.score = AppData.Instance.curLevel;
         upLoadSelfRankRequest.type = _type;
         upLoadSelfRankRequest.language = LocalizationManager.Instance.isEnglish == true ? 0 : 1;

@@ -73,8 +73,8 @@ public class RankItem : MonoBehaviour
         headImg.sprite = ResourceManager.Instance.GetResource<Sprite>(_info.avatarUrl);
         nickName.text = SetName(_info.nickName);
         // Coin arrives as text and goes through double.Parse, which throws if it is not a number
-        // in the current culture; score is used as a number directly.
-        record.text = _type == 0 ? SetNumGUI(double.Parse(_info.coin)) : SetNumGUI(_info.score);
+        // with a dot for decimals; score is used as a number directly.
+        record.text = _type == 0 ? SetNumGUI(double.Parse(_info.coin, System.Globalization.CultureInfo.InvariantCulture)) : SetNumGUI(_info.score);
     }
 
     /// <summary>
