@@ -317,6 +317,7 @@ public class GuidePlaneSelect : BaseGuide
     public GameObject target;
     [SerializeField] private GameObject tip;
     private GameObject lastTargetRoot;
+    private UnityAction<bool> toggleListener;
 
     public override void OnEnable()
     {
@@ -339,6 +340,10 @@ public class GuidePlaneSelect : BaseGuide
         if (target.GetComponent<Button>() != null)
         {
             target.GetComponent<Button>().onClick.RemoveListener(OnClickListener);
+        }
+        if (target.GetComponent<Toggle>() != null)
+        {
+            target.GetComponent<Toggle>().onValueChanged.RemoveListener(toggleListener);
         }
 
         base.Disable();
@@ -391,10 +396,11 @@ public class GuidePlaneSelect : BaseGuide
         tip.GetComponent<RectTransform>().anchoredPosition = new Vector3(-36, 392, 0);
         if (target.GetComponent<Toggle>() != null)
         {
-            target.GetComponent<Toggle>().onValueChanged.AddListener(value =>
+            toggleListener = value =>
             {
                 OnToggleClick(target.GetComponent<Toggle>(), value);
-            });
+            };
+            target.GetComponent<Toggle>().onValueChanged.AddListener(toggleListener);
         }
     }
 }
