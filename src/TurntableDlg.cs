@@ -666,9 +666,9 @@ public class TurntableDlg : BaseDlg
                 }
                 Destroy(temp);
                 if (typeCoin == 1)
-                    AppData.Instance.coinCount += coin / count;
+                    AppData.Instance.coinCount += (double)coin / count;
                 else
-                    AppData.Instance.sliderCoin += coin / count;
+                    AppData.Instance.sliderCoin += (double)coin / count;
 
                 MonoSingleton<SoundManager>.Instance.Play(Enums.SoundId.SoundCoin, false, null, -1);
 
