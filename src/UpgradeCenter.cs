@@ -3,8 +3,9 @@
  * and only the chosen panel stays active. Choosing a tab through either SetSelect overload moves
  * the player forward, hides the main layer's slider tip, fires first-time guide events, swaps
  * panels and hides that tab's arrow; HideUpgrade reverses this and forgets the chosen tab.
- * lastSelect records the chosen tab, and SetParam relies on it to find the panel to update. The wingman tab, expected at index 1 of
- * infos, stays non-interactable behind a lock until the current level passes 5.
+ * lastSelect records the chosen tab, and SetParam relies on it to find the panel to update. The
+ * wingman tab, expected at index 1 of infos, stays non-interactable behind a lock until the
+ * current level passes 5.
  */
 using UnityEngine;
 using Enums;

@@ -1,6 +1,6 @@
 /*
- * Shows the level-up reward dialog. OnShow raises the canvas sorting order, hides the double
- * button when no video ad is available, logs a view statistic, schedules LoadAirPort and fills the
+ * Shows the level-up reward dialog. OnShow raises the canvas sorting order, shows the double
+ * button only when a video ad is available, logs a view statistic, schedules LoadAirPort and fills the
  * texts through OnRefresh. Below player level 10 only diamonds are offered and an airport slot is
  * added; from level 10 coins are offered as well. Every button path ends in OnHide, which lowers
  * the sorting order again and refreshes MainLayer. SetNumGUI shortens large amounts to a number
