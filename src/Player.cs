@@ -42,7 +42,7 @@ public class Player : MonoSingleton<Player>
     private Vector3 dir = Vector3.zero;
     private Vector2 playerPoint = Vector2.zero;
     private float elapse = 1f;
-    private float temer = 0;
+    private float trackTimer = 0;
     private float tmpSpeed = 1;
     private float speedBuff = 1f;
     private float skillSpeedBuff = 1f;
@@ -71,10 +71,10 @@ public class Player : MonoSingleton<Player>
         pos = transform.position;
 
         
-        temer += Time.deltaTime;
-        if (temer > 1f && MonoSingleton<EnemyManager>.Instance.enemyCount>0)
+        trackTimer += Time.deltaTime;
+        if (trackTimer > 1f && MonoSingleton<EnemyManager>.Instance.enemyCount>0)
         {
-            temer = 0;
+            trackTimer = 0;
             Track();
         }
 
@@ -140,26 +140,26 @@ public class Player : MonoSingleton<Player>
             {
                 offset = transform.position - hitInfo.point;
             }
-            Vector2 tmpP = Camera.main.WorldToScreenPoint(hitInfo.point+offset);
-            if (tmpP.x < 0)
+            Vector2 screenPoint = Camera.main.WorldToScreenPoint(hitInfo.point+offset);
+            if (screenPoint.x < 0)
             {
-                tmpP.x = 0;
+                screenPoint.x = 0;
                 return;
             }
-            else if (tmpP.x > Screen.width)
+            else if (screenPoint.x > Screen.width)
             {
-                tmpP.x = Screen.width;
+                screenPoint.x = Screen.width;
                 return;
             }
-            else if (tmpP.y < 0)
+            else if (screenPoint.y < 0)
             {
-                tmpP.y = 0;
+                screenPoint.y = 0;
                 return;
 
             }
-            else if (tmpP.y > Screen.height)
+            else if (screenPoint.y > Screen.height)
             {
-                tmpP.y = Screen.height;
+                screenPoint.y = Screen.height;
                 return;
 
             }
@@ -176,19 +176,19 @@ public class Player : MonoSingleton<Player>
                 transform.Translate(dir * tmpSpeed * Time.deltaTime * speedBuff*skillSpeedBuff);
             }
 
-            tmpMovS.Enqueue(lastPos.x);
-            if (tmpMovS.Count > 20)
+            recentMoveX.Enqueue(lastPos.x);
+            if (recentMoveX.Count > 20)
             {
-                tmpMovS.Dequeue();
+                recentMoveX.Dequeue();
             }
 
-            float tmpSum = 0;
-            foreach (var item in tmpMovS)
+            float moveSum = 0;
+            foreach (var item in recentMoveX)
             {
-                tmpSum += item;
+                moveSum += item;
             }
                                              
-            rotate = tmpSum / tmpMovS.Count*10;
+            rotate = moveSum / recentMoveX.Count*10;
             playerMove.SetFloat("Move",rotate);
         }
     }
@@ -222,7 +222,7 @@ public class Player : MonoSingleton<Player>
 
     [HideInInspector]
     public Vector3 pos = Vector3.zero;
-    private Queue<float> tmpMovS = new Queue<float>();
+    private Queue<float> recentMoveX = new Queue<float>();
 
     public void ReStartPos()
     {
@@ -244,12 +244,12 @@ public class Player : MonoSingleton<Player>
 
             if (elapse > AppData.Instance.bulletBornSpeed*speedBulletBuff)
             {
-                for (int item = 0; item < AppData.Instance.bulletRow + Singleton<DynamicData>.Instance.tempBulletRow; item++)
+                for (int i = 0; i < AppData.Instance.bulletRow + Singleton<DynamicData>.Instance.tempBulletRow; i++)
                 {
                     elapse = 0;
-                    bullet = MonoSingleton<PoolManager>.Instance.GetUnit(PoolManager.PoolType.PoolBullet, (item0) => ((BaseBullet)item0).id==0).gameObject;
+                    bullet = MonoSingleton<PoolManager>.Instance.GetUnit(PoolManager.PoolType.PoolBullet, (item) => ((BaseBullet)item).id==0).gameObject;
                     bullet.transform.position = firePoint.transform.position;
-                    bullet.GetComponent<BaseBullet>().offsetX = (item - 0.5f * (AppData.Instance.bulletRow + Singleton<DynamicData>.Instance.tempBulletRow) + 0.5f) * 0.05f;
+                    bullet.GetComponent<BaseBullet>().offsetX = (i - 0.5f * (AppData.Instance.bulletRow + Singleton<DynamicData>.Instance.tempBulletRow) + 0.5f) * 0.05f;
                     bullet.transform.rotation = firePoint.transform.rotation;
                 }
             }
@@ -501,9 +501,9 @@ public class Player : MonoSingleton<Player>
                 tmpSpeedBuff *= 0.8f;
                if (!item.isLink)
                {
-                   EnemyLink t = Instantiate(linkObj.gameObject, transform).GetComponent<EnemyLink>();
-                   t.LinkObjs(this, item, 1);
-                   t.gameObject.SetActive(true);
+                   EnemyLink link = Instantiate(linkObj.gameObject, transform).GetComponent<EnemyLink>();
+                   link.LinkObjs(this, item, 1);
+                   link.gameObject.SetActive(true);
                    Debug.Log("减速病毒减速中....");
                }
             }
