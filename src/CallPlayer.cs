@@ -11,7 +11,7 @@ public class CallPlayer : MonoSingleton<CallPlayer>
     private GameObject firePoint;
     [SerializeField]
     private GameObject coinUpEffect;
-    private Coroutine takeSkill;
+    private Coroutine takeCoinUp;
     private GameObject bullet;
     private Vector3 offset;
     private float elapse = 1.0f;
@@ -47,7 +47,6 @@ public class CallPlayer : MonoSingleton<CallPlayer>
             return;
         }
 
-        Vector3 p = MonoSingleton<Player>.Instance._player.transform.position;
         offset = MonoSingleton<Player>.Instance._player.transform.forward * -0.4f;
         transform.position = Vector3.Lerp(transform.position, MonoSingleton<Player>.Instance._player.transform.position + offset, Time.deltaTime * 10f);
 
@@ -131,12 +130,12 @@ public class CallPlayer : MonoSingleton<CallPlayer>
 
     public void TakeCoinUp()
     {
-        if (takeSkill != null)
+        if (takeCoinUp != null)
         {
-            StopCoroutine(takeSkill);
-            takeSkill = null;
+            StopCoroutine(takeCoinUp);
+            takeCoinUp = null;
         }
-        takeSkill = StartCoroutine(ITakeCoinUp());
+        takeCoinUp = StartCoroutine(ITakeCoinUp());
     }
 
     IEnumerator ITakeCoinUp()
