@@ -17,7 +17,6 @@ public class SupperWeapon : MonoSingleton<SupperWeapon>
             bulletEffect.SetActive(false);
             return;
         }
-        Vector3 pos =Player.Instance._player.transform.position;
         offset = Player.Instance._player.transform.forward   * -0.4f;
         transform.position = Vector3.Lerp(transform.position, Player.Instance._player.transform.position + offset, Time.deltaTime * 10);
     }
