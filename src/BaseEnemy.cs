@@ -150,8 +150,8 @@ public class BaseEnemy : UnitPool
     public Dictionary<Constants.PlaneAttribute, Constants.AttributeInfo> planeAttribute = new Dictionary<Constants.PlaneAttribute, Constants.AttributeInfo>();
 
     GameObject skill;
-    Coroutine slowEnmey;
-    Coroutine quickEnmey;
+    Coroutine slowEnemy;
+    Coroutine quickEnemy;
     Coroutine largenEnemy;
     Coroutine follow;
     Coroutine bornEnemySpeed;
@@ -231,8 +231,8 @@ public class BaseEnemy : UnitPool
 
     public void AddBloodEnemy()
     {
-        var es = MonoSingleton<EnemyManager>.Instance.GetDisEnemy(transform.position, 1);
-        foreach (var item in es)
+        var nearEnemies = MonoSingleton<EnemyManager>.Instance.GetDisEnemy(transform.position, 1);
+        foreach (var item in nearEnemies)
         {
             if (!GetComponent<EnemyCure>() && item.GetComponent<EnemyCure>() && hp < maxHp)
             {
@@ -440,10 +440,10 @@ public class BaseEnemy : UnitPool
             item.transform.localScale = item.transform.localScale * 0.47f * size;
         }
         //特效颜色随机
-        var main = effectBoom.GetComponent<BaseEffect>().bombEffectChild.GetComponent<ParticleSystem>();
-        var mainMain = main.main;
+        var particle = effectBoom.GetComponent<BaseEffect>().bombEffectChild.GetComponent<ParticleSystem>();
+        var settings = particle.main;
         int index = Random.Range(0, 9);
-        mainMain.startColor = new ParticleSystem.MinMaxGradient(colorSideMaterials[index], colorMaterials[index]);
+        settings.startColor = new ParticleSystem.MinMaxGradient(colorSideMaterials[index], colorMaterials[index]);
 
         MonoSingleton<EnemyManager>.Instance.nowHp += (int)maxHp;
         MonoSingleton<EventManager>.Instance.TriggerEvent(EventKey.EventShock);
@@ -550,12 +550,12 @@ public class BaseEnemy : UnitPool
         {
             return;
         }
-        if (quickEnmey != null)
+        if (quickEnemy != null)
         {
-            StopCoroutine(quickEnmey);
-            quickEnmey = null;
+            StopCoroutine(quickEnemy);
+            quickEnemy = null;
         }
-        quickEnmey = StartCoroutine(IQuickEnemy(propTime));
+        quickEnemy = StartCoroutine(IQuickEnemy(propTime));
     }
 
     private IEnumerator IQuickEnemy(float propTime)
@@ -590,12 +590,12 @@ public class BaseEnemy : UnitPool
         {
             return;
         }
-        if (slowEnmey != null)
+        if (slowEnemy != null)
         {
-            StopCoroutine(slowEnmey);
-            slowEnmey = null;
+            StopCoroutine(slowEnemy);
+            slowEnemy = null;
         }
-        slowEnmey = StartCoroutine(ISlowEnemy(propTime));
+        slowEnemy = StartCoroutine(ISlowEnemy(propTime));
     }
 
     /// <summary>
@@ -614,20 +614,20 @@ public class BaseEnemy : UnitPool
     /// <summary>
     /// 设置大小
     /// </summary>
-    /// <param name="tmpSize"></param>
-    public virtual void SetSize(float tmpSize)
+    /// <param name="newSize"></param>
+    public virtual void SetSize(float newSize)
     {
-        size = tmpSize;
+        size = newSize;
         transform.localScale = new Vector3(size + sizeBuff, size + sizeBuff, size + sizeBuff);
     }
 
     /// <summary>
     /// 设置敌人血量并复原属性
     /// </summary>
-    /// <param name="temHp"></param>
-    public virtual void SetNewHp(double temHp)
+    /// <param name="parentHp"></param>
+    public virtual void SetNewHp(double parentHp)
     {
-        maxHp = Mathf.CeilToInt((float)temHp * 0.5f);
+        maxHp = Mathf.CeilToInt((float)parentHp * 0.5f);
         hp = maxHp;
     }
 
@@ -648,11 +648,11 @@ public class BaseEnemy : UnitPool
     {
         bornSpeed = 3f;
         yield return null;
-        float t = bornSpeed / (propTime * 60f);
+        float step = bornSpeed / (propTime * 60f);
         while (propTime > 0)
         {
             propTime -= Time.deltaTime;
-            bornSpeed -= t;
+            bornSpeed -= step;
             if (bornSpeed <= 1f)
             {
                 bornSpeed = 1f;
