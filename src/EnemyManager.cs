@@ -51,7 +51,7 @@ public class EnemyManager : MonoSingleton<EnemyManager> {
     private float levelPropProbability = 1f;
 
     List<Constants.BatchInfo> batchInfos = new List<Constants.BatchInfo>();
-    bool isLaseEnemy = false;
+    bool isLastEnemy = false;
 
     bool isBatchFirst = false;
 
@@ -128,9 +128,9 @@ public class EnemyManager : MonoSingleton<EnemyManager> {
         enemies = GetComponentsInChildren<BaseEnemy>();
 
         // 切换批
-        if (isLaseEnemy && enemies.Length <= 1) {
+        if (isLastEnemy && enemies.Length <= 1) {
             curBatch++;
-            isLaseEnemy = false;
+            isLastEnemy = false;
             if (curBatch < nowLevelInfo.batchIds.Count) {
                 isBatchFirst = true;
                 batchInfo = batchInfos[curBatch];
@@ -189,7 +189,7 @@ public class EnemyManager : MonoSingleton<EnemyManager> {
         #endregion
 
         elapse -= Time.deltaTime;
-        if (elapse < 0 && !isLaseEnemy && batchInfo != null) {
+        if (elapse < 0 && !isLastEnemy && batchInfo != null) {
             double originHpCount = batchInfo.enemyHpCount;
             BaseEnemy tmpEnemy = GetRandomEnemy();
             double curHpCount = batchInfo.enemyHpCount;
@@ -302,7 +302,7 @@ public class EnemyManager : MonoSingleton<EnemyManager> {
             }
 
             batchInfo.enemyHpCount = 0;
-            isLaseEnemy = true;
+            isLastEnemy = true;
         }
         else {
             if (isBatchFirst) {
@@ -350,7 +350,7 @@ public class EnemyManager : MonoSingleton<EnemyManager> {
             #endregion
 
             batchInfo.enemyHpCount -= enemyHpCount;
-            isLaseEnemy = false;
+            isLastEnemy = false;
         }
 
         BaseEnemy tmpEnemy = MonoSingleton<PoolManager>.Instance
@@ -388,9 +388,9 @@ public class EnemyManager : MonoSingleton<EnemyManager> {
     // 是否生成道具
     static public int propIndex = 1;
 
-    static public void GetDivisionInfo(int size, out bool isProp, out int propId) {
+    static public void GetDivisionInfo(int sizeLevel, out bool isProp, out int propId) {
         // 判断 size 是否可以生成道具
-        if (size < MonoSingleton<EnemyManager>.Instance.sizeArray[2]) {
+        if (sizeLevel < MonoSingleton<EnemyManager>.Instance.sizeArray[2]) {
             isProp = false;
             propId = 0;
         }
