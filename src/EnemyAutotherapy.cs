@@ -5,22 +5,22 @@ public class EnemyAutotherapy : BaseEnemy
     GameObject enemy;
     GameObject enemy2;
     GameObject effectDivision;
-    float elap;
+    float elapse;
 
-    float beAtk;
+    float hitCooldown;
 
     public override void Update()
     {
         base.Update();
         
-        beAtk -= Time.deltaTime;
+        hitCooldown -= Time.deltaTime;
 
-        elap += Time.deltaTime;
-        if (elap > 0.16f)
+        elapse += Time.deltaTime;
+        if (elapse > 0.16f)
         {
-            elap = 0f;
+            elapse = 0f;
 
-            if (beAtk < 0 && hp < maxHp)
+            if (hitCooldown < 0 && hp < maxHp)
             {
                 if (!blood.activeSelf)
                 {
@@ -42,7 +42,7 @@ public class EnemyAutotherapy : BaseEnemy
     {
         if (other.CompareTag("Bullet"))
         {
-            beAtk = 1f;
+            hitCooldown = 1f;
         }
         base.OnTriggerEnter(other);
     }
@@ -62,11 +62,11 @@ public class EnemyAutotherapy : BaseEnemy
         foreach (Transform item in effectDivision.transform)
         {
             item.transform.localScale = item.transform.localScale * 0.47f * size;
-            var main = item.GetComponent<ParticleSystem>();
-            if (main)
+            var particle = item.GetComponent<ParticleSystem>();
+            if (particle)
             {
-                var mainMain = main.main;
-                mainMain.startColor = new ParticleSystem.MinMaxGradient(colorMaterials[nowColor]);
+                var settings = particle.main;
+                settings.startColor = new ParticleSystem.MinMaxGradient(colorMaterials[nowColor]);
             }
         }
 

@@ -9,15 +9,15 @@ public class EnemyCure : BaseEnemy
     GameObject enemy2;
     GameObject effectDivision;
 
-    private float elap;
-    private float beatk = 0;
+    private float elapse;
+    private float hitCooldown = 0;
     private bool isBeAtk;
 
     public override void Update()
     {
         base.Update();
-        beatk -= Time.deltaTime;
-        if (beatk < 0)
+        hitCooldown -= Time.deltaTime;
+        if (hitCooldown < 0)
         {
             isBeAtk = false;
         }
@@ -25,10 +25,10 @@ public class EnemyCure : BaseEnemy
         {
             isBeAtk = true;
         }
-        elap += Time.deltaTime;
-        if (elap > 0.16f)
+        elapse += Time.deltaTime;
+        if (elapse > 0.16f)
         {
-            elap = 0;
+            elapse = 0;
             LookupEnemy();
         }
     }
@@ -114,7 +114,7 @@ public class EnemyCure : BaseEnemy
         base.OnTriggerEnter(other);
         if (other.gameObject.CompareTag("Bullet"))
         {
-            beatk = 1;
+            hitCooldown = 1;
         }
     }
 }
