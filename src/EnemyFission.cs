@@ -60,8 +60,8 @@ public class EnemyFission : BaseEnemy {
     IEnumerator IFission() {
         yield return null;
         // Possibility, fission 1~3.
-        int r = UnityEngine.Random.Range(1, 4);
-        for (int i = 0; i < r; i++) {
+        int fissionCount = UnityEngine.Random.Range(1, 4);
+        for (int i = 0; i < fissionCount; i++) {
             enemy = MonoSingleton<PoolManager>.Instance.GetUnit(PoolManager.PoolType.PoolEnemy,
                  (item) => { 
                     Debug.Log(item);
@@ -71,8 +71,8 @@ public class EnemyFission : BaseEnemy {
             enemy.transform.parent = transform.parent;
             // dir & ran.
             enemy.transform.GetComponent<BaseEnemy>().dir = -enemy.transform.GetComponent<BaseEnemy>().dir;
-            int tempR = UnityEngine.Random.Range(0, 2);
-            if (tempR == 1) {
+            int side = UnityEngine.Random.Range(0, 2);
+            if (side == 1) {
                 enemy.transform.GetComponent<BaseEnemy>().ran = UnityEngine.Random.Range(0, 1.1f);
             } else {
                 enemy.transform.GetComponent<BaseEnemy>().ran = -UnityEngine.Random.Range(0, 1.1f);
@@ -120,13 +120,13 @@ public class EnemyFission : BaseEnemy {
             item.transform.localScale = item.transform.localScale * 0.47f * size;
             ParticleSystem ps = item.transform.GetComponent<ParticleSystem>();
             if (ps) {
-                var emission = ps.main;
-                emission.startColor = new ParticleSystem.MinMaxGradient(colorMaterials[nowColor]);
+                var settings = ps.main;
+                settings.startColor = new ParticleSystem.MinMaxGradient(colorMaterials[nowColor]);
             }
         }
 
         // Next smaller size level.
-        int l = EnemyManager.GetSizeLevel(size) - 1;
+        int sizeLevel = EnemyManager.GetSizeLevel(size) - 1;
 
         //  First enemy.
         enemy = MonoSingleton<PoolManager>.Instance.GetUnit(PoolManager.PoolType.PoolEnemy,
@@ -137,10 +137,10 @@ public class EnemyFission : BaseEnemy {
         // dir & ran.
         enemy.transform.GetComponent<BaseEnemy>().dir = -enemy.transform.GetComponent<BaseEnemy>().dir;
         // Size.
-        enemy.transform.GetComponent<BaseEnemy>().SetSize(EnemyManager.GetSize(l));
+        enemy.transform.GetComponent<BaseEnemy>().SetSize(EnemyManager.GetSize(sizeLevel));
         enemy.transform.GetComponent<BaseEnemy>().SetNewHp(maxHp);
         enemy.transform.GetComponent<BaseEnemy>().BornSpeed();
-        enemy.transform.GetComponent<BaseEnemy>().enemySpeed = EnemyManager.GetSpeed(l);
+        enemy.transform.GetComponent<BaseEnemy>().enemySpeed = EnemyManager.GetSpeed(sizeLevel);
 
         //  Second enemy.
         enemy2 = MonoSingleton<PoolManager>.Instance.GetUnit(PoolManager.PoolType.PoolEnemy,
@@ -152,10 +152,10 @@ public class EnemyFission : BaseEnemy {
         enemy2.transform.GetComponent<BaseEnemy>().dir = enemy.transform.GetComponent<BaseEnemy>().dir;
         enemy2.transform.GetComponent<BaseEnemy>().ran = -enemy.transform.GetComponent<BaseEnemy>().ran;
         // Size.
-        enemy2.transform.GetComponent<BaseEnemy>().SetSize(EnemyManager.GetSize(l));
+        enemy2.transform.GetComponent<BaseEnemy>().SetSize(EnemyManager.GetSize(sizeLevel));
         enemy2.transform.GetComponent<BaseEnemy>().SetNewHp(maxHp);
         enemy2.transform.GetComponent<BaseEnemy>().BornSpeed();
-        enemy2.transform.GetComponent<BaseEnemy>().enemySpeed = EnemyManager.GetSpeed(l);
+        enemy2.transform.GetComponent<BaseEnemy>().enemySpeed = EnemyManager.GetSpeed(sizeLevel);
 
         MonoSingleton<PoolManager>.Instance.SetUnit(this);
 
@@ -164,12 +164,12 @@ public class EnemyFission : BaseEnemy {
         EnemyManager.GetDivisionInfo(EnemyManager.GetSizeLevel(size), out isHaveSkill, out skillId);
 
         if (isHaveSkill) {
-            GameObject mAddSkill = MonoSingleton<PoolManager>.Instance.GetUnit(PoolManager.PoolType.PoolSkill,
+            GameObject skill = MonoSingleton<PoolManager>.Instance.GetUnit(PoolManager.PoolType.PoolSkill,
                  (item) => {
                      return ((BaseSkill)item).id == skillId;
                  }
                 ).gameObject;
-            mAddSkill.transform.position = transform.position;
+            skill.transform.position = transform.position;
         }
     }
 }
