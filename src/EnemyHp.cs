@@ -14,13 +14,13 @@ public class EnemyHp : MonoBehaviour {
     [SerializeField]
     private List<NumInfo> numInfos;
 
-    private double tmpHp = -1;
+    private double shownHp = -1;
 
     private Stack<GameObject> showObjs = new Stack<GameObject>();
 
 	public void SetHp(double hp) {
 
-        if (tmpHp == hp) {
+        if (shownHp == hp) {
             return;
         }
 
@@ -36,152 +36,152 @@ public class EnemyHp : MonoBehaviour {
             item.numObj.SetActive(false);
         }
 
-        string strs = string.Empty;
+        string hpText = string.Empty;
         if (hp < 1000d) {
-            strs = hp.ToString();
+            hpText = hp.ToString();
         } else if (hp < 1000000d) {
             // K,10^3d
-            double a = hp / 1000;
+            double scaled = hp / 1000;
             bool isStart = false;
-            foreach (char item in a.ToString()) {
+            foreach (char item in scaled.ToString()) {
                 if (isStart) {
-                    strs += item;
+                    hpText += item;
                     break;
                 }
                 if (item == '.') {
                     isStart = true;
                 }
-                strs += item;
+                hpText += item;
             }
-            strs += 'K';
+            hpText += 'K';
         } else if (hp < 1000000000d) {
             // M, 10^6d
-            double a = hp / 1000000;
+            double scaled = hp / 1000000;
             bool isStart = false;
-            foreach (char item in a.ToString()) {
+            foreach (char item in scaled.ToString()) {
                 if (isStart) {
-                    strs += item;
+                    hpText += item;
                     break;
                 }
                 if (item == '.') {
                     isStart = true;
                 }
-                strs += item;
+                hpText += item;
             }
-            strs += 'M';
+            hpText += 'M';
         } else if (hp < 1000000000000d) {
             // B, 10^9d
-            double a = hp / 1000000000;
+            double scaled = hp / 1000000000;
             bool isStart = false;
-            foreach (char item in a.ToString()) {
+            foreach (char item in scaled.ToString()) {
                 if (isStart) {
-                    strs += item;
+                    hpText += item;
                     break;
                 }
                 if (item == '.') {
                     isStart = true;
                 }
-                strs += item;
+                hpText += item;
             }
-            strs += 'B';
+            hpText += 'B';
         } else if (hp < 1e15f) {
             // T, 10^12
-            double a = hp / 1e12f;
+            double scaled = hp / 1e12f;
             bool isStart = false;
-            foreach (char item in a.ToString()) {
+            foreach (char item in scaled.ToString()) {
                 if (isStart) {
-                    strs += item;
+                    hpText += item;
                     break;
                 }
                 if (item == '.') {
                     isStart = true;
                 }
-                strs += item;
+                hpText += item;
             }
-            strs += 'T';
+            hpText += 'T';
         } else if (hp < 1e18f) {
             // P, 10^15
-            double a = hp / 1e15f;
+            double scaled = hp / 1e15f;
             bool isStart = false;
-            foreach (char item in a.ToString()) {
+            foreach (char item in scaled.ToString()) {
                 if (isStart) {
-                    strs += item;
+                    hpText += item;
                     break;
                 }
                 if (item == '.') {
                     isStart = true;
                 }
-                strs += item;
+                hpText += item;
             }
-            strs += 'P';
+            hpText += 'P';
         } else if (hp < 1e21f) {
             // E, 10^18
-            double a = hp / 1e18f;
+            double scaled = hp / 1e18f;
             bool isStart = false;
-            foreach (char item in a.ToString()) {
+            foreach (char item in scaled.ToString()) {
                 if (isStart) {
-                    strs += item;
+                    hpText += item;
                     break;
                 }
                 if (item == '.') {
                     isStart = true;
                 }
-                strs += item;
+                hpText += item;
             }
-            strs += 'E';
+            hpText += 'E';
         } else if (hp < 1e24f) {
             // Z, 10^21
-            double a = hp / 1e21f;
+            double scaled = hp / 1e21f;
             bool isStart = false;
-            foreach (char item in a.ToString()) {
+            foreach (char item in scaled.ToString()) {
                 if (isStart) {
-                    strs += item;
+                    hpText += item;
                     break;
                 }
                 if (item == '.') {
                     isStart = true;
                 }
-                strs += item;
+                hpText += item;
             }
-            strs += 'Z';
+            hpText += 'Z';
         } else if (hp < 1e27f) {
             // Y, 10^24
-            double a = hp / 1e24f;
+            double scaled = hp / 1e24f;
             bool isStart = false;
-            foreach (char item in a.ToString()) {
+            foreach (char item in scaled.ToString()) {
                 if (isStart) {
-                    strs += item;
+                    hpText += item;
                     break;
                 }
                 if (item == '.') {
                     isStart = true;
                 }
-                strs += item;
+                hpText += item;
             }
-            strs += 'Y';
+            hpText += 'Y';
         } else if (hp < 1e30f) {
             // S, 10^27
-            double a = hp / 1e27f;
+            double scaled = hp / 1e27f;
             bool isStart = false;
-            foreach (char item in a.ToString()) {
+            foreach (char item in scaled.ToString()) {
                 if (isStart) {
-                    strs += item;
+                    hpText += item;
                     break;
                 }
                 if (item == '.') {
                     isStart = true;
                 }
-                strs += item;
+                hpText += item;
             }
-            strs += 'S';
+            hpText += 'S';
         } else {
-            strs = hp.ToString();
+            hpText = hp.ToString();
         }
 
 
         Vector3 localPos = new Vector3(0, 0, 0);
         float allWidth = 0;
-        foreach (var item in strs) {
+        foreach (var item in hpText) {
             NumInfo info = GetNumInfo(item);
             GameObject obj = Instantiate(info.numObj, info.numObj.transform.parent);
             showObjs.Push(obj);
@@ -197,7 +197,7 @@ public class EnemyHp : MonoBehaviour {
             transform.localPosition = new Vector3(-0.0434f, 0.108f, -0.066f);
             transform.localScale = Vector3.one * 1.5f;
         }
-        tmpHp = hp;
+        shownHp = hp;
     }
 
     public NumInfo GetNumInfo(string key) {
