@@ -54,28 +54,28 @@ public class EnemyLink : MonoBehaviour {
 		if (isLink) {
             float dis = (endObj.transform.position - startObj.transform.position).magnitude;
             if (dis > breakDis || !endObj.gameObject.activeSelf) {
-                BaseEnemy be = startObj.GetComponent<BaseEnemy>();
-                Player p = startObj.GetComponent<Player>();
-                if (p) {
-                    p.isLink = false;
+                BaseEnemy startEnemy = startObj.GetComponent<BaseEnemy>();
+                Player startPlayer = startObj.GetComponent<Player>();
+                if (startPlayer) {
+                    startPlayer.isLink = false;
                 }
-                if (be) {
-                    be.isLink = false;
+                if (startEnemy) {
+                    startEnemy.isLink = false;
                 }
-                BaseEnemy be2 = endObj.GetComponent<BaseEnemy>();
-                Player p2 = endObj.GetComponent<Player>();
-                if (be2) {
-                    be2.isLink = false;
+                BaseEnemy endEnemy = endObj.GetComponent<BaseEnemy>();
+                Player endPlayer = endObj.GetComponent<Player>();
+                if (endEnemy) {
+                    endEnemy.isLink = false;
                 }
-                if (p2) {
-                    p2.isLink = false;
+                if (endPlayer) {
+                    endPlayer.isLink = false;
                 }
                 Destroy(this.gameObject);
                 return;
             }
             transform.LookAt(endObj.transform, Vector3.zero);
-            var s = startObj.transform.localScale;
-            transform.localScale = new Vector3(0.08f / s.x, 0.08f / s.y, (dis / s.z));
+            var startScale = startObj.transform.localScale;
+            transform.localScale = new Vector3(0.08f / startScale.x, 0.08f / startScale.y, (dis / startScale.z));
         }
 	}
 }
