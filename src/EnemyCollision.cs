@@ -12,11 +12,11 @@ public class EnemyCollision : BaseEnemy
         base.OnTriggerEnter(other);
         if (other.CompareTag("Enemy"))
         {
-            var otherIt = other.GetComponent<BaseEnemy>();
-            if (otherIt.GetComponent<EnemyCollision>() == null)
+            var otherEnemy = other.GetComponent<BaseEnemy>();
+            if (otherEnemy.GetComponent<EnemyCollision>() == null)
             {
-                otherIt.dir = -otherIt.dir;
-                otherIt.ran = -otherIt.ran;
+                otherEnemy.dir = -otherEnemy.dir;
+                otherEnemy.ran = -otherEnemy.ran;
             }
             dir = -dir;
             ran = -ran;
