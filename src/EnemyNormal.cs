@@ -21,9 +21,9 @@ public class EnemyNormal : BaseEnemy {
 
         foreach (Transform child in effectDivision.transform) {
             child.transform.localScale = child.transform.localScale * 0.47f * size;
-            ParticleSystem tmpParti = child.GetComponent<ParticleSystem>();
-            if (tmpParti) {
-                var main = tmpParti.main;
+            ParticleSystem particle = child.GetComponent<ParticleSystem>();
+            if (particle) {
+                var main = particle.main;
                 main.startColor = new ParticleSystem.MinMaxGradient((colorMaterials[nowColor]));
             }
         }

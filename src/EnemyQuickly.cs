@@ -25,8 +25,7 @@ public class EnemyQuickly : BaseEnemy {
         }
 
         if (target != null && target.gameObject.activeSelf) {
-            var pos = target.TransformPoint(Vector3.right);
-            transform.position = pos;
+            transform.position = target.TransformPoint(Vector3.right);
             return false;
         }
 
@@ -54,9 +53,9 @@ public class EnemyQuickly : BaseEnemy {
         effectDivision.transform.position = transform.position;
         foreach (Transform child in effectDivision.transform) {
             child.transform.localScale = child.transform.localScale * 0.47f * size;
-            ParticleSystem tmpParti = child.GetComponent<ParticleSystem>();
-            if (tmpParti) {
-                var main = tmpParti.main;
+            ParticleSystem particle = child.GetComponent<ParticleSystem>();
+            if (particle) {
+                var main = particle.main;
                 main.startColor = new ParticleSystem.MinMaxGradient((colorMaterials[nowColor]));
             }
         }
