@@ -12,7 +12,7 @@ public class EnemyTracked : BaseEnemy
     /// 追踪玩家
     private bool isTrack;
     private float MaximumRotationSpeed = 120f;
-    private float AcceleratedVeocity = 0.5f;
+    private float AcceleratedVelocity = 0.5f;
     private float MaximumVelocity = 1f;
     private float AccelerationPeriod = 0.5f;
     private bool tmpTrackBuff;

@@ -34,8 +34,8 @@ public class LaserBullet : BaseBullet {
 
     public float BulletSize() {
         if (AppData.Instance.selectWingman != -1) {
-            Dictionary<Constants.WingmanAttribute, Constants.AttributeInfo> attribue = MonoSingleton<ConfigManager>.Instance.wingmanConfig.GetWingmanAttribute(AppData.Instance.selectWingman);
-            size = (float)attribue[Constants.WingmanAttribute.AttributeStrength].value;
+            Dictionary<Constants.WingmanAttribute, Constants.AttributeInfo> attribute = MonoSingleton<ConfigManager>.Instance.wingmanConfig.GetWingmanAttribute(AppData.Instance.selectWingman);
+            size = (float)attribute[Constants.WingmanAttribute.AttributeStrength].value;
         }
 
         if (AppData.Instance.isFree) {

@@ -5,7 +5,7 @@ public class TrackedBullet : BaseBullet {
 	//最大旋转速度
 	private float MaximumRotationSpeed = 120f;
 	//加速度
-	private float AcceleratedVeocity = 0.7f;
+	private float AcceleratedVelocity = 0.7f;
 	//最大速度
 	private float MaximumVelocity = 3f;
 	//加速时间
@@ -55,7 +55,7 @@ public class TrackedBullet : BaseBullet {
 
         if (elapseT > 0.1f) {
             elapseT = 0;
-            targetTrans = GetTran();
+            targetTrans = GetTarget();
             if (targetTrans != null) {
                 Target = targetTrans;
             } else {
@@ -83,7 +83,7 @@ public class TrackedBullet : BaseBullet {
 
 
 		if (CurrentVelocity < MaximumVelocity) {
-			CurrentVelocity += deltaTime * AcceleratedVeocity;
+			CurrentVelocity += deltaTime * AcceleratedVelocity;
 		}
 
 		
@@ -91,7 +91,7 @@ public class TrackedBullet : BaseBullet {
 	}
 
     
-    private Transform GetTran() {
+    private Transform GetTarget() {
         maxHp = 0;
         baseEnemy = null;
         enemies = MonoSingleton<EnemyManager>.Instance.GetDisEnemy();
@@ -131,8 +131,8 @@ public class TrackedBullet : BaseBullet {
     }
 
     public float BulletSize() {
-        Dictionary<Constants.WingmanAttribute, Constants.AttributeInfo> attribue = MonoSingleton<ConfigManager>.Instance.wingmanConfig.GetWingmanAttribute(AppData.Instance.selectWingman);
-        size = (float)attribue[Constants.WingmanAttribute.AttributeStrength].value;
+        Dictionary<Constants.WingmanAttribute, Constants.AttributeInfo> attribute = MonoSingleton<ConfigManager>.Instance.wingmanConfig.GetWingmanAttribute(AppData.Instance.selectWingman);
+        size = (float)attribute[Constants.WingmanAttribute.AttributeStrength].value;
         if (AppData.Instance.isFree) {
             if (AppData.Instance.curFreeWingman == AppData.Instance.selectWingman) {
                 size = WingmanConfig.GetWingmanSize(AppData.Instance.selectWingman, 33);
