@@ -13,7 +13,7 @@ public class CollisionBullet : BaseBullet
     private float speedDeBuff=0.2f;
 
     Vector3 TopScreenPos;
-    int temCount = 4;
+    int hitsLeft = 4;
     // Start is called before the first frame update
     void Start()
     {
@@ -58,8 +58,8 @@ public class CollisionBullet : BaseBullet
 
     public float BulletSize()
     {
-        Dictionary<Constants.WingmanAttribute, Constants.AttributeInfo> d = MonoSingleton<ConfigManager>.Instance.wingmanConfig.GetWingmanAttribute(AppData.Instance.selectWingman);
-        size = (float)d[Constants.WingmanAttribute.AttributeSize].value;
+        Dictionary<Constants.WingmanAttribute, Constants.AttributeInfo> attributes = MonoSingleton<ConfigManager>.Instance.wingmanConfig.GetWingmanAttribute(AppData.Instance.selectWingman);
+        size = (float)attributes[Constants.WingmanAttribute.AttributeSize].value;
         if (AppData.Instance.isFree && AppData.Instance.curFreeWingman == AppData.Instance.selectWingman)
         {
             size = WingmanConfig.GetWingmanSize(AppData.Instance.selectWingman,33);
@@ -79,8 +79,8 @@ public class CollisionBullet : BaseBullet
         {
             other.gameObject.transform.GetComponent<BaseEnemy>().dir = -other.gameObject.transform.GetComponent<BaseEnemy>().dir;
             other.gameObject.transform.GetComponent<BaseEnemy>().hp -= attack;
-            temCount--;
-            if (temCount <= 0)
+            hitsLeft--;
+            if (hitsLeft <= 0)
             {
                 MonoSingleton<PoolManager>.Instance.SetUnit(this);
                 effectBullet = MonoSingleton<PoolManager>.Instance.GetUnit(PoolManager.PoolType.PoolEffect, (item) => ((BaseEffect)item).id == 0).gameObject;
@@ -99,7 +99,7 @@ public class CollisionBullet : BaseBullet
             attack = int.MaxValue;
         }
         transform.DOScale(new Vector3(BulletSize(), BulletSize(), BulletSize()), 1.5f);
-        temCount = 4;
+        hitsLeft = 4;
     }
 
     public override void OnRestore()
