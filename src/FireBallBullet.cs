@@ -3,7 +3,7 @@ using UnityEngine;
 /// 子弹
 /// </summary>
 public class FireBallBullet : BaseBullet {
-    private float dir;
+    private float elapse;
     //子弹的速度
     private float speedDeBuff = 2.5f;
 
@@ -15,9 +15,9 @@ public class FireBallBullet : BaseBullet {
     public override void Update() {
         //从自身坐标前方移动
         transform.Translate(Vector3.forward * speed * speedDeBuff * Time.deltaTime);
-        dir += Time.deltaTime;
-        if (dir > 0.8f) {
-            dir = 0;
+        elapse += Time.deltaTime;
+        if (elapse > 0.8f) {
+            elapse = 0;
             effectBullet = MonoSingleton<PoolManager>.Instance.GetUnit(PoolManager.PoolType.PoolEffect, item=> {
                 return ((BaseEffect)item).id == 10;
             }).gameObject;
@@ -87,6 +87,6 @@ public class FireBallBullet : BaseBullet {
 
     public override void OnRestore() {
         base.OnRestore();
-        dir = 0;
+        elapse = 0;
     }
 }
