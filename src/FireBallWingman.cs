@@ -10,16 +10,16 @@ public class FireBallWingman : BaseWingman {
 	void Start () {
         if (AppData.Instance.isFree) {
             if (AppData.Instance.curFreeWingman == AppData.Instance.selectWingman) {
-                temp = WingmanConfig.GetWingmanRate(2, 33);
+                fireInterval = WingmanConfig.GetWingmanRate(2, 33);
             } else {
-                temp = WingmanConfig.GetWingmanRate(2, AppData.Instance.wingmanDic[2][Constants.WingmanAttribute.AttributeRate]);
+                fireInterval = WingmanConfig.GetWingmanRate(2, AppData.Instance.wingmanDic[2][Constants.WingmanAttribute.AttributeRate]);
                 
             }
         } else {
-            temp = WingmanConfig.GetWingmanRate(2, AppData.Instance.wingmanDic[2][Constants.WingmanAttribute.AttributeRate]);
+            fireInterval = WingmanConfig.GetWingmanRate(2, AppData.Instance.wingmanDic[2][Constants.WingmanAttribute.AttributeRate]);
         }
         
-        elapse = temp;
+        elapse = fireInterval;
 	}
 
 	// Update is called once per frame
@@ -27,7 +27,7 @@ public class FireBallWingman : BaseWingman {
 		Attack();
 	}
 
-    float temp = 2;
+    float fireInterval = 2;
     public override void Move() {
 		base.Move();
 	}
@@ -37,7 +37,7 @@ public class FireBallWingman : BaseWingman {
        
 
         if (!Singleton<DynamicData>.Instance.isStart || Singleton<DynamicData>.Instance.isEnd || AppData.Instance.selectWingman == -1) {
-            elapse = temp;
+            elapse = fireInterval;
             timer = 0;
             return;
         }
@@ -47,15 +47,15 @@ public class FireBallWingman : BaseWingman {
         timer += Time.deltaTime;
         if (AppData.Instance.isFree) {
             if (AppData.Instance.curFreeWingman == AppData.Instance.selectWingman) {
-                temp = WingmanConfig.GetWingmanRate(2, 33);
+                fireInterval = WingmanConfig.GetWingmanRate(2, 33);
             } else {
-                temp = WingmanConfig.GetWingmanRate(2, AppData.Instance.wingmanDic[2][Constants.WingmanAttribute.AttributeRate]);
+                fireInterval = WingmanConfig.GetWingmanRate(2, AppData.Instance.wingmanDic[2][Constants.WingmanAttribute.AttributeRate]);
             }
         } else {
-            temp = WingmanConfig.GetWingmanRate(2, AppData.Instance.wingmanDic[2][Constants.WingmanAttribute.AttributeRate]);
+            fireInterval = WingmanConfig.GetWingmanRate(2, AppData.Instance.wingmanDic[2][Constants.WingmanAttribute.AttributeRate]);
         }
 
-        if (elapse > temp * 2) {
+        if (elapse > fireInterval * 2) {
             elapse = 0;
             bullet1 = MonoSingleton<PoolManager>.Instance.GetUnit(PoolManager.PoolType.PoolBullet, item => {
                 return ((BaseBullet)item).id == 2;
@@ -67,7 +67,7 @@ public class FireBallWingman : BaseWingman {
 
         }
 
-        if (timer > temp * 2) {
+        if (timer > fireInterval * 2) {
             timer = 0;
             bullet2 = MonoSingleton<PoolManager>.Instance.GetUnit(PoolManager.PoolType.PoolBullet, item => {
                 return ((BaseBullet)item).id == 2;

@@ -1,7 +1,7 @@
 using UnityEngine;
 public class LaserWingman : BaseWingman {
 	private float elapse;
-	private float timer = 4;
+	private float fireInterval = 4;
 	private GameObject bullet;
 
 	//创建开火位置
@@ -40,15 +40,15 @@ public class LaserWingman : BaseWingman {
 		
         if (AppData.Instance.isFree) {
             if (AppData.Instance.curFreeWingman == AppData.Instance.selectWingman) {
-                timer = WingmanConfig.GetWingmanRate(3, 33);
+                fireInterval = WingmanConfig.GetWingmanRate(3, 33);
             } else {
-                timer = WingmanConfig.GetWingmanRate(3, AppData.Instance.wingmanDic[3][Constants.WingmanAttribute.AttributeRate]);
+                fireInterval = WingmanConfig.GetWingmanRate(3, AppData.Instance.wingmanDic[3][Constants.WingmanAttribute.AttributeRate]);
             }
         } else {
-            timer = WingmanConfig.GetWingmanRate(3, AppData.Instance.wingmanDic[3][Constants.WingmanAttribute.AttributeRate]);
+            fireInterval = WingmanConfig.GetWingmanRate(3, AppData.Instance.wingmanDic[3][Constants.WingmanAttribute.AttributeRate]);
         }
 
-        if (elapse > timer) {
+        if (elapse > fireInterval) {
 			
 			elapse = 0;
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 public class SupperWingman : BaseWingman {
     private float elapse;
-    private float timer = 4;
+    private float fireInterval = 4;
     private GameObject bullet;
     //创建开火位置
     [SerializeField]
@@ -38,9 +38,9 @@ public class SupperWingman : BaseWingman {
 
         elapse += Time.deltaTime;
 
-        timer = WingmanConfig.GetWingmanRate(3, 33);
+        fireInterval = WingmanConfig.GetWingmanRate(3, 33);
 
-        if (elapse > timer) {
+        if (elapse > fireInterval) {
 
             elapse = 0;
 

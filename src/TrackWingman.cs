@@ -15,17 +15,17 @@ public class TrackWingman : BaseWingman {
 	[SerializeField]
 	private GameObject tracked2;
 
-	private float tempRate = 1;
+	private float fireInterval = 1;
 	// Use this for initialization
 	void Start () {
         if (AppData.Instance.isFree) {
-            tempRate = WingmanConfig.GetWingmanRate(4, 33);
+            fireInterval = WingmanConfig.GetWingmanRate(4, 33);
         } else {
-            tempRate = WingmanConfig.GetWingmanRate(4, AppData.Instance.wingmanDic[4][Constants.WingmanAttribute.AttributeRate]);
+            fireInterval = WingmanConfig.GetWingmanRate(4, AppData.Instance.wingmanDic[4][Constants.WingmanAttribute.AttributeRate]);
         }
 
-        timer = tempRate;
-        elapse = tempRate * 2;
+        timer = fireInterval;
+        elapse = fireInterval * 2;
     }
 	
 	// Update is called once per frame
@@ -47,12 +47,12 @@ public class TrackWingman : BaseWingman {
         elapse += Time.deltaTime;
 		timer += Time.deltaTime;
         if (AppData.Instance.isFree && AppData.Instance.curFreeWingman == AppData.Instance.selectWingman) {
-            tempRate = WingmanConfig.GetWingmanRate(4, 33);
+            fireInterval = WingmanConfig.GetWingmanRate(4, 33);
         } else {
-            tempRate = WingmanConfig.GetWingmanRate(4, AppData.Instance.wingmanDic[4][Constants.WingmanAttribute.AttributeRate]);
+            fireInterval = WingmanConfig.GetWingmanRate(4, AppData.Instance.wingmanDic[4][Constants.WingmanAttribute.AttributeRate]);
         }
 
-        if (elapse > tempRate * 2) {
+        if (elapse > fireInterval * 2) {
 			
 			elapse = 0;
 
@@ -67,7 +67,7 @@ public class TrackWingman : BaseWingman {
 
         }
 		
-		if (timer > tempRate * 2) {
+		if (timer > fireInterval * 2) {
 			timer = 0;
             bullet2 = MonoSingleton<PoolManager>.Instance.GetUnit(PoolManager.PoolType.PoolBullet, item=> {
                 return ((BaseBullet)item).id == 4;
