@@ -11,13 +11,13 @@ public class BaseSkill : UnitPool
     private Vector3 RightScreenPos;
     private Vector3 TopScreenPos;
     private Vector3 BottomScreenPos;
-    private float tempSpeed = 0.4f;
+    private float speed = 0.4f;
     private float r = 1;
     private int d = -1;
     
     private void Update()
     {
-        transform.Translate(Time.deltaTime * tempSpeed * new Vector3(r, 0, d));
+        transform.Translate(Time.deltaTime * speed * new Vector3(r, 0, d));
 
         leftScreenPos = Camera.main.WorldToScreenPoint(transform.position+Vector3.left*transform.localScale.x*1);
         if (leftScreenPos.x < 0 && r < 0)
