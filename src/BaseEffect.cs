@@ -11,15 +11,15 @@ public class BaseEffect : UnitPool
 
     public void Awake()
     {
-        foreach (Transform chirldTrans in transform)
+        foreach (Transform childTrans in transform)
         {
-            if (scaleDic.ContainsKey(chirldTrans))
+            if (scaleDic.ContainsKey(childTrans))
             {
-                scaleDic[chirldTrans] = chirldTrans.localScale;
+                scaleDic[childTrans] = childTrans.localScale;
             }
             else
             {
-                scaleDic.Add(chirldTrans, chirldTrans.localScale);
+                scaleDic.Add(childTrans, childTrans.localScale);
             }
         }
     }
@@ -35,11 +35,11 @@ public class BaseEffect : UnitPool
     }
     public override void OnRestore()
     {
-        foreach (Transform chirldTrans in transform)
+        foreach (Transform childTrans in transform)
         {
-            if (scaleDic.ContainsKey(chirldTrans))
+            if (scaleDic.ContainsKey(childTrans))
             {
-                chirldTrans.localScale = scaleDic[chirldTrans];
+                childTrans.localScale = scaleDic[childTrans];
             }
         }
         base.OnRestore();
