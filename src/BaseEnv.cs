@@ -2,10 +2,10 @@ using Enums;
 using UnityEngine;
 public class BaseEnv : MonoBehaviour
 {
-    private float temp;
+    private float distance;
     private float speed = 5;
-    private Vector3 pos = new Vector3(1.7f, -10, 57);
-    private Vector3 dir = new Vector3(1.7f, -10, -455.5f);
+    private Vector3 startPos = new Vector3(1.7f, -10, 57);
+    private Vector3 endPos = new Vector3(1.7f, -10, -455.5f);
    
 
    
@@ -21,11 +21,11 @@ public class BaseEnv : MonoBehaviour
        
 
         transform.Translate(-Vector3.forward * speed * Time.deltaTime);
-        temp = Vector3.Distance(transform.position, dir);
+        distance = Vector3.Distance(transform.position, endPos);
 
-        if (temp < 1)
+        if (distance < 1)
         {
-            transform.position =pos;
+            transform.position =startPos;
         }
 
     }
