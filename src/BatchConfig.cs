@@ -25,9 +25,9 @@ public class BatchConfig : BaseConfig
                 intervalTime = new Constants.RandomInfo(data[i][3]),
                 enemySpeed = new Constants.RandomInfo(data[i][4])
             };
-            JsonData jd1 = JsonMapper.ToObject(data[i][5]);
+            JsonData sizeJson = JsonMapper.ToObject(data[i][5]);
             info.sizeProbability = new List<float>();
-            foreach (JsonData item in jd1)
+            foreach (JsonData item in sizeJson)
             {
                 info.sizeProbability.Add(float.Parse(item.ToString()));
             }
@@ -37,11 +37,10 @@ public class BatchConfig : BaseConfig
 
     public Constants.BatchInfo GetBatchInfo(int id)
     {
-        Constants.BatchInfo info = infos.Find(
+        return infos.Find(
             delegate (Constants.BatchInfo item)
             {
                 return item.index == id;
             });
-        return info;
     }
 }
