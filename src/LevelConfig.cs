@@ -20,13 +20,13 @@ public class LevelConfig : BaseConfig
             {
                 lv = int.Parse(data[i][0])
             };
-            JsonData jd1 = JsonMapper.ToObject(data[i][1]);
-            List<int> jds = new List<int>();
-            foreach (JsonData item in jd1)
+            JsonData batchJson = JsonMapper.ToObject(data[i][1]);
+            List<int> batchIds = new List<int>();
+            foreach (JsonData item in batchJson)
             {
-                jds.Add(int.Parse(item.ToString()));
+                batchIds.Add(int.Parse(item.ToString()));
             }
-            info.batchIds = jds;
+            info.batchIds = batchIds;
             infos.Add(info);
         }
     }
