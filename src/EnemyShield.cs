@@ -76,26 +76,26 @@ public class EnemyShield : BaseEnemy
             }
         }
 
-        int tmpLevel = EnemyManager.GetSizeLevel(size) - 1;
+        int sizeLevel = EnemyManager.GetSizeLevel(size) - 1;
         //第一个
         enemy = MonoSingleton<PoolManager>.Instance.GetUnit(PoolManager.PoolType.PoolEnemy, item => { return ((BaseEnemy)item).id == id; }).gameObject;
         enemy.transform.position = transform.position;
         enemy.transform.parent = transform.parent;
         enemy.transform.GetComponent<BaseEnemy>().dir = -enemy.transform.GetComponent<BaseEnemy>().dir;
-        enemy.transform.GetComponent<BaseEnemy>().SetSize(EnemyManager.GetSize(tmpLevel));
+        enemy.transform.GetComponent<BaseEnemy>().SetSize(EnemyManager.GetSize(sizeLevel));
         enemy.transform.GetComponent<BaseEnemy>().SetNewHp(maxHp);
         enemy.transform.GetComponent<BaseEnemy>().BornSpeed();
-        enemy.transform.GetComponent<BaseEnemy>().enemySpeed = EnemyManager.GetSpeed(tmpLevel);
+        enemy.transform.GetComponent<BaseEnemy>().enemySpeed = EnemyManager.GetSpeed(sizeLevel);
         //第二个
         enemy2 = MonoSingleton<PoolManager>.Instance.GetUnit(PoolManager.PoolType.PoolEnemy, item => { return ((BaseEnemy)item).id == id; }).gameObject;
         enemy2.transform.position = transform.position;
         enemy2.transform.parent = transform.parent;
         enemy2.transform.GetComponent<BaseEnemy>().dir = enemy.transform.GetComponent<BaseEnemy>().dir;
         enemy2.transform.GetComponent<BaseEnemy>().ran = -enemy.transform.GetComponent<BaseEnemy>().ran;
-        enemy2.transform.GetComponent<BaseEnemy>().SetSize(EnemyManager.GetSize(tmpLevel));
+        enemy2.transform.GetComponent<BaseEnemy>().SetSize(EnemyManager.GetSize(sizeLevel));
         enemy2.transform.GetComponent<BaseEnemy>().SetNewHp(maxHp);
         enemy2.transform.GetComponent<BaseEnemy>().BornSpeed();
-        enemy2.transform.GetComponent<BaseEnemy>().enemySpeed = EnemyManager.GetSpeed(tmpLevel);
+        enemy2.transform.GetComponent<BaseEnemy>().enemySpeed = EnemyManager.GetSpeed(sizeLevel);
         MonoSingleton<PoolManager>.Instance.SetUnit(this);
         bool isContain;
         int propId;
