@@ -265,7 +265,7 @@ public class MainLayer : BaseLayer
     /// <summary>
     /// 主层动画机
     /// </summary>
-    private Animator mainLayer;
+    private Animator layerAnimator;
 
     /// <summary>
     /// 是否复活
@@ -421,8 +421,8 @@ public class MainLayer : BaseLayer
 
         DynamicData.Instance.isAirportManager = true;
         DynamicData.Instance.isShowUI = true;
-        mainLayer = transform.GetComponent<Animator>();
-        mainLayer.Play("Enter");
+        layerAnimator = transform.GetComponent<Animator>();
+        layerAnimator.Play("Enter");
 
         lastLevel.text = (AppData.Instance.curLevel - 1) + string.Empty;
         curLevel.text = AppData.Instance.curLevel + string.Empty;
@@ -1434,7 +1434,7 @@ public class MainLayer : BaseLayer
             HideAirportManager();
             leftCenter.SetActive(false);
             showEnergy.gameObject.transform.localPosition = Utils.WorldToUGUIPosition(MonoSingleton<Player>.Instance.pos) + Vector3.up * 100;
-            mainLayer.Play("Hide");
+            layerAnimator.Play("Hide");
             MonoSingleton<EnemyManager>.Instance.LoadLevelInfo(AppData.Instance.curLevel);
             DynamicData.Instance.isStart = true;
             DynamicData.Instance.isEnd = false;
@@ -1501,11 +1501,11 @@ public class MainLayer : BaseLayer
 
         if (isRelive)
         {
-            mainLayer.Play("ReEnter");
+            layerAnimator.Play("ReEnter");
         }
         else
         {
-            mainLayer.Play("ReEnter2");
+            layerAnimator.Play("ReEnter2");
         }
         isRelive = false;
         MonoSingleton<EnvManager>.Instance.SetEnv();
@@ -1650,7 +1650,7 @@ public class MainLayer : BaseLayer
     private IEnumerator IShowOver()
     {
         yield return null;
-        mainLayer.Play("Over");
+        layerAnimator.Play("Over");
         SDKTool.Instance.UMStatistics(34, "结算界面展示次数");
         luckRate.fillAmount += 0.34f;
         if (luckRate.fillAmount >= 1)
@@ -1754,7 +1754,7 @@ public class MainLayer : BaseLayer
         MonoSingleton<Player>.Instance.ReStart();
         MonoSingleton<PoolManager>.Instance.SetUnit(go.GetComponent<BaseEffect>());
         MonoSingleton<EventManager>.Instance.TriggerEvent(EventKey.EventCallPlayer);
-        mainLayer.Play("OverRelive");
+        layerAnimator.Play("OverRelive");
         SDKTool.Instance.UMStatistics(34, "结算界面展示次数");
         diamondsClear.SetActive(false);
         energyUp.transform.localPosition = new Vector3(-30f, -57.3f, 0);
@@ -1841,7 +1841,7 @@ public class MainLayer : BaseLayer
         MonoSingleton<PoolManager>.Instance.SetUnit(go.GetComponent<BaseEffect>());
         MonoSingleton<EventManager>.Instance.TriggerEvent(EventKey.EventCallPlayer);
         MonoSingleton<SupperWeapon>.Instance.OffCall();
-        mainLayer.Play("OverRelive");
+        layerAnimator.Play("OverRelive");
         SDKTool.Instance.UMStatistics(34, "结算界面展示次数");
         diamondsClear.SetActive(false);
         energyUp.transform.localPosition = new Vector3(-30f, -57.3f, 0);
@@ -2098,7 +2098,7 @@ public class MainLayer : BaseLayer
                 SDKTool.Instance.UMStatistics(0, "第一次点击开始游戏的用户数");
             }
             showEnergy.gameObject.transform.localPosition = Utils.WorldToUGUIPosition(MonoSingleton<Player>.Instance.pos) + Vector3.up * 100;
-            mainLayer.Play("Hide");
+            layerAnimator.Play("Hide");
             leftCenter.SetActive(false);
             MonoSingleton<EnemyManager>.Instance.LoadLevelInfo(AppData.Instance.curLevel);
             DynamicData.Instance.isStart = true;

@@ -122,7 +122,7 @@ public class GuideTests
         relive.OnBtnListener("ReStartBtn");
         Assert.True(DynamicData.Instance.isStart);
         Play.Seconds(3.2f);
-        var over = Host.Field<Animator>(main, "mainLayer").played;
+        var over = Host.Field<Animator>(main, "layerAnimator").played;
         Assert.DoesNotContain("Over", over);
         Dlg<ReliveDlg>(Enums.DlgId.DlgRelive);
         Play.Seconds(3.2f);
