@@ -272,7 +272,7 @@ public class MainLayer : BaseLayer
     /// </summary>
     private bool isRelive = false;
 
-    private int bt = 1;
+    private int wingmanBtnTaps = 1;
     private int coinValue = 1;
     /// <summary>
     /// 是否添加金币增长动画(防止刷新时金币增长动画暴增)
@@ -1368,8 +1368,8 @@ public class MainLayer : BaseLayer
         }
         else if (btn.name == "WingmanBtn")
         {
-            bt++;
-            if (bt % 2 == 0)
+            wingmanBtnTaps++;
+            if (wingmanBtnTaps % 2 == 0)
             {
                 btn.transform.GetChild(0).gameObject.SetActive(true);
                 AppData.Instance.selectWingman = 3;
