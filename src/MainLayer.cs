@@ -279,7 +279,7 @@ public class MainLayer : BaseLayer
     /// </summary>
     private bool isScaleCoin = false;
 
-    private int levelSettment = 3;
+    private int settlementsBeforeAd = 3;
 
     [SerializeField]
     private GameObject recod;
@@ -1560,10 +1560,10 @@ public class MainLayer : BaseLayer
 
         SDKTool.Instance.HideAd(AdType.Banner.ToString(), "1");
 
-        levelSettment--;
-        if (levelSettment <= 0)
+        settlementsBeforeAd--;
+        if (settlementsBeforeAd <= 0)
         {
-            levelSettment = 3;
+            settlementsBeforeAd = 3;
             SDKTool.Instance.ShowAd(AdType.ScreenVideo.ToString(), "1", null);
         }
     }
