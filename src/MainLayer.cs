@@ -917,19 +917,17 @@ public class MainLayer : BaseLayer
             go.transform.localPosition = Utils.WorldToUGUIPosition(enemyPos);
             go.SetActive(true);
 
-            int left = UnityEngine.Random.Range(0, 2);
-            int right = UnityEngine.Random.Range(0, 2);
-            List<int> re;
-            List<int> list = new List<int>
+            int xSignIndex = UnityEngine.Random.Range(0, 2);
+            int ySignIndex = UnityEngine.Random.Range(0, 2);
+            List<int> signs = new List<int>
             {
                 -1,
                 1
             };
-            re = list;
             Vector3[] paths = new Vector3[]
             {
             go.transform.position,
-            go.transform.position - new Vector3(re[left], re[right], 0),
+            go.transform.position - new Vector3(signs[xSignIndex], signs[ySignIndex], 0),
             coinTarget.transform.position,
             };
 
