@@ -542,21 +542,21 @@ public class MainLayer : BaseLayer
         if (num >= 1000 && num < 1000000)
         {
             double number = num / 1000.0f;
-            bool isF = false;
-            foreach (char item in number.ToString())
+            bool pastDot = false;
+            foreach (char ch in number.ToString())
             {
-                if (isF)
+                if (pastDot)
                 {
-                    showStr += item;
+                    showStr += ch;
                     break;
                 }
                 else
                 {
-                    if (item == '.')
+                    if (ch == '.')
                     {
-                        isF = true;
+                        pastDot = true;
                     }
-                    showStr += item;
+                    showStr += ch;
                 }
             }
             showStr += 'K';
@@ -564,21 +564,21 @@ public class MainLayer : BaseLayer
         else if (num >= 1000000 && num < 1000000000)
         {
             double number = num / 1000000.0f;
-            bool isF = false;
-            foreach (char item in number.ToString())
+            bool pastDot = false;
+            foreach (char ch in number.ToString())
             {
-                if (isF)
+                if (pastDot)
                 {
-                    showStr += item;
+                    showStr += ch;
                     break;
                 }
                 else
                 {
-                    if (item == '.')
+                    if (ch == '.')
                     {
-                        isF = true;
+                        pastDot = true;
                     }
-                    showStr += item;
+                    showStr += ch;
                 }
             }
             showStr += 'M';
@@ -586,21 +586,21 @@ public class MainLayer : BaseLayer
         else if (num >= 1000000000 && num < 1000000000000)
         {
             double number = num / 1000000000.0f;
-            bool isF = false;
-            foreach (char item in number.ToString())
+            bool pastDot = false;
+            foreach (char ch in number.ToString())
             {
-                if (isF)
+                if (pastDot)
                 {
-                    showStr += item;
+                    showStr += ch;
                     break;
                 }
                 else
                 {
-                    if (item == '.')
+                    if (ch == '.')
                     {
-                        isF = true;
+                        pastDot = true;
                     }
-                    showStr += item;
+                    showStr += ch;
                 }
             }
             showStr += 'B';
@@ -608,21 +608,21 @@ public class MainLayer : BaseLayer
         else if (num >= 1e12f && num < 1e15f)
         {
             double number = num / 1e12f;
-            bool isF = false;
-            foreach (char item in number.ToString())
+            bool pastDot = false;
+            foreach (char ch in number.ToString())
             {
-                if (isF)
+                if (pastDot)
                 {
-                    showStr += item;
+                    showStr += ch;
                     break;
                 }
                 else
                 {
-                    if (item == '.')
+                    if (ch == '.')
                     {
-                        isF = true;
+                        pastDot = true;
                     }
-                    showStr += item;
+                    showStr += ch;
                 }
             }
             showStr += 'T';
@@ -630,21 +630,21 @@ public class MainLayer : BaseLayer
         else if (num >= 1e15f && num < 1e18f)
         {
             double number = num / 1e15f;
-            bool isF = false;
-            foreach (char item in number.ToString())
+            bool pastDot = false;
+            foreach (char ch in number.ToString())
             {
-                if (isF)
+                if (pastDot)
                 {
-                    showStr += item;
+                    showStr += ch;
                     break;
                 }
                 else
                 {
-                    if (item == '.')
+                    if (ch == '.')
                     {
-                        isF = true;
+                        pastDot = true;
                     }
-                    showStr += item;
+                    showStr += ch;
                 }
             }
             showStr += 'P';
@@ -652,21 +652,21 @@ public class MainLayer : BaseLayer
         else if (num >= 1e18f && num < 1e21f)
         {
             double number = num / 1e18f;
-            bool isF = false;
-            foreach (char item in number.ToString())
+            bool pastDot = false;
+            foreach (char ch in number.ToString())
             {
-                if (isF)
+                if (pastDot)
                 {
-                    showStr += item;
+                    showStr += ch;
                     break;
                 }
                 else
                 {
-                    if (item == '.')
+                    if (ch == '.')
                     {
-                        isF = true;
+                        pastDot = true;
                     }
-                    showStr += item;
+                    showStr += ch;
                 }
             }
             showStr += 'E';
@@ -674,21 +674,21 @@ public class MainLayer : BaseLayer
         else if (num >= 1e21f && num < 1e24f)
         {
             double number = num / 1e21f;
-            bool isF = false;
-            foreach (char item in number.ToString())
+            bool pastDot = false;
+            foreach (char ch in number.ToString())
             {
-                if (isF)
+                if (pastDot)
                 {
-                    showStr += item;
+                    showStr += ch;
                     break;
                 }
                 else
                 {
-                    if (item == '.')
+                    if (ch == '.')
                     {
-                        isF = true;
+                        pastDot = true;
                     }
-                    showStr += item;
+                    showStr += ch;
                 }
             }
             showStr += 'Z';
@@ -696,21 +696,21 @@ public class MainLayer : BaseLayer
         else if (num >= 1e24f && num < 1e27f)
         {
             double number = num / 1e24f;
-            bool isF = false;
-            foreach (char item in number.ToString())
+            bool pastDot = false;
+            foreach (char ch in number.ToString())
             {
-                if (isF)
+                if (pastDot)
                 {
-                    showStr += item;
+                    showStr += ch;
                     break;
                 }
                 else
                 {
-                    if (item == '.')
+                    if (ch == '.')
                     {
-                        isF = true;
+                        pastDot = true;
                     }
-                    showStr += item;
+                    showStr += ch;
                 }
             }
             showStr += 'Y';
@@ -718,21 +718,21 @@ public class MainLayer : BaseLayer
         else if (num >= 1e27f && num < 1e30f)
         {
             double number = num / 1e27f;
-            bool isF = false;
-            foreach (char item in number.ToString())
+            bool pastDot = false;
+            foreach (char ch in number.ToString())
             {
-                if (isF)
+                if (pastDot)
                 {
-                    showStr += item;
+                    showStr += ch;
                     break;
                 }
                 else
                 {
-                    if (item == '.')
+                    if (ch == '.')
                     {
-                        isF = true;
+                        pastDot = true;
                     }
-                    showStr += item;
+                    showStr += ch;
                 }
             }
             showStr += 'S';
