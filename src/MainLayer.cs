@@ -1087,7 +1087,7 @@ public class MainLayer : BaseLayer
         AppData.Instance.curTime = Utils.GetDateTime(DateTime.Now);
         AppData.Instance.sliderCoin += AppData.Instance.everyDayCoin;
         AppData.Instance.everyDayCoin = 0;
-        AppData.Instance.totalTime = 86400f;
+        AppData.Instance.totalTime = totalTime;
         AppData.Instance.curEveryDayCoinTime = 0f;
         ShowArrow();
     }
@@ -1597,7 +1597,7 @@ public class MainLayer : BaseLayer
             {
                 everyDayBackTime.text = "00:00";
             }
-            yellowBg.fillAmount = (totalTime - AppData.Instance.totalTime) / 86400f;
+            yellowBg.fillAmount = (totalTime - AppData.Instance.totalTime) / totalTime;
             yellowCircleTime += Time.deltaTime;
 
             if (yellowCircleTime >= 10)
