@@ -1456,12 +1456,12 @@ public class MainLayer : BaseLayer
         nowPlaneLevel = 0;
         for (int i = minPlaneLevel, j = 0; i <= maxPlaneLevel; i++, j++)
         {
-            double tempCostCoin = i == 1 ?
+            double weightedCost = i == 1 ?
                  100 * Mathf.Pow(1.07f, AppData.Instance.coinRatesDic[i]) :
                  Mathf.Pow(3.1f, i - 2) * 1600f * Mathf.Pow(1.175f, AppData.Instance.coinRatesDic[i]);
-            tempCostCoin = tempCostCoin / Math.Pow(2, j);
+            weightedCost = weightedCost / Math.Pow(2, j);
 
-            if (tempCostCoin < costCoin)
+            if (weightedCost < costCoin)
             {
                 nowPlaneLevel = i;
                 costCoin = i == 1 ?
