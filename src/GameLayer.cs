@@ -75,22 +75,22 @@ public class GameLayer : BaseLayer
     {
         // Each skill id keeps a single item in items, so a repeated trigger of the same id reuses
         // that item and restarts its timer instead of adding another icon.
-        var mSkillInfo = MonoSingleton<ConfigManager>.Instance.skillConfig.GetSkillInfo(id);
+        var skillInfo = MonoSingleton<ConfigManager>.Instance.skillConfig.GetSkillInfo(id);
 
         // 找到列表当中对应ID的技能物体
-        var tmpSkillItem = items.Find((SkillItem item) => {
+        var skillItem = items.Find((SkillItem item) => {
             return item.id == id;
         });
         // 如果找不到 实例新的物体  /  找到的话 赋值更新
-        if (tmpSkillItem == null)
+        if (skillItem == null)
         {
-            tmpSkillItem = Instantiate(item.gameObject, item.transform.parent).GetComponent<SkillItem>();
-            items.Add(tmpSkillItem);
+            skillItem = Instantiate(item.gameObject, item.transform.parent).GetComponent<SkillItem>();
+            items.Add(skillItem);
         }
         // 激活
-        tmpSkillItem.gameObject.SetActive(true);
+        skillItem.gameObject.SetActive(true);
         // 赋值
-        tmpSkillItem.OnShow(mSkillInfo);
+        skillItem.OnShow(skillInfo);
     }
 
     public void CollectCoin(Vector3 enemyPos)
@@ -104,13 +104,13 @@ public class GameLayer : BaseLayer
 
         for (int i = 0; i < num; ++i)
         {
-            GameObject _coinObj = Instantiate(coinObj, coinObj.transform.parent);
+            GameObject coin = Instantiate(coinObj, coinObj.transform.parent);
             // Subtracting half the screen size makes the position relative to the screen centre,
             // where the coins' parent sits, so it is set as the local position; one coin sound
             // plays per spawned coin.
-            _coinObj.transform.localPosition = Camera.main.WorldToScreenPoint(enemyPos) - new Vector3(Screen.width / 2, Screen.height / 2);
-            Debug.Log( _coinObj.transform.position);
-            _coinObj.SetActive(true);
+            coin.transform.localPosition = Camera.main.WorldToScreenPoint(enemyPos) - new Vector3(Screen.width / 2, Screen.height / 2);
+            Debug.Log( coin.transform.position);
+            coin.SetActive(true);
 
             MonoSingleton<SoundManager>.Instance.Play(Enums.SoundId.SoundCoin);
         }
