@@ -136,13 +136,13 @@ public class LaBaDlg : BaseDlg
 
         float fullTime = 3;
 
-        float tempTime = fullTime;
+        float timeLeft = fullTime;
 
-        while (tempTime > 0)
+        while (timeLeft > 0)
         {
-            tempTime -= Time.unscaledDeltaTime;
+            timeLeft -= Time.unscaledDeltaTime;
 
-            roll.uvRect = new Rect(0f, Mathf.Lerp(nowAngle, angle, (fullTime-tempTime)/3), 1f, 1f);
+            roll.uvRect = new Rect(0f, Mathf.Lerp(nowAngle, angle, (fullTime-timeLeft)/fullTime), 1f, 1f);
 
             yield return null;
         }
