@@ -265,21 +265,21 @@ public class MainLayer : BaseLayer
     /// <summary>
     /// 主层动画机
     /// </summary>
-    private Animator mainLayer;
+    private Animator layerAnimator;
 
     /// <summary>
     /// 是否复活
     /// </summary>
     private bool isRelive = false;
 
-    private int bt = 1;
+    private int wingmanBtnTaps = 1;
     private int coinValue = 1;
     /// <summary>
     /// 是否添加金币增长动画(防止刷新时金币增长动画暴增)
     /// </summary>
     private bool isScaleCoin = false;
 
-    private int levelSettment = 3;
+    private int settlementsBeforeAd = 3;
 
     [SerializeField]
     private GameObject recod;
@@ -421,8 +421,8 @@ public class MainLayer : BaseLayer
 
         DynamicData.Instance.isAirportManager = true;
         DynamicData.Instance.isShowUI = true;
-        mainLayer = transform.GetComponent<Animator>();
-        mainLayer.Play("Enter");
+        layerAnimator = transform.GetComponent<Animator>();
+        layerAnimator.Play("Enter");
 
         lastLevel.text = (AppData.Instance.curLevel - 1) + string.Empty;
         curLevel.text = AppData.Instance.curLevel + string.Empty;
@@ -542,21 +542,21 @@ public class MainLayer : BaseLayer
         if (num >= 1000 && num < 1000000)
         {
             double number = num / 1000.0f;
-            bool isF = false;
-            foreach (char item in number.ToString())
+            bool pastDot = false;
+            foreach (char ch in number.ToString())
             {
-                if (isF)
+                if (pastDot)
                 {
-                    showStr += item;
+                    showStr += ch;
                     break;
                 }
                 else
                 {
-                    if (item == '.')
+                    if (ch == '.')
                     {
-                        isF = true;
+                        pastDot = true;
                     }
-                    showStr += item;
+                    showStr += ch;
                 }
             }
             showStr += 'K';
@@ -564,21 +564,21 @@ public class MainLayer : BaseLayer
         else if (num >= 1000000 && num < 1000000000)
         {
             double number = num / 1000000.0f;
-            bool isF = false;
-            foreach (char item in number.ToString())
+            bool pastDot = false;
+            foreach (char ch in number.ToString())
             {
-                if (isF)
+                if (pastDot)
                 {
-                    showStr += item;
+                    showStr += ch;
                     break;
                 }
                 else
                 {
-                    if (item == '.')
+                    if (ch == '.')
                     {
-                        isF = true;
+                        pastDot = true;
                     }
-                    showStr += item;
+                    showStr += ch;
                 }
             }
             showStr += 'M';
@@ -586,21 +586,21 @@ public class MainLayer : BaseLayer
         else if (num >= 1000000000 && num < 1000000000000)
         {
             double number = num / 1000000000.0f;
-            bool isF = false;
-            foreach (char item in number.ToString())
+            bool pastDot = false;
+            foreach (char ch in number.ToString())
             {
-                if (isF)
+                if (pastDot)
                 {
-                    showStr += item;
+                    showStr += ch;
                     break;
                 }
                 else
                 {
-                    if (item == '.')
+                    if (ch == '.')
                     {
-                        isF = true;
+                        pastDot = true;
                     }
-                    showStr += item;
+                    showStr += ch;
                 }
             }
             showStr += 'B';
@@ -608,21 +608,21 @@ public class MainLayer : BaseLayer
         else if (num >= 1e12f && num < 1e15f)
         {
             double number = num / 1e12f;
-            bool isF = false;
-            foreach (char item in number.ToString())
+            bool pastDot = false;
+            foreach (char ch in number.ToString())
             {
-                if (isF)
+                if (pastDot)
                 {
-                    showStr += item;
+                    showStr += ch;
                     break;
                 }
                 else
                 {
-                    if (item == '.')
+                    if (ch == '.')
                     {
-                        isF = true;
+                        pastDot = true;
                     }
-                    showStr += item;
+                    showStr += ch;
                 }
             }
             showStr += 'T';
@@ -630,21 +630,21 @@ public class MainLayer : BaseLayer
         else if (num >= 1e15f && num < 1e18f)
         {
             double number = num / 1e15f;
-            bool isF = false;
-            foreach (char item in number.ToString())
+            bool pastDot = false;
+            foreach (char ch in number.ToString())
             {
-                if (isF)
+                if (pastDot)
                 {
-                    showStr += item;
+                    showStr += ch;
                     break;
                 }
                 else
                 {
-                    if (item == '.')
+                    if (ch == '.')
                     {
-                        isF = true;
+                        pastDot = true;
                     }
-                    showStr += item;
+                    showStr += ch;
                 }
             }
             showStr += 'P';
@@ -652,21 +652,21 @@ public class MainLayer : BaseLayer
         else if (num >= 1e18f && num < 1e21f)
         {
             double number = num / 1e18f;
-            bool isF = false;
-            foreach (char item in number.ToString())
+            bool pastDot = false;
+            foreach (char ch in number.ToString())
             {
-                if (isF)
+                if (pastDot)
                 {
-                    showStr += item;
+                    showStr += ch;
                     break;
                 }
                 else
                 {
-                    if (item == '.')
+                    if (ch == '.')
                     {
-                        isF = true;
+                        pastDot = true;
                     }
-                    showStr += item;
+                    showStr += ch;
                 }
             }
             showStr += 'E';
@@ -674,21 +674,21 @@ public class MainLayer : BaseLayer
         else if (num >= 1e21f && num < 1e24f)
         {
             double number = num / 1e21f;
-            bool isF = false;
-            foreach (char item in number.ToString())
+            bool pastDot = false;
+            foreach (char ch in number.ToString())
             {
-                if (isF)
+                if (pastDot)
                 {
-                    showStr += item;
+                    showStr += ch;
                     break;
                 }
                 else
                 {
-                    if (item == '.')
+                    if (ch == '.')
                     {
-                        isF = true;
+                        pastDot = true;
                     }
-                    showStr += item;
+                    showStr += ch;
                 }
             }
             showStr += 'Z';
@@ -696,21 +696,21 @@ public class MainLayer : BaseLayer
         else if (num >= 1e24f && num < 1e27f)
         {
             double number = num / 1e24f;
-            bool isF = false;
-            foreach (char item in number.ToString())
+            bool pastDot = false;
+            foreach (char ch in number.ToString())
             {
-                if (isF)
+                if (pastDot)
                 {
-                    showStr += item;
+                    showStr += ch;
                     break;
                 }
                 else
                 {
-                    if (item == '.')
+                    if (ch == '.')
                     {
-                        isF = true;
+                        pastDot = true;
                     }
-                    showStr += item;
+                    showStr += ch;
                 }
             }
             showStr += 'Y';
@@ -718,21 +718,21 @@ public class MainLayer : BaseLayer
         else if (num >= 1e27f && num < 1e30f)
         {
             double number = num / 1e27f;
-            bool isF = false;
-            foreach (char item in number.ToString())
+            bool pastDot = false;
+            foreach (char ch in number.ToString())
             {
-                if (isF)
+                if (pastDot)
                 {
-                    showStr += item;
+                    showStr += ch;
                     break;
                 }
                 else
                 {
-                    if (item == '.')
+                    if (ch == '.')
                     {
-                        isF = true;
+                        pastDot = true;
                     }
-                    showStr += item;
+                    showStr += ch;
                 }
             }
             showStr += 'S';
@@ -917,19 +917,17 @@ public class MainLayer : BaseLayer
             go.transform.localPosition = Utils.WorldToUGUIPosition(enemyPos);
             go.SetActive(true);
 
-            int left = UnityEngine.Random.Range(0, 2);
-            int right = UnityEngine.Random.Range(0, 2);
-            List<int> re;
-            List<int> list = new List<int>
+            int xSignIndex = UnityEngine.Random.Range(0, 2);
+            int ySignIndex = UnityEngine.Random.Range(0, 2);
+            List<int> signs = new List<int>
             {
                 -1,
                 1
             };
-            re = list;
             Vector3[] paths = new Vector3[]
             {
             go.transform.position,
-            go.transform.position - new Vector3(re[left], re[right], 0),
+            go.transform.position - new Vector3(signs[xSignIndex], signs[ySignIndex], 0),
             coinTarget.transform.position,
             };
 
@@ -1089,7 +1087,7 @@ public class MainLayer : BaseLayer
         AppData.Instance.curTime = Utils.GetDateTime(DateTime.Now);
         AppData.Instance.sliderCoin += AppData.Instance.everyDayCoin;
         AppData.Instance.everyDayCoin = 0;
-        AppData.Instance.totalTime = 86400f;
+        AppData.Instance.totalTime = totalTime;
         AppData.Instance.curEveryDayCoinTime = 0f;
         ShowArrow();
     }
@@ -1368,8 +1366,8 @@ public class MainLayer : BaseLayer
         }
         else if (btn.name == "WingmanBtn")
         {
-            bt++;
-            if (bt % 2 == 0)
+            wingmanBtnTaps++;
+            if (wingmanBtnTaps % 2 == 0)
             {
                 btn.transform.GetChild(0).gameObject.SetActive(true);
                 AppData.Instance.selectWingman = 3;
@@ -1434,7 +1432,7 @@ public class MainLayer : BaseLayer
             HideAirportManager();
             leftCenter.SetActive(false);
             showEnergy.gameObject.transform.localPosition = Utils.WorldToUGUIPosition(MonoSingleton<Player>.Instance.pos) + Vector3.up * 100;
-            mainLayer.Play("Hide");
+            layerAnimator.Play("Hide");
             MonoSingleton<EnemyManager>.Instance.LoadLevelInfo(AppData.Instance.curLevel);
             DynamicData.Instance.isStart = true;
             DynamicData.Instance.isEnd = false;
@@ -1458,12 +1456,12 @@ public class MainLayer : BaseLayer
         nowPlaneLevel = 0;
         for (int i = minPlaneLevel, j = 0; i <= maxPlaneLevel; i++, j++)
         {
-            double tempCostCoin = i == 1 ?
+            double weightedCost = i == 1 ?
                  100 * Mathf.Pow(1.07f, AppData.Instance.coinRatesDic[i]) :
                  Mathf.Pow(3.1f, i - 2) * 1600f * Mathf.Pow(1.175f, AppData.Instance.coinRatesDic[i]);
-            tempCostCoin = tempCostCoin / Math.Pow(2, j);
+            weightedCost = weightedCost / Math.Pow(2, j);
 
-            if (tempCostCoin < costCoin)
+            if (weightedCost < costCoin)
             {
                 nowPlaneLevel = i;
                 costCoin = i == 1 ?
@@ -1501,11 +1499,11 @@ public class MainLayer : BaseLayer
 
         if (isRelive)
         {
-            mainLayer.Play("ReEnter");
+            layerAnimator.Play("ReEnter");
         }
         else
         {
-            mainLayer.Play("ReEnter2");
+            layerAnimator.Play("ReEnter2");
         }
         isRelive = false;
         MonoSingleton<EnvManager>.Instance.SetEnv();
@@ -1560,10 +1558,10 @@ public class MainLayer : BaseLayer
 
         SDKTool.Instance.HideAd(AdType.Banner.ToString(), "1");
 
-        levelSettment--;
-        if (levelSettment <= 0)
+        settlementsBeforeAd--;
+        if (settlementsBeforeAd <= 0)
         {
-            levelSettment = 3;
+            settlementsBeforeAd = 3;
             SDKTool.Instance.ShowAd(AdType.ScreenVideo.ToString(), "1", null);
         }
     }
@@ -1599,7 +1597,7 @@ public class MainLayer : BaseLayer
             {
                 everyDayBackTime.text = "00:00";
             }
-            yellowBg.fillAmount = (totalTime - AppData.Instance.totalTime) / 86400f;
+            yellowBg.fillAmount = (totalTime - AppData.Instance.totalTime) / totalTime;
             yellowCircleTime += Time.deltaTime;
 
             if (yellowCircleTime >= 10)
@@ -1650,7 +1648,7 @@ public class MainLayer : BaseLayer
     private IEnumerator IShowOver()
     {
         yield return null;
-        mainLayer.Play("Over");
+        layerAnimator.Play("Over");
         SDKTool.Instance.UMStatistics(34, "结算界面展示次数");
         luckRate.fillAmount += 0.34f;
         if (luckRate.fillAmount >= 1)
@@ -1754,7 +1752,7 @@ public class MainLayer : BaseLayer
         MonoSingleton<Player>.Instance.ReStart();
         MonoSingleton<PoolManager>.Instance.SetUnit(go.GetComponent<BaseEffect>());
         MonoSingleton<EventManager>.Instance.TriggerEvent(EventKey.EventCallPlayer);
-        mainLayer.Play("OverRelive");
+        layerAnimator.Play("OverRelive");
         SDKTool.Instance.UMStatistics(34, "结算界面展示次数");
         diamondsClear.SetActive(false);
         energyUp.transform.localPosition = new Vector3(-30f, -57.3f, 0);
@@ -1841,7 +1839,7 @@ public class MainLayer : BaseLayer
         MonoSingleton<PoolManager>.Instance.SetUnit(go.GetComponent<BaseEffect>());
         MonoSingleton<EventManager>.Instance.TriggerEvent(EventKey.EventCallPlayer);
         MonoSingleton<SupperWeapon>.Instance.OffCall();
-        mainLayer.Play("OverRelive");
+        layerAnimator.Play("OverRelive");
         SDKTool.Instance.UMStatistics(34, "结算界面展示次数");
         diamondsClear.SetActive(false);
         energyUp.transform.localPosition = new Vector3(-30f, -57.3f, 0);
@@ -2098,7 +2096,7 @@ public class MainLayer : BaseLayer
                 SDKTool.Instance.UMStatistics(0, "第一次点击开始游戏的用户数");
             }
             showEnergy.gameObject.transform.localPosition = Utils.WorldToUGUIPosition(MonoSingleton<Player>.Instance.pos) + Vector3.up * 100;
-            mainLayer.Play("Hide");
+            layerAnimator.Play("Hide");
             leftCenter.SetActive(false);
             MonoSingleton<EnemyManager>.Instance.LoadLevelInfo(AppData.Instance.curLevel);
             DynamicData.Instance.isStart = true;
