@@ -332,7 +332,7 @@ public class AppData
 
     public long GetPlaneFire(int level = 999)
     {
-        long value = (long)Mathf.Ceil((1 - Mathf.Pow(1.052f, level)) * 0.925f / -0.052000046f);
+        long value = (long)Mathf.Ceil((1 - Mathf.Pow(1.052f, level)) * 0.925f / (1 - 1.052f));
         return value;
     }
 
@@ -340,7 +340,7 @@ public class AppData
     {
         if (1 <= level && level <= 90)
         {
-            long value = (long)(211.50f * (1 - Mathf.Pow(1.070f, level)) / -0.070000052f + 23.50f);
+            long value = (long)(211.50f * (1 - Mathf.Pow(1.070f, level)) / (1 - 1.070f) + 23.50f);
             return value;
         }
         else if (91 <= level && level <= 210)
