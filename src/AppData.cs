@@ -332,26 +332,22 @@ public class AppData
 
     public long GetPlaneFire(int level = 999)
     {
-        long value = (long)Mathf.Ceil((1 - Mathf.Pow(1.052f, level)) * 0.925f / (1 - 1.052f));
-        return value;
+        return (long)Mathf.Ceil((1 - Mathf.Pow(1.052f, level)) * 0.925f / (1 - 1.052f));
     }
 
     public long GetPlaneFireConst(int level = 999)
     {
         if (1 <= level && level <= 90)
         {
-            long value = (long)(211.50f * (1 - Mathf.Pow(1.070f, level)) / (1 - 1.070f) + 23.50f);
-            return value;
+            return (long)(211.50f * (1 - Mathf.Pow(1.070f, level)) / (1 - 1.070f) + 23.50f);
         }
         else if (91 <= level && level <= 210)
         {
-            long value = (long)(42250 * level - 2472500);
-            return value;
+            return (long)(42250 * level - 2472500);
         }
         else
         {
-            long value = 30000 * level + 100000;
-            return value;
+            return 30000 * level + 100000;
         }
     }
 
