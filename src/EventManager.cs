@@ -17,9 +17,7 @@ public class EventManager : MonoSingleton<EventManager>
 
     public void AddEvent(EventKey key, CallBack callBack)
     {
-        var flag = CheckAddDelegate(key, callBack);
-
-        if (flag)
+        if (CheckAddDelegate(key, callBack))
         {
             eventDic[key] = (CallBack) eventDic[key] + callBack;
         }
@@ -27,9 +25,7 @@ public class EventManager : MonoSingleton<EventManager>
 
     public void AddEvent<T>(EventKey key, CallBack<T> callBack)
     {
-        var flag = CheckAddDelegate(key, callBack);
-
-        if (flag)
+        if (CheckAddDelegate(key, callBack))
         {
             eventDic[key] = (CallBack<T>) eventDic[key] + callBack;
         }
@@ -37,9 +33,7 @@ public class EventManager : MonoSingleton<EventManager>
 
     public void AddEvent<T, U>(EventKey key, CallBack<T, U> callBack)
     {
-        var flag = CheckAddDelegate(key, callBack);
-
-        if (flag)
+        if (CheckAddDelegate(key, callBack))
         {
             eventDic[key] = (CallBack<T, U>) eventDic[key] + callBack;
         }
@@ -47,9 +41,7 @@ public class EventManager : MonoSingleton<EventManager>
 
     public void AddEvent<T, U, V>(EventKey key, CallBack<T, U, V> callBack)
     {
-        var flag = CheckAddDelegate(key, callBack);
-
-        if (flag)
+        if (CheckAddDelegate(key, callBack))
         {
             eventDic[key] = (CallBack<T, U, V>) eventDic[key] + callBack;
         }
@@ -57,9 +49,7 @@ public class EventManager : MonoSingleton<EventManager>
 
     public void DelEvent(EventKey key, CallBack callBack)
     {
-        var flag = CheckDelDelegate(key, callBack);
-
-        if (flag)
+        if (CheckDelDelegate(key, callBack))
         {
             eventDic[key] = (CallBack) eventDic[key] - callBack;
         }
@@ -67,9 +57,7 @@ public class EventManager : MonoSingleton<EventManager>
 
     public void DelEvent<T>(EventKey key, CallBack<T> callBack)
     {
-        var flag = CheckDelDelegate(key, callBack);
-
-        if (flag)
+        if (CheckDelDelegate(key, callBack))
         {
             eventDic[key] = (CallBack<T>) eventDic[key] - callBack;
         }
@@ -77,9 +65,7 @@ public class EventManager : MonoSingleton<EventManager>
 
     public void DelEvent<T, U>(EventKey key, CallBack<T, U> callBack)
     {
-        var flag = CheckDelDelegate(key, callBack);
-
-        if (flag)
+        if (CheckDelDelegate(key, callBack))
         {
             eventDic[key] = (CallBack<T, U>) eventDic[key] - callBack;
         }
@@ -87,9 +73,7 @@ public class EventManager : MonoSingleton<EventManager>
 
     public void DelEvent<T, U, V>(EventKey key, CallBack<T, U, V> callBack)
     {
-        var flag = CheckDelDelegate(key, callBack);
-
-        if (flag)
+        if (CheckDelDelegate(key, callBack))
         {
             eventDic[key] = (CallBack<T, U, V>) eventDic[key] - callBack;
         }
