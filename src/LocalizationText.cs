@@ -30,14 +30,12 @@ public class LocalizationText : Text
             keyStr = text;
         }
 
-        var tmpStr = keyStr;
-
         string finalStr = string.Empty;
 
         //默认没有替换字段#
         var keyValue = "-1";
 
-        foreach (var item in tmpStr)
+        foreach (var item in keyStr)
         {
             //如果检测到#并且上一次的keyValue没有被替换,正常表示替换字段的开头
             if (item == '#' && keyValue == "-1")
