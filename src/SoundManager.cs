@@ -89,9 +89,8 @@ public class SoundManager : MonoSingleton<SoundManager>
         }
         else if (info.type == Enums.SoundType.SoundEffect && AppData.Instance.isEffectOn)
         {
-            var list = effectAudios.FindAll((AudioSource item) => { return item.clip == info.clip && item.isPlaying; });
-            int count = list.Count;
-            if (count >= multiple && multiple != -1)
+            var playing = effectAudios.FindAll((AudioSource item) => { return item.clip == info.clip && item.isPlaying; });
+            if (playing.Count >= multiple && multiple != -1)
             {
                 return;
             }
