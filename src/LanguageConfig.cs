@@ -32,19 +32,19 @@ public class LanguageConfig : BaseConfig
     internal void InitDic()
     {
         keyDic = new Dictionary<string, Dictionary<SystemLanguage, string>>();
-        foreach (KeyUnit item1 in list)
+        foreach (KeyUnit keyUnit in list)
         {
-            if (!keyDic.ContainsKey(item1.key))
+            if (!keyDic.ContainsKey(keyUnit.key))
             {
                 Dictionary<SystemLanguage, string> valueDic = new Dictionary<SystemLanguage, string>();
-                foreach (ValueUnit item2 in item1.values)
+                foreach (ValueUnit valueUnit in keyUnit.values)
                 {
-                    if (!valueDic.ContainsKey(item2.language))
+                    if (!valueDic.ContainsKey(valueUnit.language))
                     {
-                        valueDic.Add(item2.language, item2.value);
+                        valueDic.Add(valueUnit.language, valueUnit.value);
                     }
                 }
-                keyDic.Add(item1.key, valueDic);
+                keyDic.Add(keyUnit.key, valueDic);
             }
         }
     }
