@@ -38,12 +38,12 @@ public class PoolManager : MonoSingleton<PoolManager>
 
     private void InitPool()
     {
-        foreach(PoolInfo obj in infos)
+        foreach(PoolInfo info in infos)
         {
-            if(poolDic.ContainsKey(obj.type))
-                poolDic[obj.type] = obj.pool;
+            if(poolDic.ContainsKey(info.type))
+                poolDic[info.type] = info.pool;
             else
-                poolDic.Add(obj.type, obj.pool);
+                poolDic.Add(info.type, info.pool);
         }
     }
 
