@@ -271,8 +271,7 @@ public class UIMgr : MonoSingleton<UIMgr>
     }
     public bool IsShowDlg()
     {
-        var curDlg = _showDlgs.Find(obj => obj.gameObject.activeSelf);
-        return curDlg;
+        return _showDlgs.Find(obj => obj.gameObject.activeSelf);
     }
     public T GetLayer<T>(Enums.LayerId id) where T : BaseLayer
     {
