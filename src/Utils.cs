@@ -26,15 +26,14 @@ public static class Utils
     /// 获取当前时间-秒
     /// </summary>
     /// <returns>The date time.</returns>
-    /// <param name="timeTemp">Time temp.</param>
-    public static ulong GetDateTime(DateTime timeTemp)
+    /// <param name="time">Time.</param>
+    public static ulong GetDateTime(DateTime time)
     {
         ulong timeStamp = 0;
         try
         {
-            DateTime now = timeTemp;
             DateTime unixTime = new DateTime(1970, 1, 1, 8, 0, 0);
-            TimeSpan toNow = new TimeSpan(now.Ticks - unixTime.Ticks);
+            TimeSpan toNow = new TimeSpan(time.Ticks - unixTime.Ticks);
             timeStamp = (ulong)toNow.TotalSeconds;
         }
         catch (Exception e) { Debug.Log("时间转换成秒数-Exception:" + e); }
