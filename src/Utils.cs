@@ -41,13 +41,13 @@ public static class Utils
     }
 
     /// <summary>
-    /// Bcd timeVal2Bcd.
+    /// 秒数转换为时间,GetDateTime的反向
     /// </summary>
-    /// <param name="dtVal">Dt value.</param>
-    public static DateTime dtVal2Bcd(ulong dtVal)
+    /// <param name="seconds">Seconds.</param>
+    public static DateTime SecondsToDateTime(ulong seconds)
     {
         DateTime newTime = new DateTime(1970, 1, 1, 8, 0, 0);
-        newTime = newTime.AddSeconds(dtVal);
+        newTime = newTime.AddSeconds(seconds);
         return newTime;
     }
 
