@@ -82,9 +82,9 @@ public static class Utils
     {
         AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-        AndroidJavaObject jj = jo.Call<AndroidJavaObject>("getSystemService", "vibrator");
+        AndroidJavaObject vibrator = jo.Call<AndroidJavaObject>("getSystemService", "vibrator");
         //震动多长时间
-        jj.Call("vibrate", timer);
+        vibrator.Call("vibrate", timer);
     }
 
     /// <summary>
