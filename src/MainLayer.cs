@@ -1256,7 +1256,7 @@ public class MainLayer : BaseLayer
                 return;
             }
 
-            SDKTool.Instance.Temp(() => { reliveCor = StartCoroutine(Timer(1.0f)); });
+            SDKTool.Instance.SetAdFailCallback(() => { reliveCor = StartCoroutine(Timer(1.0f)); });
 
             SDKTool.Instance.ShowAd(AdType.Video.ToString(), "1", delegate
             {

@@ -39,7 +39,7 @@ public class SDKTool :MonoBehaviour
     public Action shareCallback;
     public Action invitationFriendCallback;
     public Action redeemCodeCallback;
-    public Action tmpCallback;
+    public Action adFailCallback;
 
 
     public void Awake()
@@ -277,8 +277,8 @@ public class SDKTool :MonoBehaviour
         if (str == "false")
         {
             Time.timeScale = 1;
-            tmpCallback.Invoke();
-            Instance.tmpCallback = null;
+            adFailCallback.Invoke();
+            Instance.adFailCallback = null;
             Debug.Log("广告播放失败---->");
             return;
         }
@@ -393,8 +393,8 @@ public class SDKTool :MonoBehaviour
         }
     }
 
-    public void Temp(Action ac=null)
+    public void SetAdFailCallback(Action ac=null)
     {
-        tmpCallback = ac;
+        adFailCallback = ac;
     }
 }
