@@ -50,7 +50,7 @@ public class SplashLayer : BaseLayer
             loading2.SetActive(true);
         }
         Login();
-        StartCoroutine(WaitForSeconds());
+        StartCoroutine(LoadGameScene());
     }
 
     /// <summary>
@@ -78,7 +78,7 @@ public class SplashLayer : BaseLayer
         });
     }
 
-    IEnumerator WaitForSeconds()
+    IEnumerator LoadGameScene()
     {
         // Waits one frame before timing starts.
         yield return null;
