@@ -36,7 +36,7 @@ public class ResourceManager : MonoSingleton<ResourceManager>
     {
         base.Awake();
         SpriteAtlasManager.atlasRequested += OnAtlasRequested;
-        SpriteAtlasManager.atlasRegistered += OnAtlasRegistered; ;
+        SpriteAtlasManager.atlasRegistered += OnAtlasRegistered;
     }
 
     void OnAtlasRequested(string tag, System.Action<SpriteAtlas> action)
