@@ -26,15 +26,14 @@ public static class Utils
     /// 获取当前时间-秒
     /// </summary>
     /// <returns>The date time.</returns>
-    /// <param name="timeTemp">Time temp.</param>
-    public static ulong GetDateTime(DateTime timeTemp)
+    /// <param name="time">Time.</param>
+    public static ulong GetDateTime(DateTime time)
     {
         ulong timeStamp = 0;
         try
         {
-            DateTime now = timeTemp;
             DateTime unixTime = new DateTime(1970, 1, 1, 8, 0, 0);
-            TimeSpan toNow = new TimeSpan(now.Ticks - unixTime.Ticks);
+            TimeSpan toNow = new TimeSpan(time.Ticks - unixTime.Ticks);
             timeStamp = (ulong)toNow.TotalSeconds;
         }
         catch (Exception e) { Debug.Log("时间转换成秒数-Exception:" + e); }
@@ -42,13 +41,13 @@ public static class Utils
     }
 
     /// <summary>
-    /// Bcd timeVal2Bcd.
+    /// 秒数转换为时间,GetDateTime的反向
     /// </summary>
-    /// <param name="dtVal">Dt value.</param>
-    public static DateTime dtVal2Bcd(ulong dtVal)
+    /// <param name="seconds">Seconds.</param>
+    public static DateTime SecondsToDateTime(ulong seconds)
     {
         DateTime newTime = new DateTime(1970, 1, 1, 8, 0, 0);
-        newTime = newTime.AddSeconds(dtVal);
+        newTime = newTime.AddSeconds(seconds);
         return newTime;
     }
 
@@ -83,9 +82,9 @@ public static class Utils
     {
         AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-        AndroidJavaObject jj = jo.Call<AndroidJavaObject>("getSystemService", "vibrator");
+        AndroidJavaObject vibrator = jo.Call<AndroidJavaObject>("getSystemService", "vibrator");
         //震动多长时间
-        jj.Call("vibrate", timer);
+        vibrator.Call("vibrate", timer);
     }
 
     /// <summary>
