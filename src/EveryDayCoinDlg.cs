@@ -153,9 +153,9 @@ public class EveryDayCoinDlg : BaseDlg
             }
             results += 'B';
         }
-        else if (num >= (9.99999995904E+11) && num < (9.99999986991104E+14))
+        else if (num >= 1e12f && num < 1e15f)
         {
-            double shu = num / (9.99999995904E+11);
+            double shu = num / 1e12f;
             bool jieshu = false;
             foreach (char c in shu.ToString())
             {
@@ -172,9 +172,9 @@ public class EveryDayCoinDlg : BaseDlg
             }
             results += 'T';
         }
-        else if (num >= (9.99999986991104E+14) && num < (9.999999843067494E+17))
+        else if (num >= 1e15f && num < 1e18f)
         {
-            double shu = num / (9.99999986991104E+14);
+            double shu = num / 1e15f;
             bool jieshu = false;
             foreach (char c in shu.ToString())
             {
@@ -191,9 +191,9 @@ public class EveryDayCoinDlg : BaseDlg
             }
             results += 'P';
         }
-        else if (num >= 9.999999843067494E+17 && num < 1.0000000200408773E+21)//E
+        else if (num >= 1e18f && num < 1e21f)//E
         {
-            double shu = num / (9.999999843067494E+17);
+            double shu = num / 1e18f;
             bool jieshu = false;
             foreach (char c in shu.ToString())
             {
@@ -210,9 +210,9 @@ public class EveryDayCoinDlg : BaseDlg
             }
             results += 'E';
         }
-        else if (num >= 1.0000000200408773E+21 && num < 1.0000000138484279E+24)//Z
+        else if (num >= 1e21f && num < 1e24f)//Z
         {
-            double shu = num / (1.0000000200408773E+21);
+            double shu = num / 1e21f;
             bool jieshu = false;
             foreach (char c in shu.ToString())
             {
@@ -229,9 +229,9 @@ public class EveryDayCoinDlg : BaseDlg
             }
             results += 'Z';
         }
-        else if (num >= 1.0000000138484279E+24 && num < 9.999999884841548E+26)//Y
+        else if (num >= 1e24f && num < 1e27f)//Y
         {
-            double shu = num / (1.0000000138484279E+24);
+            double shu = num / 1e24f;
             bool jieshu = false;
             foreach (char c in shu.ToString())
             {
@@ -248,9 +248,9 @@ public class EveryDayCoinDlg : BaseDlg
             }
             results += 'Y';
         }
-        else if (num >= 9.999999884841548E+26 && num < 1.0000000150474662E+30)//S
+        else if (num >= 1e27f && num < 1e30f)//S
         {
-            double shu = num / (9.999999884841548E+26);
+            double shu = num / 1e27f;
             bool jieshu = false;
             foreach (char c in shu.ToString())
             {

@@ -302,9 +302,9 @@ public class RankDlg : BaseDlg
 
             returnStr += 'B';
         }
-        else if (num >= 9.99999995904e+11 && num < 9.99999986991104e+14) // T
+        else if (num >= 1e12f && num < 1e15f) // T
         {
-            double temp = num / 9.99999995904e+11;
+            double temp = num / 1e12f;
             bool isPoint = false;
             foreach (var s in $"{temp}")
             {
@@ -324,9 +324,9 @@ public class RankDlg : BaseDlg
 
             returnStr += 'T';
         }
-        else if (num >= 9.99999986991104e+14 && num < 9.999999843067494e+17) // P
+        else if (num >= 1e15f && num < 1e18f) // P
         {
-            double temp = num / 9.99999986991104e+14;
+            double temp = num / 1e15f;
             bool isPoint = false;
             foreach (var s in $"{temp}")
             {
@@ -346,9 +346,9 @@ public class RankDlg : BaseDlg
 
             returnStr += 'P';
         }
-        else if (num >= 9.999999843067494e+17 && num < 1.0000000200408773e+21) // E
+        else if (num >= 1e18f && num < 1e21f) // E
         {
-            double temp = num / 9.999999843067494e+17;
+            double temp = num / 1e18f;
             bool isPoint = false;
             foreach (var s in $"{temp}")
             {
@@ -368,9 +368,9 @@ public class RankDlg : BaseDlg
 
             returnStr += 'E';
         }
-        else if (num >= 1.0000000200408773e+21 && num < 1.0000000138484279e+24) // Z
+        else if (num >= 1e21f && num < 1e24f) // Z
         {
-            double temp = num / 1.0000000200408773e+21;
+            double temp = num / 1e21f;
             bool isPoint = false;
             foreach (var s in $"{temp}")
             {
@@ -390,9 +390,9 @@ public class RankDlg : BaseDlg
 
             returnStr += 'Z';
         }
-        else if (num >= 1.0000000138484279e+24 && num < 9.999999884841548e+26) // Y
+        else if (num >= 1e24f && num < 1e27f) // Y
         {
-            double temp = num / 1.0000000138484279e+24;
+            double temp = num / 1e24f;
             bool isPoint = false;
             foreach (var s in $"{temp}")
             {
@@ -412,9 +412,9 @@ public class RankDlg : BaseDlg
 
             returnStr += 'Y';
         }
-        else if (num >= 9.999999884841548e+26 && num < 1.0000000150474662e+30) // S
+        else if (num >= 1e27f && num < 1e30f) // S
         {
-            double temp = num / 9.999999884841548e+26;
+            double temp = num / 1e27f;
             bool isPoint = false;
             foreach (var s in $"{temp}")
             {

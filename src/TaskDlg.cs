@@ -272,9 +272,9 @@ public class TaskDlg : BaseDlg
 
                 numStr += 'B';
             }
-            else if (num >= 9.99999995904e+11 && num < 9.99999986991104e+14)
+            else if (num >= 1e12f && num < 1e15f)
             {
-                double yi = num / 9.99999995904e+11;
+                double yi = num / 1e12f;
                 bool oneBool = false;
                 foreach (var one in yi.ToString())
                 {
@@ -294,9 +294,9 @@ public class TaskDlg : BaseDlg
 
                 numStr += 'T';
             }
-            else if (num >= 9.99999986991104e+14 && num < 9.999999843067494e+17)
+            else if (num >= 1e15f && num < 1e18f)
             {
-                double yi = num / 9.99999986991104e+14;
+                double yi = num / 1e15f;
                 bool oneBool = false;
                 foreach (var one in yi.ToString())
                 {
@@ -316,9 +316,9 @@ public class TaskDlg : BaseDlg
 
                 numStr += 'P';
             }
-            else if (num >= 9.999999843067494e+17 && num < 1.0000000200408773e+21)
+            else if (num >= 1e18f && num < 1e21f)
             {
-                double yi = num / 9.999999843067494e+17;
+                double yi = num / 1e18f;
                 bool oneBool = false;
                 foreach (var one in yi.ToString())
                 {
@@ -338,9 +338,9 @@ public class TaskDlg : BaseDlg
 
                 numStr += 'E';
             }
-            else if (num >= 1.0000000200408773e+21 && num < 1.0000000138484279e+24)
+            else if (num >= 1e21f && num < 1e24f)
             {
-                double yi = num / 1.0000000200408773e+21;
+                double yi = num / 1e21f;
                 bool oneBool = false;
                 foreach (var one in yi.ToString())
                 {
@@ -360,9 +360,9 @@ public class TaskDlg : BaseDlg
 
                 numStr += 'Z';
             }
-            else if (num >= 1.0000000138484279e+24 && num < 9.999999884841548e+26)
+            else if (num >= 1e24f && num < 1e27f)
             {
-                double yi = num / 1.0000000138484279e+24;
+                double yi = num / 1e24f;
                 bool oneBool = false;
                 foreach (var one in yi.ToString())
                 {
@@ -382,9 +382,9 @@ public class TaskDlg : BaseDlg
 
                 numStr += 'Y';
             }
-            else if (num >= 9.999999884841548e+26 && num < 1.0000000150474662e+30)
+            else if (num >= 1e27f && num < 1e30f)
             {
-                double yi = num / 9.999999884841548e+26;
+                double yi = num / 1e27f;
                 bool oneBool = false;
                 foreach (var one in yi.ToString())
                 {
