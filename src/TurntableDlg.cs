@@ -525,9 +525,9 @@ public class TurntableDlg : BaseDlg
             }
             numArr += 'B';
         }
-        else if (num >= 1000000000000f && num < 1000000000000000f)
+        else if (num >= 1e12f && num < 1e15f)
         {
-            double b = num / 1000000000000f;
+            double b = num / 1e12f;
             bool ifPoint = false;
             foreach (char c in b.ToString())
             {
@@ -542,9 +542,9 @@ public class TurntableDlg : BaseDlg
             }
             numArr += 'T';
         }
-        else if (num >= 1000000000000000f && num < 1000000000000000000f)
+        else if (num >= 1e15f && num < 1e18f)
         {
-            double b = num / 1000000000000000f;
+            double b = num / 1e15f;
             bool ifPoint = false;
             foreach (char c in b.ToString())
             {
@@ -559,9 +559,9 @@ public class TurntableDlg : BaseDlg
             }
             numArr += 'P';
         }
-        else if (num >= 1000000000000000000f && num < 1000000000000000000000f)
+        else if (num >= 1e18f && num < 1e21f)
         {
-            double b = num / 1000000000000000000f;
+            double b = num / 1e18f;
             bool ifPoint = false;
             foreach (char c in b.ToString())
             {
@@ -576,9 +576,9 @@ public class TurntableDlg : BaseDlg
             }
             numArr += 'E';
         }
-        else if (num >= 1000000000000000000000f && num < 1000000000000000000000000f)
+        else if (num >= 1e21f && num < 1e24f)
         {
-            double b = num / 1000000000000000000000f;
+            double b = num / 1e21f;
             bool ifPoint = false;
             foreach (char c in b.ToString())
             {
@@ -593,9 +593,9 @@ public class TurntableDlg : BaseDlg
             }
             numArr += 'Z';
         }
-        else if (num >= 1000000000000000000000000f && num < 1000000000000000000000000000f)
+        else if (num >= 1e24f && num < 1e27f)
         {
-            double b = num / 1000000000000000000000000f;
+            double b = num / 1e24f;
             bool ifPoint = false;
             foreach (char c in b.ToString())
             {
@@ -610,9 +610,9 @@ public class TurntableDlg : BaseDlg
             }
             numArr += 'Y';
         }
-        else if (num >= 1000000000000000000000000000f && num < 1000000000000000000000000000000f)
+        else if (num >= 1e27f && num < 1e30f)
         {
-            double b = num / 1000000000000000000000000000f;
+            double b = num / 1e27f;
             bool ifPoint = false;
             foreach (char c in b.ToString())
             {
