@@ -108,10 +108,10 @@ public class CoinDlg : BaseDlg
 
         SDKTool.Instance.ShowAd(AdType.Banner.ToString(), "1", null);
 
-        OnRrefresh();
+        OnRefresh();
     }
 
-    public void OnRrefresh()
+    public void OnRefresh()
     {
         diamonds.text = SetNumGUI(tempdiamonds);
         coin.text = SetNumGUI(tempCoin);
@@ -139,7 +139,7 @@ public class CoinDlg : BaseDlg
             }
             tempCoin = (long)(500 * AppData.Instance.GetCoinDailyAttribute()[Constants.CoinDailyAttribute.AttributeCoinValues].value) * tempdiamonds;
 
-            OnRrefresh();
+            OnRefresh();
         }
         else if (name == "UpBtn")
         {
@@ -149,7 +149,7 @@ public class CoinDlg : BaseDlg
                 tempdiamonds = AppData.Instance.diamonds;
             }
             tempCoin = (long)(500 * AppData.Instance.GetCoinDailyAttribute()[Constants.CoinDailyAttribute.AttributeCoinValues].value) * tempdiamonds;
-            OnRrefresh();
+            OnRefresh();
         }
         else if(name == "ExchangeBtn")
         {

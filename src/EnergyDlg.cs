@@ -111,13 +111,13 @@ public class EnergyDlg : BaseDlg
 
         SDKTool.Instance.ShowAd(AdType.Banner.ToString(), "1", null);
 
-        OnRrefresh();
+        OnRefresh();
     }
 
     /// <summary>
     /// 刷新方法
     /// </summary>
-    public void OnRrefresh()
+    public void OnRefresh()
     {
         diamonds.text = tempdiamonds.ToString();
         energy.text = tempEnergy.ToString();
@@ -144,7 +144,7 @@ public class EnergyDlg : BaseDlg
             }
             tempEnergy = tempdiamonds * 5;
 
-            OnRrefresh();
+            OnRefresh();
         }
         else if (name == "UpBtn")
         {
@@ -155,7 +155,7 @@ public class EnergyDlg : BaseDlg
                 tempdiamonds = AppData.Instance.diamonds;
             }
             tempEnergy = tempdiamonds * 5;
-            OnRrefresh();
+            OnRefresh();
         }
         else if (name == "ExchangeBtn")
         {
