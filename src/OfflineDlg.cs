@@ -146,11 +146,11 @@ public class OfflineDlg : BaseDlg
 
         if (AppData.Instance.outSpanTime < 5400)
         {
-            tempCoin = (long)AppData.Instance.outSpanTime * (long)(AppData.Instance.averageProfit);
+            tempCoin = (long)AppData.Instance.outSpanTime * AppData.Instance.averageProfit;
         }
         else
         {
-            tempCoin = 5400 * (long)(AppData.Instance.averageProfit);
+            tempCoin = 5400 * AppData.Instance.averageProfit;
         }
     }
 

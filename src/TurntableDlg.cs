@@ -331,7 +331,7 @@ public class TurntableDlg : BaseDlg
         {
             for (int i = 0; i < curPlaneIds.Count; i++)
             {
-                tempProfit = (tempProfit + ((long)((Mathf.Pow(2, curPlaneIds[i] - 1) * 25.0f) * AppData.Instance.planeProfitRate / ((50.4f / (float)(curPlaneIds[i] + 8.6f)) + 1.0f))));
+                tempProfit = (tempProfit + ((long)((Mathf.Pow(2, curPlaneIds[i] - 1) * 25.0f) * AppData.Instance.planeProfitRate / ((50.4f / (curPlaneIds[i] + 8.6f)) + 1.0f))));
             }
             AppData.Instance.averageProfit = (long)tempProfit;
         }
@@ -406,7 +406,7 @@ public class TurntableDlg : BaseDlg
                 coin.text = SetNumGUI(temProfit);
                 break;
             case 4:
-                temProfit = (long)((double)AppData.Instance.GetCoinDailyAttribute()[Constants.CoinDailyAttribute.AttributeDailyIncome].value * 30);
+                temProfit = (long)(AppData.Instance.GetCoinDailyAttribute()[Constants.CoinDailyAttribute.AttributeDailyIncome].value * 30);
                 if (lastIndex == 2 && AppData.Instance.isTurntableDouble)
                 {
                     temProfit = temProfit * 3;
