@@ -270,8 +270,7 @@ public class AchieveItem : MonoBehaviour
         AppData.Instance.completeAchieves.Add(_info.achieveId);
         AppData.Instance.isTaskComplete = false;
         rewardBtn.raycastTarget = false;
-        GameObject targetObj = diamondsImg.gameObject;
-        CollectCoin(diamondsObj,Vector3.zero,targetObj,10,10);
+        CollectCoin(diamondsObj,Vector3.zero,diamondsImg.gameObject,10,10);
     }
 
     public void CollectCoin(GameObject collectObj, Vector3 startPos, GameObject endObj, int count, int coin)

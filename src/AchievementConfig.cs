@@ -31,11 +31,10 @@ public class AchievementConfig : BaseConfig
 
     public Constants.AchieveInfo GetAchieveInfo(int id)
     {
-        Constants.AchieveInfo info = infos.Find(
+        return infos.Find(
             delegate (Constants.AchieveInfo item)
             {
                 return item.achieveId == id;
             });
-        return info;
     }
 }

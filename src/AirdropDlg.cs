@@ -55,8 +55,7 @@ public class AirdropDlg : BaseDlg
             freeBtn.transform.localPosition=new Vector3(4.3f,-251,0);
         }
 
-        var tempNum = Random.Range(0, 2);
-        isFourPlane = tempNum == 0;
+        isFourPlane = Random.Range(0, 2) == 0;
         
         fourPlane.SetActive(isFourPlane);
         timeProfit.SetActive(!isFourPlane);

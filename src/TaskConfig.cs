@@ -32,11 +32,10 @@ public class TaskConfig : BaseConfig
 
     public Constants.TaskInfo GetTaskInfo(int id)
     {
-        Constants.TaskInfo info = infos.Find(
+        return infos.Find(
             delegate (Constants.TaskInfo item)
             {
                 return item.taskId == id;
             });
-        return info;
     }
 }
