@@ -195,11 +195,11 @@ public class RankDlg : BaseDlg
             }
             else
             {
-                RankItem items = GameObject.Instantiate(this.rankItem.gameObject, this.rankItem.transform.parent)
+                RankItem item = GameObject.Instantiate(this.rankItem.gameObject, this.rankItem.transform.parent)
                     .GetComponent<RankItem>();
-                items.OnShow(rankInfos[i], _type);
-                this.items.Add(items);
-                items.gameObject.SetActive(true);
+                item.OnShow(rankInfos[i], _type);
+                this.items.Add(item);
+                item.gameObject.SetActive(true);
             }
         }
 

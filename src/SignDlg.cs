@@ -338,9 +338,9 @@ public class SignDlg : BaseDlg
         AppData.Instance.SaveData();
     }
 
-    public override void OnShow(object objs)
+    public override void OnShow(object obj)
     {
-        base.OnShow(objs);
+        base.OnShow(obj);
 
         transform.GetComponent<Canvas>().sortingOrder = 3;
 
