@@ -146,12 +146,12 @@ public class QuickenDlg : BaseDlg
     {
         // Adds 5 per frame for about 0.5 s of frame time, so the total depends on frame rate: at
         // 60 fps about 30 frames add roughly 150, at 30 fps about 75, always capped at 1800.
-        float tempTime = 5;
-        float tempT = 0.5f;
-        while (tempT>0)
+        float step = 5;
+        float timeLeft = 0.5f;
+        while (timeLeft>0)
         {
-            tempT -= Time.deltaTime;
-            AppData.Instance.curQuickTime += tempTime;
+            timeLeft -= Time.deltaTime;
+            AppData.Instance.curQuickTime += step;
             if (AppData.Instance.curQuickTime >= 1800)
             {
                 AppData.Instance.curQuickTime = 1800;
