@@ -92,20 +92,20 @@ public class TaskDlg : BaseDlg
         coinCount.text = SetNumGUI(AppData.Instance.coinCount);
         diamonds.text = SetNumGUI(AppData.Instance.diamonds);
         
-        var dt = MonoSingleton<ConfigManager>.Instance.achievementConfig.infos;
+        var infos = MonoSingleton<ConfigManager>.Instance.achievementConfig.infos;
         int i = 0;
-        for (; i < dt.Count; i++)
+        for (; i < infos.Count; i++)
         {
             if (achieveItems.Count > i)
             {
-                achieveItems[i].OnShow(dt[i]);
+                achieveItems[i].OnShow(infos[i]);
             }
             else
             {
-                var dg = Instantiate(achieveItem.gameObject, achieveItem.transform.parent).GetComponent<AchieveItem>();
-                dg.OnShow(dt[i]);
+                var item = Instantiate(achieveItem.gameObject, achieveItem.transform.parent).GetComponent<AchieveItem>();
+                item.OnShow(infos[i]);
                 
-                achieveItems.Add(dg);
+                achieveItems.Add(item);
             }
         }
 
@@ -427,7 +427,7 @@ public class TaskDlg : BaseDlg
     
     public void CollectCoin(GameObject collectObj, Vector3 startPos, GameObject endObj, int count, long coin)
     {
-        float num = 0;
+        float startAngle = 0;
         float aveAngle = (2 * Mathf.PI) / (float)count;//获取平均值
         for (int i = 0; i < count; i++)
         {
@@ -444,7 +444,7 @@ public class TaskDlg : BaseDlg
             go.transform.DORotate(new Vector3(0, 180, 0), UnityEngine.Random.Range(0.25f, 0.35f), RotateMode.Fast).SetLoops(-1);
             
             Sequence tween = DOTween.Sequence();
-            tween.Append(go.transform.DOMove(go.transform.position + new Vector3(rad * Mathf.Sin(num + aveAngle * i), rad * Mathf.Cos(num + aveAngle * i), 0), 0.33f));
+            tween.Append(go.transform.DOMove(go.transform.position + new Vector3(rad * Mathf.Sin(startAngle + aveAngle * i), rad * Mathf.Cos(startAngle + aveAngle * i), 0), 0.33f));
             tween.Append(go.transform.DOMove(endObj.transform.position, UnityEngine.Random.Range(0.55f, 1.05f)).SetEase(Ease.InSine));
             tween.AppendCallback(() =>
             {

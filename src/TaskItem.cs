@@ -264,7 +264,7 @@ public class TaskItem : MonoBehaviour
     
     public void CollectCoin(GameObject collectObj, Vector3 startPos, GameObject endObj, int count, int coin)
     {
-        float num = 0;
+        float startAngle = 0;
         float aveAngle = (2 * Mathf.PI) / (float)count;//获取平均值
         int arrived = 0;//已到达的数量，最后一个到达时发放奖励
         for (int i = 0; i < count; i++)
@@ -282,7 +282,7 @@ public class TaskItem : MonoBehaviour
             go.transform.DORotate(new Vector3(0, 180, 0), UnityEngine.Random.Range(0.25f, 0.35f), RotateMode.Fast).SetLoops(-1);
             
             Sequence tween = DOTween.Sequence();
-            tween.Append(go.transform.DOMove(go.transform.position + new Vector3(rad * Mathf.Sin(num + aveAngle * i), rad * Mathf.Cos(num + aveAngle * i), 0), 0.33f));
+            tween.Append(go.transform.DOMove(go.transform.position + new Vector3(rad * Mathf.Sin(startAngle + aveAngle * i), rad * Mathf.Cos(startAngle + aveAngle * i), 0), 0.33f));
             tween.Append(go.transform.DOMove(endObj.transform.position, UnityEngine.Random.Range(0.55f, 1.05f)).SetEase(Ease.InSine));
             tween.AppendCallback(() =>
             {
