@@ -324,7 +324,7 @@ public class DiamondsDlg : BaseDlg
 
             coinObj.SetActive(true);
 
-            float valius = UnityEngine.Random.Range(0.2f, 0.8f);
+            float radius = UnityEngine.Random.Range(0.2f, 0.8f);
 
             Sequence ss = DOTween.Sequence();
 
@@ -335,7 +335,7 @@ public class DiamondsDlg : BaseDlg
 
             Sequence s = DOTween.Sequence();
 
-            s.Append(coinObj.transform.DOMove(coinObj.transform.position + new Vector3(valius * (float)Math.Sin(startRadian + radianOffset * i), valius * (float)Math.Cos(startRadian + radianOffset * i), 0), 0.33f))
+            s.Append(coinObj.transform.DOMove(coinObj.transform.position + new Vector3(radius * (float)Math.Sin(startRadian + radianOffset * i), radius * (float)Math.Cos(startRadian + radianOffset * i), 0), 0.33f))
                         .Append(coinObj.transform.DOMove(endObj.transform.position, UnityEngine.Random.Range(0.55f, 1.05f)).SetEase(Ease.InSine))
                 .AppendCallback(() =>
                 {

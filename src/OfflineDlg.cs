@@ -123,22 +123,22 @@ public class OfflineDlg : BaseDlg
     public void OfflineCoin()
     {
 
-        List<int> temp = new List<int>();
+        List<int> planeIds = new List<int>();
         for (int i = 0; i < AppData.Instance.airIds.Count; i++)
         {
             if (AppData.Instance.airIds[i] > 0)
             {
-                temp.Add(AppData.Instance.airIds[i]);
+                planeIds.Add(AppData.Instance.airIds[i]);
             }
         }
 
 
-        if (temp.Count > 0)
+        if (planeIds.Count > 0)
         {
             float coin = 1;
-            for (int i = 0; i < temp.Count; i++)
+            for (int i = 0; i < planeIds.Count; i++)
             {
-                coin += (long)(Mathf.Pow(2, temp[i] - 1) * 25 / (50.4f / (temp[i] + 8.6f) + 1));
+                coin += (long)(Mathf.Pow(2, planeIds[i] - 1) * 25 / (50.4f / (planeIds[i] + 8.6f) + 1));
 
             }
             AppData.Instance.averageProfit = (long)coin;

@@ -1,6 +1,6 @@
 /*
  * Lets the player type a gift code and sends it to SDKTool.RedeemCode. The text field is copied
- * into str every frame. The callback adds 20 diamonds and 30000 to both coinCount and sliderCoin.
+ * into code every frame. The callback adds 20 diamonds and 30000 to both coinCount and sliderCoin.
  */
 using System;
 using Enums;
@@ -14,7 +14,7 @@ public class RedeemCodeDlg : BaseDlg
 
     private static Action redeemCallback;
     
-    private string str = string.Empty;
+    private string code = string.Empty;
 
     public override void OnShow(object obj)
     {
@@ -33,7 +33,7 @@ public class RedeemCodeDlg : BaseDlg
                 OnHide();
                 break;
             case "RedeemCodeBtn":
-                SDKTool.Instance.RedeemCode(str, () =>
+                SDKTool.Instance.RedeemCode(code, () =>
                 {
                     // These grants run only when SDKTool invokes the callback; the dialog is not
                     // hidden either way.
@@ -51,7 +51,7 @@ public class RedeemCodeDlg : BaseDlg
     
     private void Update()
     {
-        str = inputField.text;
+        code = inputField.text;
     }
 
     public override void OnHide()
