@@ -96,18 +96,18 @@ public class EveryDayCoinDlg : BaseDlg
         //数字范围检查
         if (num >= 1 * 1000 && num < 1 * 1000 * 1000)
         {
-            double shu = num / 1000;
-            bool jieshu = false;
-            foreach (char c in shu.ToString())
+            double scaled = num / 1000;
+            bool isPoint = false;
+            foreach (char c in scaled.ToString())
             {
-                if (jieshu)
+                if (isPoint)
                 {
                     results += c;
                     break;
                 }
                 if (c == '.')
                 {
-                    jieshu = true;
+                    isPoint = true;
                 }
                 results += c;
             }
@@ -116,18 +116,18 @@ public class EveryDayCoinDlg : BaseDlg
         }
         else if (num >= 1 * 1000 * 1000 && num < 1 * 1000 * 1000 * 1000)
         {
-            double shu = num / (1 * 1000 * 1000);
-            bool jieshu = false;
-            foreach (char c in shu.ToString())
+            double scaled = num / (1 * 1000 * 1000);
+            bool isPoint = false;
+            foreach (char c in scaled.ToString())
             {
-                if (jieshu)
+                if (isPoint)
                 {
                     results += c;
                     break;
                 }
                 if (c == '.')
                 {
-                    jieshu = true;
+                    isPoint = true;
                 }
                 results += c;
             }
@@ -135,19 +135,19 @@ public class EveryDayCoinDlg : BaseDlg
         }
         else if (num >= 1 * 1000 * 1000 * 1000 && num < 1.0 * 1000 * 1000 * 1000 * 1000)
         {
-            double shu = num / (1.0 * 1000 * 1000 * 1000);
-            bool jieshu = false;
+            double scaled = num / (1.0 * 1000 * 1000 * 1000);
+            bool isPoint = false;
 
-            foreach (char c in shu.ToString())
+            foreach (char c in scaled.ToString())
             {
-                if (jieshu)
+                if (isPoint)
                 {
                     results += c;
                     break;
                 }
                 if (c == '.')
                 {
-                    jieshu = true;
+                    isPoint = true;
                 }
                 results += c;
             }
@@ -155,18 +155,18 @@ public class EveryDayCoinDlg : BaseDlg
         }
         else if (num >= 1e12f && num < 1e15f)
         {
-            double shu = num / 1e12f;
-            bool jieshu = false;
-            foreach (char c in shu.ToString())
+            double scaled = num / 1e12f;
+            bool isPoint = false;
+            foreach (char c in scaled.ToString())
             {
-                if (jieshu)
+                if (isPoint)
                 {
                     results += c;
                     break;
                 }
                 if (c == '.')
                 {
-                    jieshu = true;
+                    isPoint = true;
                 }
                 results += c;
             }
@@ -174,18 +174,18 @@ public class EveryDayCoinDlg : BaseDlg
         }
         else if (num >= 1e15f && num < 1e18f)
         {
-            double shu = num / 1e15f;
-            bool jieshu = false;
-            foreach (char c in shu.ToString())
+            double scaled = num / 1e15f;
+            bool isPoint = false;
+            foreach (char c in scaled.ToString())
             {
-                if (jieshu)
+                if (isPoint)
                 {
                     results += c;
                     break;
                 }
                 if (c == '.')
                 {
-                    jieshu = true;
+                    isPoint = true;
                 }
                 results += c;
             }
@@ -193,18 +193,18 @@ public class EveryDayCoinDlg : BaseDlg
         }
         else if (num >= 1e18f && num < 1e21f)//E
         {
-            double shu = num / 1e18f;
-            bool jieshu = false;
-            foreach (char c in shu.ToString())
+            double scaled = num / 1e18f;
+            bool isPoint = false;
+            foreach (char c in scaled.ToString())
             {
-                if (jieshu)
+                if (isPoint)
                 {
                     results += c;
                     break;
                 }
                 if (c == '.')
                 {
-                    jieshu = true;
+                    isPoint = true;
                 }
                 results += c;
             }
@@ -212,18 +212,18 @@ public class EveryDayCoinDlg : BaseDlg
         }
         else if (num >= 1e21f && num < 1e24f)//Z
         {
-            double shu = num / 1e21f;
-            bool jieshu = false;
-            foreach (char c in shu.ToString())
+            double scaled = num / 1e21f;
+            bool isPoint = false;
+            foreach (char c in scaled.ToString())
             {
-                if (jieshu)
+                if (isPoint)
                 {
                     results += c;
                     break;
                 }
                 if (c == '.')
                 {
-                    jieshu = true;
+                    isPoint = true;
                 }
                 results += c;
             }
@@ -231,18 +231,18 @@ public class EveryDayCoinDlg : BaseDlg
         }
         else if (num >= 1e24f && num < 1e27f)//Y
         {
-            double shu = num / 1e24f;
-            bool jieshu = false;
-            foreach (char c in shu.ToString())
+            double scaled = num / 1e24f;
+            bool isPoint = false;
+            foreach (char c in scaled.ToString())
             {
-                if (jieshu)
+                if (isPoint)
                 {
                     results += c;
                     break;
                 }
                 if (c == '.')
                 {
-                    jieshu = true;
+                    isPoint = true;
                 }
                 results += c;
             }
@@ -250,18 +250,18 @@ public class EveryDayCoinDlg : BaseDlg
         }
         else if (num >= 1e27f && num < 1e30f)//S
         {
-            double shu = num / 1e27f;
-            bool jieshu = false;
-            foreach (char c in shu.ToString())
+            double scaled = num / 1e27f;
+            bool isPoint = false;
+            foreach (char c in scaled.ToString())
             {
-                if (jieshu)
+                if (isPoint)
                 {
                     results += c;
                     break;
                 }
                 if (c == '.')
                 {
-                    jieshu = true;
+                    isPoint = true;
                 }
                 results += c;
             }
