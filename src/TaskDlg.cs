@@ -208,9 +208,9 @@ public class TaskDlg : BaseDlg
             string numStr = string.Empty;
             if (num >= 1000 && num < 1000000)
             {
-                double wan = num / 1000;
+                double scaled = num / 1000;
                 bool oneBool = false;
-                foreach (var one in wan.ToString())
+                foreach (var one in scaled.ToString())
                 {
                     if (oneBool)
                     {
@@ -230,9 +230,9 @@ public class TaskDlg : BaseDlg
             }
             else if (num >= 1000000 && num < 1000000000)
             {
-                double yi = num / 1000000;
+                double scaled = num / 1000000;
                 bool oneBool = false;
-                foreach (var one in yi.ToString())
+                foreach (var one in scaled.ToString())
                 {
                     if (oneBool)
                     {
@@ -252,9 +252,9 @@ public class TaskDlg : BaseDlg
             }
             else if (num >= 1000000000 && num < 1000000000000)
             {
-                double yi = num / 1000000000;
+                double scaled = num / 1000000000;
                 bool oneBool = false;
-                foreach (var one in yi.ToString())
+                foreach (var one in scaled.ToString())
                 {
                     if (oneBool)
                     {
@@ -274,9 +274,9 @@ public class TaskDlg : BaseDlg
             }
             else if (num >= 1e12f && num < 1e15f)
             {
-                double yi = num / 1e12f;
+                double scaled = num / 1e12f;
                 bool oneBool = false;
-                foreach (var one in yi.ToString())
+                foreach (var one in scaled.ToString())
                 {
                     if (oneBool)
                     {
@@ -296,9 +296,9 @@ public class TaskDlg : BaseDlg
             }
             else if (num >= 1e15f && num < 1e18f)
             {
-                double yi = num / 1e15f;
+                double scaled = num / 1e15f;
                 bool oneBool = false;
-                foreach (var one in yi.ToString())
+                foreach (var one in scaled.ToString())
                 {
                     if (oneBool)
                     {
@@ -318,9 +318,9 @@ public class TaskDlg : BaseDlg
             }
             else if (num >= 1e18f && num < 1e21f)
             {
-                double yi = num / 1e18f;
+                double scaled = num / 1e18f;
                 bool oneBool = false;
-                foreach (var one in yi.ToString())
+                foreach (var one in scaled.ToString())
                 {
                     if (oneBool)
                     {
@@ -340,9 +340,9 @@ public class TaskDlg : BaseDlg
             }
             else if (num >= 1e21f && num < 1e24f)
             {
-                double yi = num / 1e21f;
+                double scaled = num / 1e21f;
                 bool oneBool = false;
-                foreach (var one in yi.ToString())
+                foreach (var one in scaled.ToString())
                 {
                     if (oneBool)
                     {
@@ -362,9 +362,9 @@ public class TaskDlg : BaseDlg
             }
             else if (num >= 1e24f && num < 1e27f)
             {
-                double yi = num / 1e24f;
+                double scaled = num / 1e24f;
                 bool oneBool = false;
-                foreach (var one in yi.ToString())
+                foreach (var one in scaled.ToString())
                 {
                     if (oneBool)
                     {
@@ -384,9 +384,9 @@ public class TaskDlg : BaseDlg
             }
             else if (num >= 1e27f && num < 1e30f)
             {
-                double yi = num / 1e27f;
+                double scaled = num / 1e27f;
                 bool oneBool = false;
-                foreach (var one in yi.ToString())
+                foreach (var one in scaled.ToString())
                 {
                     if (oneBool)
                     {

@@ -43,9 +43,9 @@ public class TaskItem : MonoBehaviour
         string numStr = string.Empty;
         if (num >= 1000 && num < 1000000)
         {
-            double wan = num / 1000;
+            double scaled = num / 1000;
             bool oneBool = false;
-            foreach (var one in wan.ToString())
+            foreach (var one in scaled.ToString())
             {
                 if (oneBool)
                 {
@@ -65,9 +65,9 @@ public class TaskItem : MonoBehaviour
         }
         else if (num >= 1000000 && num < 1000000000)
         {
-            double yi = num / 1000000;
+            double scaled = num / 1000000;
             bool oneBool = false;
-            foreach (var one in yi.ToString())
+            foreach (var one in scaled.ToString())
             {
                 if (oneBool)
                 {
@@ -87,9 +87,9 @@ public class TaskItem : MonoBehaviour
         }
         else if (num >= 1000000000 && num < 1000000000000)
         {
-            double yi = num / 1000000000;
+            double scaled = num / 1000000000;
             bool oneBool = false;
-            foreach (var one in yi.ToString())
+            foreach (var one in scaled.ToString())
             {
                 if (oneBool)
                 {
@@ -109,9 +109,9 @@ public class TaskItem : MonoBehaviour
         }
         else if (num >= 1e12f && num < 1e15f)
         {
-            double yi = num / 1e12f;
+            double scaled = num / 1e12f;
             bool oneBool = false;
-            foreach (var one in yi.ToString())
+            foreach (var one in scaled.ToString())
             {
                 if (oneBool)
                 {
@@ -131,9 +131,9 @@ public class TaskItem : MonoBehaviour
         }
         else if (num >= 1e15f && num < 1e18f)
         {
-            double yi = num / 1e15f;
+            double scaled = num / 1e15f;
             bool oneBool = false;
-            foreach (var one in yi.ToString())
+            foreach (var one in scaled.ToString())
             {
                 if (oneBool)
                 {
@@ -153,9 +153,9 @@ public class TaskItem : MonoBehaviour
         }
         else if (num >= 1e18f && num < 1e21f)
         {
-            double yi = num / 1e18f;
+            double scaled = num / 1e18f;
             bool oneBool = false;
-            foreach (var one in yi.ToString())
+            foreach (var one in scaled.ToString())
             {
                 if (oneBool)
                 {
@@ -175,9 +175,9 @@ public class TaskItem : MonoBehaviour
         }
         else if (num >= 1e21f && num < 1e24f)
         {
-            double yi = num / 1e21f;
+            double scaled = num / 1e21f;
             bool oneBool = false;
-            foreach (var one in yi.ToString())
+            foreach (var one in scaled.ToString())
             {
                 if (oneBool)
                 {
@@ -197,9 +197,9 @@ public class TaskItem : MonoBehaviour
         }
         else if (num >= 1e24f && num < 1e27f)
         {
-            double yi = num / 1e24f;
+            double scaled = num / 1e24f;
             bool oneBool = false;
-            foreach (var one in yi.ToString())
+            foreach (var one in scaled.ToString())
             {
                 if (oneBool)
                 {
@@ -219,9 +219,9 @@ public class TaskItem : MonoBehaviour
         }
         else if (num >= 1e27f && num < 1e30f)
         {
-            double yi = num / 1e27f;
+            double scaled = num / 1e27f;
             bool oneBool = false;
-            foreach (var one in yi.ToString())
+            foreach (var one in scaled.ToString())
             {
                 if (oneBool)
                 {
