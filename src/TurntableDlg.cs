@@ -471,7 +471,7 @@ public class TurntableDlg : BaseDlg
 
     public string SetNumGUI(double num)
     {
-        string numArr = string.Empty;
+        string numText = string.Empty;
 
         if (num >= 1000 && num < 1000000)
         {
@@ -481,14 +481,14 @@ public class TurntableDlg : BaseDlg
             {
                 if (ifPoint)
                 {
-                    numArr += c;
+                    numText += c;
                     break;
                 }
                 if (c == '.') ifPoint = true;
 
-                numArr += c;
+                numText += c;
             }
-            numArr += 'K';
+            numText += 'K';
         }
         else if (num >= 1000000 && num < 1000000000)
         {
@@ -498,15 +498,15 @@ public class TurntableDlg : BaseDlg
             {
                 if (ifPoint)
                 {
-                    numArr += c;
+                    numText += c;
                     break;
                 }
 
                 if (c == '.') ifPoint = true;
 
-                numArr += c;
+                numText += c;
             }
-            numArr += 'M';
+            numText += 'M';
         }
         else if (num >= 1000000000 && num < 1000000000000)
         {
@@ -516,121 +516,121 @@ public class TurntableDlg : BaseDlg
             {
                 if (ifPoint)
                 {
-                    numArr += c;
+                    numText += c;
                     break;
                 }
                 if (c == '.') ifPoint = true;
 
-                numArr += c;
+                numText += c;
             }
-            numArr += 'B';
+            numText += 'B';
         }
         else if (num >= 1e12f && num < 1e15f)
         {
-            double b = num / 1e12f;
+            double t = num / 1e12f;
             bool ifPoint = false;
-            foreach (char c in b.ToString())
+            foreach (char c in t.ToString())
             {
                 if (ifPoint)
                 {
-                    numArr += c;
+                    numText += c;
                     break;
                 }
                 if (c == '.') ifPoint = true;
 
-                numArr += c;
+                numText += c;
             }
-            numArr += 'T';
+            numText += 'T';
         }
         else if (num >= 1e15f && num < 1e18f)
         {
-            double b = num / 1e15f;
+            double p = num / 1e15f;
             bool ifPoint = false;
-            foreach (char c in b.ToString())
+            foreach (char c in p.ToString())
             {
                 if (ifPoint)
                 {
-                    numArr += c;
+                    numText += c;
                     break;
                 }
                 if (c == '.') ifPoint = true;
 
-                numArr += c;
+                numText += c;
             }
-            numArr += 'P';
+            numText += 'P';
         }
         else if (num >= 1e18f && num < 1e21f)
         {
-            double b = num / 1e18f;
+            double e = num / 1e18f;
             bool ifPoint = false;
-            foreach (char c in b.ToString())
+            foreach (char c in e.ToString())
             {
                 if (ifPoint)
                 {
-                    numArr += c;
+                    numText += c;
                     break;
                 }
                 if (c == '.') ifPoint = true;
 
-                numArr += c;
+                numText += c;
             }
-            numArr += 'E';
+            numText += 'E';
         }
         else if (num >= 1e21f && num < 1e24f)
         {
-            double b = num / 1e21f;
+            double z = num / 1e21f;
             bool ifPoint = false;
-            foreach (char c in b.ToString())
+            foreach (char c in z.ToString())
             {
                 if (ifPoint)
                 {
-                    numArr += c;
+                    numText += c;
                     break;
                 }
                 if (c == '.') ifPoint = true;
 
-                numArr += c;
+                numText += c;
             }
-            numArr += 'Z';
+            numText += 'Z';
         }
         else if (num >= 1e24f && num < 1e27f)
         {
-            double b = num / 1e24f;
+            double y = num / 1e24f;
             bool ifPoint = false;
-            foreach (char c in b.ToString())
+            foreach (char c in y.ToString())
             {
                 if (ifPoint)
                 {
-                    numArr += c;
+                    numText += c;
                     break;
                 }
                 if (c == '.') ifPoint = true;
 
-                numArr += c;
+                numText += c;
             }
-            numArr += 'Y';
+            numText += 'Y';
         }
         else if (num >= 1e27f && num < 1e30f)
         {
-            double b = num / 1e27f;
+            double s = num / 1e27f;
             bool ifPoint = false;
-            foreach (char c in b.ToString())
+            foreach (char c in s.ToString())
             {
                 if (ifPoint)
                 {
-                    numArr += c;
+                    numText += c;
                     break;
                 }
                 if (c == '.') ifPoint = true;
 
-                numArr += c;
+                numText += c;
             }
-            numArr += 'S';
+            numText += 'S';
         }
         else
-            numArr = ((long)num).ToString();
+            numText = ((long)num).ToString();
 
-        return numArr;
+        return numText;
     }
 
     bool isScaleCoin = false;
