@@ -360,7 +360,7 @@ public class SignDlg : BaseDlg
 
     public string SetNumGUI(double num)
     {
-        string abc = string.Empty;
+        string numText = string.Empty;
         char tmp;
         if (num >= 1000 && num < 1000000)
         {
@@ -373,18 +373,18 @@ public class SignDlg : BaseDlg
                 tmp = des[i];
                 if (isPoint)
                 {
-                    abc = abc + tmp;
+                    numText = numText + tmp;
                     break;
                 }
                 if (tmp == '.')
                 {
                     isPoint = true;
                 }
-                abc = abc + tmp;
+                numText = numText + tmp;
 
             }
 
-            abc = abc + 'K';
+            numText = numText + 'K';
         }
         else if (num >= 1000000 && num < 1000000000)
         {
@@ -397,16 +397,16 @@ public class SignDlg : BaseDlg
                 tmp = des[i];
                 if (isPoint)
                 {
-                    abc = abc + tmp;
+                    numText = numText + tmp;
                     break;
                 }
                 if (tmp == '.')
                 {
                     isPoint = true;
                 }
-                abc = abc + tmp;
+                numText = numText + tmp;
             }
-            abc = abc + 'M';
+            numText = numText + 'M';
         }
         else if (num >= 1000000000 && num < 1000000000000)
         {
@@ -419,16 +419,16 @@ public class SignDlg : BaseDlg
                 tmp = des[i];
                 if (isPoint)
                 {
-                    abc = abc + tmp;
+                    numText = numText + tmp;
                     break;
                 }
                 if (tmp == '.')
                 {
                     isPoint = true;
                 }
-                abc = abc + tmp;
+                numText = numText + tmp;
             }
-            abc = abc + 'B';
+            numText = numText + 'B';
         }
         else if (num >= 1e12f && num < 1e15f)
         {
@@ -441,16 +441,16 @@ public class SignDlg : BaseDlg
                 tmp = des[i];
                 if (isPoint)
                 {
-                    abc = abc + tmp;
+                    numText = numText + tmp;
                     break;
                 }
                 if (tmp == '.')
                 {
                     isPoint = true;
                 }
-                abc = abc + tmp;
+                numText = numText + tmp;
             }
-            abc = abc + 'T';
+            numText = numText + 'T';
         }
         else if (num >= 1e15f && num < 1e18f)
         {
@@ -463,16 +463,16 @@ public class SignDlg : BaseDlg
                 tmp = des[i];
                 if (isPoint)
                 {
-                    abc = abc + tmp;
+                    numText = numText + tmp;
                     break;
                 }
                 if (tmp == '.')
                 {
                     isPoint = true;
                 }
-                abc = abc + tmp;
+                numText = numText + tmp;
             }
-            abc = abc + 'P';
+            numText = numText + 'P';
         }
         else if (num >= 1e18f && num < 1e21f)
         {
@@ -485,16 +485,16 @@ public class SignDlg : BaseDlg
                 tmp = des[i];
                 if (isPoint)
                 {
-                    abc = abc + tmp;
+                    numText = numText + tmp;
                     break;
                 }
                 if (tmp == '.')
                 {
                     isPoint = true;
                 }
-                abc = abc + tmp;
+                numText = numText + tmp;
             }
-            abc = abc + 'E';
+            numText = numText + 'E';
         }
         else if (num >= 1e21f && num < 1e24f)
         {
@@ -507,16 +507,16 @@ public class SignDlg : BaseDlg
                 tmp = des[i];
                 if (isPoint)
                 {
-                    abc = abc + tmp;
+                    numText = numText + tmp;
                     break;
                 }
                 if (tmp == '.')
                 {
                     isPoint = true;
                 }
-                abc = abc + tmp;
+                numText = numText + tmp;
             }
-            abc = abc + 'Z';
+            numText = numText + 'Z';
         }
         else if (num >= 1e24f && num < 1e27f)
         {
@@ -529,16 +529,16 @@ public class SignDlg : BaseDlg
                 tmp = des[i];
                 if (isPoint)
                 {
-                    abc = abc + tmp;
+                    numText = numText + tmp;
                     break;
                 }
                 if (tmp == '.')
                 {
                     isPoint = true;
                 }
-                abc = abc + tmp;
+                numText = numText + tmp;
             }
-            abc = abc + 'Y';
+            numText = numText + 'Y';
         }
         else if (num >= 1e27f && num < 1e30f)
         {
@@ -551,22 +551,22 @@ public class SignDlg : BaseDlg
                 tmp = des[i];
                 if (isPoint)
                 {
-                    abc = abc + tmp;
+                    numText = numText + tmp;
                     break;
                 }
                 if (tmp == '.')
                 {
                     isPoint = true;
                 }
-                abc = abc + tmp;
+                numText = numText + tmp;
             }
-            abc = abc + 'S';
+            numText = numText + 'S';
         }
         else
         {
-            abc = ((long)num).ToString();
+            numText = ((long)num).ToString();
         }
 
-        return abc;
+        return numText;
     }
 }
