@@ -640,17 +640,17 @@ public class TurntableDlg : BaseDlg
         float interval = Mathf.PI * 2 / count;
         for (int i = 0; i < count; i++)
         {
-            GameObject temp = Instantiate(obj, obj.transform.parent);
-            temp.transform.localPosition = startPos + new Vector3(0, 0, -100);
-            temp.SetActive(true);
+            GameObject flyingCoin = Instantiate(obj, obj.transform.parent);
+            flyingCoin.transform.localPosition = startPos + new Vector3(0, 0, -100);
+            flyingCoin.SetActive(true);
             float r = UnityEngine.Random.Range(0.2f, 1f);
             Sequence sequence = DOTween.Sequence();
-            sequence.Append(temp.transform.DOScale(390, 0.5f));
-            sequence.Append(temp.transform.DOScale(300, 0.5f));
-            temp.transform.DORotate(new Vector3(0, 180, 0), UnityEngine.Random.Range(0.25f, 0.35f), RotateMode.Fast).SetLoops(-1);
+            sequence.Append(flyingCoin.transform.DOScale(390, 0.5f));
+            sequence.Append(flyingCoin.transform.DOScale(300, 0.5f));
+            flyingCoin.transform.DORotate(new Vector3(0, 180, 0), UnityEngine.Random.Range(0.25f, 0.35f), RotateMode.Fast).SetLoops(-1);
             Sequence sequence1 = DOTween.Sequence();
-            sequence1.Append(temp.transform.DOMove(temp.transform.position + new Vector3(r * (float)Math.Sin(offset + interval * i), r * (float)Math.Cos(offset + interval * i), 0), 0.33f));
-            sequence1.Append(temp.transform.DOMove(endObj.transform.position, UnityEngine.Random.Range(0.55f, 1.05f), false).SetEase(Ease.InSine));
+            sequence1.Append(flyingCoin.transform.DOMove(flyingCoin.transform.position + new Vector3(r * (float)Math.Sin(offset + interval * i), r * (float)Math.Cos(offset + interval * i), 0), 0.33f));
+            sequence1.Append(flyingCoin.transform.DOMove(endObj.transform.position, UnityEngine.Random.Range(0.55f, 1.05f), false).SetEase(Ease.InSine));
             sequence1.AppendCallback(() =>
             {
                 if (!isScaleCoin)
@@ -664,7 +664,7 @@ public class TurntableDlg : BaseDlg
                         isScaleCoin = false;
                     });
                 }
-                Destroy(temp);
+                Destroy(flyingCoin);
                 if (typeCoin == 1)
                     AppData.Instance.coinCount += (double)coin / count;
                 else
