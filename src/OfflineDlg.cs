@@ -159,176 +159,176 @@ public class OfflineDlg : BaseDlg
         string str = string.Empty;
         if (num >= 1000 && num < 1000 * 1000)
         {
-            double a = num / 1000f;
+            double scaled = num / 1000f;
             bool hasDecimalPoint = false;
 
-            foreach (char str2 in a.ToString())
+            foreach (char c in scaled.ToString())
             {
                 if (hasDecimalPoint)
                 {
-                    str += str2;
+                    str += c;
                     break;
                 }
-                if (str2 == '.')
+                if (c == '.')
                 {
                     hasDecimalPoint = true;
                 }
-                str += str2;
+                str += c;
             }
             str += 'K';
 
         }
         else if (num >= 1000 * 1000 && num < 1000 * 1000 * 1000)
         {
-            double a = num / 1e6;
+            double scaled = num / 1e6;
             bool hasDecimalPoint = false;
-            foreach (char str2 in a.ToString())
+            foreach (char c in scaled.ToString())
             {
                 if (hasDecimalPoint)
                 {
-                    str += str2;
+                    str += c;
                     break;
                 }
-                if (str2 == '.')
+                if (c == '.')
                 {
                     hasDecimalPoint = true;
                 }
-                str += str2;
+                str += c;
             }
             str += 'M';
         }
         else if (num >= 1000 * 1000 * 1000 && num < 1000 * 1000 * 1000 * 1000d)
         {
-            double a = num / 1e9;
+            double scaled = num / 1e9;
             bool hasDecimalPoint = false;
-            foreach (char str2 in a.ToString())
+            foreach (char c in scaled.ToString())
             {
                 if (hasDecimalPoint)
                 {
-                    str += str2;
+                    str += c;
                     break;
                 }
-                if (str2 == '.')
+                if (c == '.')
                 {
                     hasDecimalPoint = true;
                 }
-                str += str2;
+                str += c;
             }
             str += 'B';
         }
         else if (num >= 1e12f && num < 1e15f)
         {
-            double a = num / 1e12f;
+            double scaled = num / 1e12f;
             bool hasDecimalPoint = false;
-            foreach (char str2 in a.ToString())
+            foreach (char c in scaled.ToString())
             {
                 if (hasDecimalPoint)
                 {
-                    str += str2;
+                    str += c;
                     break;
                 }
-                if (str2 == '.')
+                if (c == '.')
                 {
                     hasDecimalPoint = true;
                 }
-                str += str2;
+                str += c;
             }
             str += 'T';
         }
         else if (num >= 1e15f && num < 1e18f)
         {
-            double a = num / 1e15f;
+            double scaled = num / 1e15f;
             bool hasDecimalPoint = false;
-            foreach (char str2 in a.ToString())
+            foreach (char c in scaled.ToString())
             {
                 if (hasDecimalPoint)
                 {
-                    str += str2;
+                    str += c;
                     break;
                 }
-                if (str2 == '.')
+                if (c == '.')
                 {
                     hasDecimalPoint = true;
                 }
-                str += str2;
+                str += c;
             }
             str += 'P';
         }
         else if (num >= 1e18f && num < 1e21f)
         {
-            double a = num / 1e18f;
+            double scaled = num / 1e18f;
             bool hasDecimalPoint = false;
-            foreach (char str2 in a.ToString())
+            foreach (char c in scaled.ToString())
             {
                 if (hasDecimalPoint)
                 {
-                    str += str2;
+                    str += c;
                     break;
                 }
-                if (str2 == '.')
+                if (c == '.')
                 {
                     hasDecimalPoint = true;
                 }
-                str += str2;
+                str += c;
             }
             str += 'E';
         }
 
         else if (num >= 1e21f && num < 1e24f)
         {
-            double a = num / 1e21f;
+            double scaled = num / 1e21f;
             bool hasDecimalPoint = false;
-            foreach (char str2 in a.ToString())
+            foreach (char c in scaled.ToString())
             {
                 if (hasDecimalPoint)
                 {
-                    str += str2;
+                    str += c;
                     break;
                 }
-                if (str2 == '.')
+                if (c == '.')
                 {
                     hasDecimalPoint = true;
                 }
-                str += str2;
+                str += c;
             }
             str += 'Z';
         }
         else if (num >= 1e24f && num < 1e27f)
         {
-            double a = num / 1e24f;
+            double scaled = num / 1e24f;
             bool hasDecimalPoint = false;
-            foreach (char str2 in a.ToString())
+            foreach (char c in scaled.ToString())
             {
                 if (hasDecimalPoint)
                 {
-                    str += str2;
+                    str += c;
                     break;
                 }
-                if (str2 == '.')
+                if (c == '.')
                 {
                     hasDecimalPoint = true;
                 }
-                str += str2;
+                str += c;
             }
             str += 'Y';
         }
 
         else if (num >= 1e27f && num < 1e30f)
         {
-            double a = num / 1e27f;
+            double scaled = num / 1e27f;
             bool hasDecimalPoint = false;
-            foreach (char str2 in a.ToString())
+            foreach (char c in scaled.ToString())
             {
                 if (hasDecimalPoint)
                 {
-                    str += str2;
+                    str += c;
                     break;
                 }
-                if (str2 == '.')
+                if (c == '.')
                 {
                     hasDecimalPoint = true;
                 }
-                str += str2;
+                str += c;
             }
             str += 'S';
         }
