@@ -96,18 +96,18 @@ public class EveryDayCoinDlg : BaseDlg
         //数字范围检查
         if (num >= 1 * 1000 && num < 1 * 1000 * 1000)
         {
-            double shu = num / 1000;
-            bool jieshu = false;
-            foreach (char c in shu.ToString())
+            double scaled = num / 1000;
+            bool isPoint = false;
+            foreach (char c in scaled.ToString())
             {
-                if (jieshu)
+                if (isPoint)
                 {
                     results += c;
                     break;
                 }
                 if (c == '.')
                 {
-                    jieshu = true;
+                    isPoint = true;
                 }
                 results += c;
             }
@@ -116,18 +116,18 @@ public class EveryDayCoinDlg : BaseDlg
         }
         else if (num >= 1 * 1000 * 1000 && num < 1 * 1000 * 1000 * 1000)
         {
-            double shu = num / (1 * 1000 * 1000);
-            bool jieshu = false;
-            foreach (char c in shu.ToString())
+            double scaled = num / (1 * 1000 * 1000);
+            bool isPoint = false;
+            foreach (char c in scaled.ToString())
             {
-                if (jieshu)
+                if (isPoint)
                 {
                     results += c;
                     break;
                 }
                 if (c == '.')
                 {
-                    jieshu = true;
+                    isPoint = true;
                 }
                 results += c;
             }
@@ -135,133 +135,133 @@ public class EveryDayCoinDlg : BaseDlg
         }
         else if (num >= 1 * 1000 * 1000 * 1000 && num < 1.0 * 1000 * 1000 * 1000 * 1000)
         {
-            double shu = num / (1.0 * 1000 * 1000 * 1000);
-            bool jieshu = false;
+            double scaled = num / (1.0 * 1000 * 1000 * 1000);
+            bool isPoint = false;
 
-            foreach (char c in shu.ToString())
+            foreach (char c in scaled.ToString())
             {
-                if (jieshu)
+                if (isPoint)
                 {
                     results += c;
                     break;
                 }
                 if (c == '.')
                 {
-                    jieshu = true;
+                    isPoint = true;
                 }
                 results += c;
             }
             results += 'B';
         }
-        else if (num >= (9.99999995904E+11) && num < (9.99999986991104E+14))
+        else if (num >= 1e12f && num < 1e15f)
         {
-            double shu = num / (9.99999995904E+11);
-            bool jieshu = false;
-            foreach (char c in shu.ToString())
+            double scaled = num / 1e12f;
+            bool isPoint = false;
+            foreach (char c in scaled.ToString())
             {
-                if (jieshu)
+                if (isPoint)
                 {
                     results += c;
                     break;
                 }
                 if (c == '.')
                 {
-                    jieshu = true;
+                    isPoint = true;
                 }
                 results += c;
             }
             results += 'T';
         }
-        else if (num >= (9.99999986991104E+14) && num < (9.999999843067494E+17))
+        else if (num >= 1e15f && num < 1e18f)
         {
-            double shu = num / (9.99999986991104E+14);
-            bool jieshu = false;
-            foreach (char c in shu.ToString())
+            double scaled = num / 1e15f;
+            bool isPoint = false;
+            foreach (char c in scaled.ToString())
             {
-                if (jieshu)
+                if (isPoint)
                 {
                     results += c;
                     break;
                 }
                 if (c == '.')
                 {
-                    jieshu = true;
+                    isPoint = true;
                 }
                 results += c;
             }
             results += 'P';
         }
-        else if (num >= 9.999999843067494E+17 && num < 1.0000000200408773E+21)//E
+        else if (num >= 1e18f && num < 1e21f)//E
         {
-            double shu = num / (9.999999843067494E+17);
-            bool jieshu = false;
-            foreach (char c in shu.ToString())
+            double scaled = num / 1e18f;
+            bool isPoint = false;
+            foreach (char c in scaled.ToString())
             {
-                if (jieshu)
+                if (isPoint)
                 {
                     results += c;
                     break;
                 }
                 if (c == '.')
                 {
-                    jieshu = true;
+                    isPoint = true;
                 }
                 results += c;
             }
             results += 'E';
         }
-        else if (num >= 1.0000000200408773E+21 && num < 1.0000000138484279E+24)//Z
+        else if (num >= 1e21f && num < 1e24f)//Z
         {
-            double shu = num / (1.0000000200408773E+21);
-            bool jieshu = false;
-            foreach (char c in shu.ToString())
+            double scaled = num / 1e21f;
+            bool isPoint = false;
+            foreach (char c in scaled.ToString())
             {
-                if (jieshu)
+                if (isPoint)
                 {
                     results += c;
                     break;
                 }
                 if (c == '.')
                 {
-                    jieshu = true;
+                    isPoint = true;
                 }
                 results += c;
             }
             results += 'Z';
         }
-        else if (num >= 1.0000000138484279E+24 && num < 9.999999884841548E+26)//Y
+        else if (num >= 1e24f && num < 1e27f)//Y
         {
-            double shu = num / (1.0000000138484279E+24);
-            bool jieshu = false;
-            foreach (char c in shu.ToString())
+            double scaled = num / 1e24f;
+            bool isPoint = false;
+            foreach (char c in scaled.ToString())
             {
-                if (jieshu)
+                if (isPoint)
                 {
                     results += c;
                     break;
                 }
                 if (c == '.')
                 {
-                    jieshu = true;
+                    isPoint = true;
                 }
                 results += c;
             }
             results += 'Y';
         }
-        else if (num >= 9.999999884841548E+26 && num < 1.0000000150474662E+30)//S
+        else if (num >= 1e27f && num < 1e30f)//S
         {
-            double shu = num / (9.999999884841548E+26);
-            bool jieshu = false;
-            foreach (char c in shu.ToString())
+            double scaled = num / 1e27f;
+            bool isPoint = false;
+            foreach (char c in scaled.ToString())
             {
-                if (jieshu)
+                if (isPoint)
                 {
                     results += c;
                     break;
                 }
                 if (c == '.')
                 {
-                    jieshu = true;
+                    isPoint = true;
                 }
                 results += c;
             }

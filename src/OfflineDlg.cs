@@ -123,22 +123,22 @@ public class OfflineDlg : BaseDlg
     public void OfflineCoin()
     {
 
-        List<int> temp = new List<int>();
+        List<int> planeIds = new List<int>();
         for (int i = 0; i < AppData.Instance.airIds.Count; i++)
         {
             if (AppData.Instance.airIds[i] > 0)
             {
-                temp.Add(AppData.Instance.airIds[i]);
+                planeIds.Add(AppData.Instance.airIds[i]);
             }
         }
 
 
-        if (temp.Count > 0)
+        if (planeIds.Count > 0)
         {
             float coin = 1;
-            for (int i = 0; i < temp.Count; i++)
+            for (int i = 0; i < planeIds.Count; i++)
             {
-                coin += (long)(Mathf.Pow(2, temp[i] - 1) * 25 / (50.4f / (temp[i] + 8.6f) + 1));
+                coin += (long)(Mathf.Pow(2, planeIds[i] - 1) * 25 / (50.4f / (planeIds[i] + 8.6f) + 1));
 
             }
             AppData.Instance.averageProfit = (long)coin;
@@ -146,11 +146,11 @@ public class OfflineDlg : BaseDlg
 
         if (AppData.Instance.outSpanTime < 5400)
         {
-            tempCoin = (long)AppData.Instance.outSpanTime * (long)(AppData.Instance.averageProfit);
+            tempCoin = (long)AppData.Instance.outSpanTime * AppData.Instance.averageProfit;
         }
         else
         {
-            tempCoin = 5400 * (long)(AppData.Instance.averageProfit);
+            tempCoin = 5400 * AppData.Instance.averageProfit;
         }
     }
 
@@ -159,176 +159,176 @@ public class OfflineDlg : BaseDlg
         string str = string.Empty;
         if (num >= 1000 && num < 1000 * 1000)
         {
-            double a = num / 1000f;
+            double scaled = num / 1000f;
             bool hasDecimalPoint = false;
 
-            foreach (char str2 in a.ToString())
+            foreach (char c in scaled.ToString())
             {
                 if (hasDecimalPoint)
                 {
-                    str += str2;
+                    str += c;
                     break;
                 }
-                if (str2 == '.')
+                if (c == '.')
                 {
                     hasDecimalPoint = true;
                 }
-                str += str2;
+                str += c;
             }
             str += 'K';
 
         }
         else if (num >= 1000 * 1000 && num < 1000 * 1000 * 1000)
         {
-            double a = num / 1e6;
+            double scaled = num / 1e6;
             bool hasDecimalPoint = false;
-            foreach (char str2 in a.ToString())
+            foreach (char c in scaled.ToString())
             {
                 if (hasDecimalPoint)
                 {
-                    str += str2;
+                    str += c;
                     break;
                 }
-                if (str2 == '.')
+                if (c == '.')
                 {
                     hasDecimalPoint = true;
                 }
-                str += str2;
+                str += c;
             }
             str += 'M';
         }
         else if (num >= 1000 * 1000 * 1000 && num < 1000 * 1000 * 1000 * 1000d)
         {
-            double a = num / 1e9;
+            double scaled = num / 1e9;
             bool hasDecimalPoint = false;
-            foreach (char str2 in a.ToString())
+            foreach (char c in scaled.ToString())
             {
                 if (hasDecimalPoint)
                 {
-                    str += str2;
+                    str += c;
                     break;
                 }
-                if (str2 == '.')
+                if (c == '.')
                 {
                     hasDecimalPoint = true;
                 }
-                str += str2;
+                str += c;
             }
             str += 'B';
         }
-        else if (num >= 9.99999995904e+11 && num < 9.99999986991104e+14)
+        else if (num >= 1e12f && num < 1e15f)
         {
-            double a = num / 9.99999995904e+11;
+            double scaled = num / 1e12f;
             bool hasDecimalPoint = false;
-            foreach (char str2 in a.ToString())
+            foreach (char c in scaled.ToString())
             {
                 if (hasDecimalPoint)
                 {
-                    str += str2;
+                    str += c;
                     break;
                 }
-                if (str2 == '.')
+                if (c == '.')
                 {
                     hasDecimalPoint = true;
                 }
-                str += str2;
+                str += c;
             }
             str += 'T';
         }
-        else if (num >= 9.99999986991104e+14 && num < 9.999999843067494e+17)
+        else if (num >= 1e15f && num < 1e18f)
         {
-            double a = num / 9.99999986991104e+14;
+            double scaled = num / 1e15f;
             bool hasDecimalPoint = false;
-            foreach (char str2 in a.ToString())
+            foreach (char c in scaled.ToString())
             {
                 if (hasDecimalPoint)
                 {
-                    str += str2;
+                    str += c;
                     break;
                 }
-                if (str2 == '.')
+                if (c == '.')
                 {
                     hasDecimalPoint = true;
                 }
-                str += str2;
+                str += c;
             }
             str += 'P';
         }
-        else if (num >= 9.999999843067494e+17 && num < 1.0000000200408773e+21)
+        else if (num >= 1e18f && num < 1e21f)
         {
-            double a = num / 9.999999843067494e+17;
+            double scaled = num / 1e18f;
             bool hasDecimalPoint = false;
-            foreach (char str2 in a.ToString())
+            foreach (char c in scaled.ToString())
             {
                 if (hasDecimalPoint)
                 {
-                    str += str2;
+                    str += c;
                     break;
                 }
-                if (str2 == '.')
+                if (c == '.')
                 {
                     hasDecimalPoint = true;
                 }
-                str += str2;
+                str += c;
             }
             str += 'E';
         }
 
-        else if (num >= 1.0000000200408773e+21 && num < 1.0000000138484279e+24)
+        else if (num >= 1e21f && num < 1e24f)
         {
-            double a = num / 1.0000000200408773e+21;
+            double scaled = num / 1e21f;
             bool hasDecimalPoint = false;
-            foreach (char str2 in a.ToString())
+            foreach (char c in scaled.ToString())
             {
                 if (hasDecimalPoint)
                 {
-                    str += str2;
+                    str += c;
                     break;
                 }
-                if (str2 == '.')
+                if (c == '.')
                 {
                     hasDecimalPoint = true;
                 }
-                str += str2;
+                str += c;
             }
             str += 'Z';
         }
-        else if (num >= 1.0000000138484279e+24 && num < 9.999999884841548e+26)
+        else if (num >= 1e24f && num < 1e27f)
         {
-            double a = num / 1.0000000138484279e+24;
+            double scaled = num / 1e24f;
             bool hasDecimalPoint = false;
-            foreach (char str2 in a.ToString())
+            foreach (char c in scaled.ToString())
             {
                 if (hasDecimalPoint)
                 {
-                    str += str2;
+                    str += c;
                     break;
                 }
-                if (str2 == '.')
+                if (c == '.')
                 {
                     hasDecimalPoint = true;
                 }
-                str += str2;
+                str += c;
             }
             str += 'Y';
         }
 
-        else if (num >= 9.999999884841548e+26 && num < 1.0000000150474662e+30)
+        else if (num >= 1e27f && num < 1e30f)
         {
-            double a = num / 9.999999884841548e+26;
+            double scaled = num / 1e27f;
             bool hasDecimalPoint = false;
-            foreach (char str2 in a.ToString())
+            foreach (char c in scaled.ToString())
             {
                 if (hasDecimalPoint)
                 {
-                    str += str2;
+                    str += c;
                     break;
                 }
-                if (str2 == '.')
+                if (c == '.')
                 {
                     hasDecimalPoint = true;
                 }
-                str += str2;
+                str += c;
             }
             str += 'S';
         }

@@ -338,9 +338,9 @@ public class SignDlg : BaseDlg
         AppData.Instance.SaveData();
     }
 
-    public override void OnShow(object objs)
+    public override void OnShow(object obj)
     {
-        base.OnShow(objs);
+        base.OnShow(obj);
 
         transform.GetComponent<Canvas>().sortingOrder = 3;
 
@@ -360,7 +360,7 @@ public class SignDlg : BaseDlg
 
     public string SetNumGUI(double num)
     {
-        string abc = string.Empty;
+        string numText = string.Empty;
         char tmp;
         if (num >= 1000 && num < 1000000)
         {
@@ -373,18 +373,18 @@ public class SignDlg : BaseDlg
                 tmp = des[i];
                 if (isPoint)
                 {
-                    abc = abc + tmp;
+                    numText = numText + tmp;
                     break;
                 }
                 if (tmp == '.')
                 {
                     isPoint = true;
                 }
-                abc = abc + tmp;
+                numText = numText + tmp;
 
             }
 
-            abc = abc + 'K';
+            numText = numText + 'K';
         }
         else if (num >= 1000000 && num < 1000000000)
         {
@@ -397,16 +397,16 @@ public class SignDlg : BaseDlg
                 tmp = des[i];
                 if (isPoint)
                 {
-                    abc = abc + tmp;
+                    numText = numText + tmp;
                     break;
                 }
                 if (tmp == '.')
                 {
                     isPoint = true;
                 }
-                abc = abc + tmp;
+                numText = numText + tmp;
             }
-            abc = abc + 'M';
+            numText = numText + 'M';
         }
         else if (num >= 1000000000 && num < 1000000000000)
         {
@@ -419,20 +419,20 @@ public class SignDlg : BaseDlg
                 tmp = des[i];
                 if (isPoint)
                 {
-                    abc = abc + tmp;
+                    numText = numText + tmp;
                     break;
                 }
                 if (tmp == '.')
                 {
                     isPoint = true;
                 }
-                abc = abc + tmp;
+                numText = numText + tmp;
             }
-            abc = abc + 'B';
+            numText = numText + 'B';
         }
-        else if (num >= 9.99999995904e+11 && num < 9.99999986991104e+14)
+        else if (num >= 1e12f && num < 1e15f)
         {
-            double a = num / 9.99999995904e+11;
+            double a = num / 1e12f;
 
             bool isPoint = false;
             String des = a.ToString();
@@ -441,20 +441,20 @@ public class SignDlg : BaseDlg
                 tmp = des[i];
                 if (isPoint)
                 {
-                    abc = abc + tmp;
+                    numText = numText + tmp;
                     break;
                 }
                 if (tmp == '.')
                 {
                     isPoint = true;
                 }
-                abc = abc + tmp;
+                numText = numText + tmp;
             }
-            abc = abc + 'T';
+            numText = numText + 'T';
         }
-        else if (num >= 9.99999986991104e+14 && num < 9.999999843067494e+17)
+        else if (num >= 1e15f && num < 1e18f)
         {
-            double a = num / 9.99999986991104e+14;
+            double a = num / 1e15f;
 
             bool isPoint = false;
             String des = a.ToString();
@@ -463,20 +463,20 @@ public class SignDlg : BaseDlg
                 tmp = des[i];
                 if (isPoint)
                 {
-                    abc = abc + tmp;
+                    numText = numText + tmp;
                     break;
                 }
                 if (tmp == '.')
                 {
                     isPoint = true;
                 }
-                abc = abc + tmp;
+                numText = numText + tmp;
             }
-            abc = abc + 'P';
+            numText = numText + 'P';
         }
-        else if (num >= 9.999999843067494e+17 && num < 1.0000000200408773e+21)
+        else if (num >= 1e18f && num < 1e21f)
         {
-            double a = num / 9.999999843067494e+17;
+            double a = num / 1e18f;
 
             bool isPoint = false;
             String des = a.ToString();
@@ -485,20 +485,20 @@ public class SignDlg : BaseDlg
                 tmp = des[i];
                 if (isPoint)
                 {
-                    abc = abc + tmp;
+                    numText = numText + tmp;
                     break;
                 }
                 if (tmp == '.')
                 {
                     isPoint = true;
                 }
-                abc = abc + tmp;
+                numText = numText + tmp;
             }
-            abc = abc + 'E';
+            numText = numText + 'E';
         }
-        else if (num >= 1.0000000200408773e+21 && num < 1.0000000138484279e+24)
+        else if (num >= 1e21f && num < 1e24f)
         {
-            double a = num / 1.0000000200408773e+21;
+            double a = num / 1e21f;
 
             bool isPoint = false;
             String des = a.ToString();
@@ -507,20 +507,20 @@ public class SignDlg : BaseDlg
                 tmp = des[i];
                 if (isPoint)
                 {
-                    abc = abc + tmp;
+                    numText = numText + tmp;
                     break;
                 }
                 if (tmp == '.')
                 {
                     isPoint = true;
                 }
-                abc = abc + tmp;
+                numText = numText + tmp;
             }
-            abc = abc + 'Z';
+            numText = numText + 'Z';
         }
-        else if (num >= 1.0000000138484279e+24 && num < 9.999999884841548e+26)
+        else if (num >= 1e24f && num < 1e27f)
         {
-            double a = num / 1.0000000138484279e+24;
+            double a = num / 1e24f;
 
             bool isPoint = false;
             String des = a.ToString();
@@ -529,20 +529,20 @@ public class SignDlg : BaseDlg
                 tmp = des[i];
                 if (isPoint)
                 {
-                    abc = abc + tmp;
+                    numText = numText + tmp;
                     break;
                 }
                 if (tmp == '.')
                 {
                     isPoint = true;
                 }
-                abc = abc + tmp;
+                numText = numText + tmp;
             }
-            abc = abc + 'Y';
+            numText = numText + 'Y';
         }
-        else if (num >= 9.999999884841548e+26 && num < 1.0000000150474662e+30)
+        else if (num >= 1e27f && num < 1e30f)
         {
-            double a = num / 9.999999884841548e+26;
+            double a = num / 1e27f;
 
             bool isPoint = false;
             String des = a.ToString();
@@ -551,22 +551,22 @@ public class SignDlg : BaseDlg
                 tmp = des[i];
                 if (isPoint)
                 {
-                    abc = abc + tmp;
+                    numText = numText + tmp;
                     break;
                 }
                 if (tmp == '.')
                 {
                     isPoint = true;
                 }
-                abc = abc + tmp;
+                numText = numText + tmp;
             }
-            abc = abc + 'S';
+            numText = numText + 'S';
         }
         else
         {
-            abc = ((long)num).ToString();
+            numText = ((long)num).ToString();
         }
 
-        return abc;
+        return numText;
     }
 }

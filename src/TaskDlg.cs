@@ -92,20 +92,20 @@ public class TaskDlg : BaseDlg
         coinCount.text = SetNumGUI(AppData.Instance.coinCount);
         diamonds.text = SetNumGUI(AppData.Instance.diamonds);
         
-        var dt = MonoSingleton<ConfigManager>.Instance.achievementConfig.infos;
+        var infos = MonoSingleton<ConfigManager>.Instance.achievementConfig.infos;
         int i = 0;
-        for (; i < dt.Count; i++)
+        for (; i < infos.Count; i++)
         {
             if (achieveItems.Count > i)
             {
-                achieveItems[i].OnShow(dt[i]);
+                achieveItems[i].OnShow(infos[i]);
             }
             else
             {
-                var dg = Instantiate(achieveItem.gameObject, achieveItem.transform.parent).GetComponent<AchieveItem>();
-                dg.OnShow(dt[i]);
+                var item = Instantiate(achieveItem.gameObject, achieveItem.transform.parent).GetComponent<AchieveItem>();
+                item.OnShow(infos[i]);
                 
-                achieveItems.Add(dg);
+                achieveItems.Add(item);
             }
         }
 
@@ -208,9 +208,9 @@ public class TaskDlg : BaseDlg
             string numStr = string.Empty;
             if (num >= 1000 && num < 1000000)
             {
-                double wan = num / 1000;
+                double scaled = num / 1000;
                 bool oneBool = false;
-                foreach (var one in wan.ToString())
+                foreach (var one in scaled.ToString())
                 {
                     if (oneBool)
                     {
@@ -230,9 +230,9 @@ public class TaskDlg : BaseDlg
             }
             else if (num >= 1000000 && num < 1000000000)
             {
-                double yi = num / 1000000;
+                double scaled = num / 1000000;
                 bool oneBool = false;
-                foreach (var one in yi.ToString())
+                foreach (var one in scaled.ToString())
                 {
                     if (oneBool)
                     {
@@ -252,9 +252,9 @@ public class TaskDlg : BaseDlg
             }
             else if (num >= 1000000000 && num < 1000000000000)
             {
-                double yi = num / 1000000000;
+                double scaled = num / 1000000000;
                 bool oneBool = false;
-                foreach (var one in yi.ToString())
+                foreach (var one in scaled.ToString())
                 {
                     if (oneBool)
                     {
@@ -272,11 +272,11 @@ public class TaskDlg : BaseDlg
 
                 numStr += 'B';
             }
-            else if (num >= 9.99999995904e+11 && num < 9.99999986991104e+14)
+            else if (num >= 1e12f && num < 1e15f)
             {
-                double yi = num / 9.99999995904e+11;
+                double scaled = num / 1e12f;
                 bool oneBool = false;
-                foreach (var one in yi.ToString())
+                foreach (var one in scaled.ToString())
                 {
                     if (oneBool)
                     {
@@ -294,11 +294,11 @@ public class TaskDlg : BaseDlg
 
                 numStr += 'T';
             }
-            else if (num >= 9.99999986991104e+14 && num < 9.999999843067494e+17)
+            else if (num >= 1e15f && num < 1e18f)
             {
-                double yi = num / 9.99999986991104e+14;
+                double scaled = num / 1e15f;
                 bool oneBool = false;
-                foreach (var one in yi.ToString())
+                foreach (var one in scaled.ToString())
                 {
                     if (oneBool)
                     {
@@ -316,11 +316,11 @@ public class TaskDlg : BaseDlg
 
                 numStr += 'P';
             }
-            else if (num >= 9.999999843067494e+17 && num < 1.0000000200408773e+21)
+            else if (num >= 1e18f && num < 1e21f)
             {
-                double yi = num / 9.999999843067494e+17;
+                double scaled = num / 1e18f;
                 bool oneBool = false;
-                foreach (var one in yi.ToString())
+                foreach (var one in scaled.ToString())
                 {
                     if (oneBool)
                     {
@@ -338,11 +338,11 @@ public class TaskDlg : BaseDlg
 
                 numStr += 'E';
             }
-            else if (num >= 1.0000000200408773e+21 && num < 1.0000000138484279e+24)
+            else if (num >= 1e21f && num < 1e24f)
             {
-                double yi = num / 1.0000000200408773e+21;
+                double scaled = num / 1e21f;
                 bool oneBool = false;
-                foreach (var one in yi.ToString())
+                foreach (var one in scaled.ToString())
                 {
                     if (oneBool)
                     {
@@ -360,11 +360,11 @@ public class TaskDlg : BaseDlg
 
                 numStr += 'Z';
             }
-            else if (num >= 1.0000000138484279e+24 && num < 9.999999884841548e+26)
+            else if (num >= 1e24f && num < 1e27f)
             {
-                double yi = num / 1.0000000138484279e+24;
+                double scaled = num / 1e24f;
                 bool oneBool = false;
-                foreach (var one in yi.ToString())
+                foreach (var one in scaled.ToString())
                 {
                     if (oneBool)
                     {
@@ -382,11 +382,11 @@ public class TaskDlg : BaseDlg
 
                 numStr += 'Y';
             }
-            else if (num >= 9.999999884841548e+26 && num < 1.0000000150474662e+30)
+            else if (num >= 1e27f && num < 1e30f)
             {
-                double yi = num / 9.999999884841548e+26;
+                double scaled = num / 1e27f;
                 bool oneBool = false;
-                foreach (var one in yi.ToString())
+                foreach (var one in scaled.ToString())
                 {
                     if (oneBool)
                     {
@@ -427,7 +427,7 @@ public class TaskDlg : BaseDlg
     
     public void CollectCoin(GameObject collectObj, Vector3 startPos, GameObject endObj, int count, long coin)
     {
-        float num = 0;
+        float startAngle = 0;
         float aveAngle = (2 * Mathf.PI) / (float)count;//获取平均值
         for (int i = 0; i < count; i++)
         {
@@ -444,7 +444,7 @@ public class TaskDlg : BaseDlg
             go.transform.DORotate(new Vector3(0, 180, 0), UnityEngine.Random.Range(0.25f, 0.35f), RotateMode.Fast).SetLoops(-1);
             
             Sequence tween = DOTween.Sequence();
-            tween.Append(go.transform.DOMove(go.transform.position + new Vector3(rad * Mathf.Sin(num + aveAngle * i), rad * Mathf.Cos(num + aveAngle * i), 0), 0.33f));
+            tween.Append(go.transform.DOMove(go.transform.position + new Vector3(rad * Mathf.Sin(startAngle + aveAngle * i), rad * Mathf.Cos(startAngle + aveAngle * i), 0), 0.33f));
             tween.Append(go.transform.DOMove(endObj.transform.position, UnityEngine.Random.Range(0.55f, 1.05f)).SetEase(Ease.InSine));
             tween.AppendCallback(() =>
             {

@@ -43,9 +43,9 @@ public class TaskItem : MonoBehaviour
         string numStr = string.Empty;
         if (num >= 1000 && num < 1000000)
         {
-            double wan = num / 1000;
+            double scaled = num / 1000;
             bool oneBool = false;
-            foreach (var one in wan.ToString())
+            foreach (var one in scaled.ToString())
             {
                 if (oneBool)
                 {
@@ -65,9 +65,9 @@ public class TaskItem : MonoBehaviour
         }
         else if (num >= 1000000 && num < 1000000000)
         {
-            double yi = num / 1000000;
+            double scaled = num / 1000000;
             bool oneBool = false;
-            foreach (var one in yi.ToString())
+            foreach (var one in scaled.ToString())
             {
                 if (oneBool)
                 {
@@ -87,9 +87,9 @@ public class TaskItem : MonoBehaviour
         }
         else if (num >= 1000000000 && num < 1000000000000)
         {
-            double yi = num / 1000000000;
+            double scaled = num / 1000000000;
             bool oneBool = false;
-            foreach (var one in yi.ToString())
+            foreach (var one in scaled.ToString())
             {
                 if (oneBool)
                 {
@@ -107,11 +107,11 @@ public class TaskItem : MonoBehaviour
 
             numStr += 'B';
         }
-        else if (num >= 9.99999995904e+11 && num < 9.99999986991104e+14)
+        else if (num >= 1e12f && num < 1e15f)
         {
-            double yi = num / 9.99999995904e+11;
+            double scaled = num / 1e12f;
             bool oneBool = false;
-            foreach (var one in yi.ToString())
+            foreach (var one in scaled.ToString())
             {
                 if (oneBool)
                 {
@@ -129,11 +129,11 @@ public class TaskItem : MonoBehaviour
 
             numStr += 'T';
         }
-        else if (num >= 9.99999986991104e+14 && num < 9.999999843067494e+17)
+        else if (num >= 1e15f && num < 1e18f)
         {
-            double yi = num / 9.99999986991104e+14;
+            double scaled = num / 1e15f;
             bool oneBool = false;
-            foreach (var one in yi.ToString())
+            foreach (var one in scaled.ToString())
             {
                 if (oneBool)
                 {
@@ -151,11 +151,11 @@ public class TaskItem : MonoBehaviour
 
             numStr += 'P';
         }
-        else if (num >= 9.999999843067494e+17 && num < 1.0000000200408773e+21)
+        else if (num >= 1e18f && num < 1e21f)
         {
-            double yi = num / 9.999999843067494e+17;
+            double scaled = num / 1e18f;
             bool oneBool = false;
-            foreach (var one in yi.ToString())
+            foreach (var one in scaled.ToString())
             {
                 if (oneBool)
                 {
@@ -173,11 +173,11 @@ public class TaskItem : MonoBehaviour
 
             numStr += 'E';
         }
-        else if (num >= 1.0000000200408773e+21 && num < 1.0000000138484279e+24)
+        else if (num >= 1e21f && num < 1e24f)
         {
-            double yi = num / 1.0000000200408773e+21;
+            double scaled = num / 1e21f;
             bool oneBool = false;
-            foreach (var one in yi.ToString())
+            foreach (var one in scaled.ToString())
             {
                 if (oneBool)
                 {
@@ -195,11 +195,11 @@ public class TaskItem : MonoBehaviour
 
             numStr += 'Z';
         }
-        else if (num >= 1.0000000138484279e+24 && num < 9.999999884841548e+26)
+        else if (num >= 1e24f && num < 1e27f)
         {
-            double yi = num / 1.0000000138484279e+24;
+            double scaled = num / 1e24f;
             bool oneBool = false;
-            foreach (var one in yi.ToString())
+            foreach (var one in scaled.ToString())
             {
                 if (oneBool)
                 {
@@ -217,11 +217,11 @@ public class TaskItem : MonoBehaviour
 
             numStr += 'Y';
         }
-        else if (num >= 9.999999884841548e+26 && num < 1.0000000150474662e+30)
+        else if (num >= 1e27f && num < 1e30f)
         {
-            double yi = num / 9.999999884841548e+26;
+            double scaled = num / 1e27f;
             bool oneBool = false;
-            foreach (var one in yi.ToString())
+            foreach (var one in scaled.ToString())
             {
                 if (oneBool)
                 {
@@ -264,7 +264,7 @@ public class TaskItem : MonoBehaviour
     
     public void CollectCoin(GameObject collectObj, Vector3 startPos, GameObject endObj, int count, int coin)
     {
-        float num = 0;
+        float startAngle = 0;
         float aveAngle = (2 * Mathf.PI) / (float)count;//获取平均值
         int arrived = 0;//已到达的数量，最后一个到达时发放奖励
         for (int i = 0; i < count; i++)
@@ -282,7 +282,7 @@ public class TaskItem : MonoBehaviour
             go.transform.DORotate(new Vector3(0, 180, 0), UnityEngine.Random.Range(0.25f, 0.35f), RotateMode.Fast).SetLoops(-1);
             
             Sequence tween = DOTween.Sequence();
-            tween.Append(go.transform.DOMove(go.transform.position + new Vector3(rad * Mathf.Sin(num + aveAngle * i), rad * Mathf.Cos(num + aveAngle * i), 0), 0.33f));
+            tween.Append(go.transform.DOMove(go.transform.position + new Vector3(rad * Mathf.Sin(startAngle + aveAngle * i), rad * Mathf.Cos(startAngle + aveAngle * i), 0), 0.33f));
             tween.Append(go.transform.DOMove(endObj.transform.position, UnityEngine.Random.Range(0.55f, 1.05f)).SetEase(Ease.InSine));
             tween.AppendCallback(() =>
             {

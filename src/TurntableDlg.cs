@@ -331,7 +331,7 @@ public class TurntableDlg : BaseDlg
         {
             for (int i = 0; i < curPlaneIds.Count; i++)
             {
-                tempProfit = (tempProfit + ((long)((Mathf.Pow(2, curPlaneIds[i] - 1) * 25.0f) * AppData.Instance.planeProfitRate / ((50.4f / (float)(curPlaneIds[i] + 8.6f)) + 1.0f))));
+                tempProfit = (tempProfit + ((long)((Mathf.Pow(2, curPlaneIds[i] - 1) * 25.0f) * AppData.Instance.planeProfitRate / ((50.4f / (curPlaneIds[i] + 8.6f)) + 1.0f))));
             }
             AppData.Instance.averageProfit = (long)tempProfit;
         }
@@ -406,7 +406,7 @@ public class TurntableDlg : BaseDlg
                 coin.text = SetNumGUI(temProfit);
                 break;
             case 4:
-                temProfit = (long)((double)AppData.Instance.GetCoinDailyAttribute()[Constants.CoinDailyAttribute.AttributeDailyIncome].value * 30);
+                temProfit = (long)(AppData.Instance.GetCoinDailyAttribute()[Constants.CoinDailyAttribute.AttributeDailyIncome].value * 30);
                 if (lastIndex == 2 && AppData.Instance.isTurntableDouble)
                 {
                     temProfit = temProfit * 3;
@@ -471,7 +471,7 @@ public class TurntableDlg : BaseDlg
 
     public string SetNumGUI(double num)
     {
-        string numArr = string.Empty;
+        string numText = string.Empty;
 
         if (num >= 1000 && num < 1000000)
         {
@@ -481,14 +481,14 @@ public class TurntableDlg : BaseDlg
             {
                 if (ifPoint)
                 {
-                    numArr += c;
+                    numText += c;
                     break;
                 }
                 if (c == '.') ifPoint = true;
 
-                numArr += c;
+                numText += c;
             }
-            numArr += 'K';
+            numText += 'K';
         }
         else if (num >= 1000000 && num < 1000000000)
         {
@@ -498,15 +498,15 @@ public class TurntableDlg : BaseDlg
             {
                 if (ifPoint)
                 {
-                    numArr += c;
+                    numText += c;
                     break;
                 }
 
                 if (c == '.') ifPoint = true;
 
-                numArr += c;
+                numText += c;
             }
-            numArr += 'M';
+            numText += 'M';
         }
         else if (num >= 1000000000 && num < 1000000000000)
         {
@@ -516,121 +516,121 @@ public class TurntableDlg : BaseDlg
             {
                 if (ifPoint)
                 {
-                    numArr += c;
+                    numText += c;
                     break;
                 }
                 if (c == '.') ifPoint = true;
 
-                numArr += c;
+                numText += c;
             }
-            numArr += 'B';
+            numText += 'B';
         }
-        else if (num >= 1000000000000f && num < 1000000000000000f)
+        else if (num >= 1e12f && num < 1e15f)
         {
-            double b = num / 1000000000000f;
+            double t = num / 1e12f;
             bool ifPoint = false;
-            foreach (char c in b.ToString())
+            foreach (char c in t.ToString())
             {
                 if (ifPoint)
                 {
-                    numArr += c;
+                    numText += c;
                     break;
                 }
                 if (c == '.') ifPoint = true;
 
-                numArr += c;
+                numText += c;
             }
-            numArr += 'T';
+            numText += 'T';
         }
-        else if (num >= 1000000000000000f && num < 1000000000000000000f)
+        else if (num >= 1e15f && num < 1e18f)
         {
-            double b = num / 1000000000000000f;
+            double p = num / 1e15f;
             bool ifPoint = false;
-            foreach (char c in b.ToString())
+            foreach (char c in p.ToString())
             {
                 if (ifPoint)
                 {
-                    numArr += c;
+                    numText += c;
                     break;
                 }
                 if (c == '.') ifPoint = true;
 
-                numArr += c;
+                numText += c;
             }
-            numArr += 'P';
+            numText += 'P';
         }
-        else if (num >= 1000000000000000000f && num < 1000000000000000000000f)
+        else if (num >= 1e18f && num < 1e21f)
         {
-            double b = num / 1000000000000000000f;
+            double e = num / 1e18f;
             bool ifPoint = false;
-            foreach (char c in b.ToString())
+            foreach (char c in e.ToString())
             {
                 if (ifPoint)
                 {
-                    numArr += c;
+                    numText += c;
                     break;
                 }
                 if (c == '.') ifPoint = true;
 
-                numArr += c;
+                numText += c;
             }
-            numArr += 'E';
+            numText += 'E';
         }
-        else if (num >= 1000000000000000000000f && num < 1000000000000000000000000f)
+        else if (num >= 1e21f && num < 1e24f)
         {
-            double b = num / 1000000000000000000000f;
+            double z = num / 1e21f;
             bool ifPoint = false;
-            foreach (char c in b.ToString())
+            foreach (char c in z.ToString())
             {
                 if (ifPoint)
                 {
-                    numArr += c;
+                    numText += c;
                     break;
                 }
                 if (c == '.') ifPoint = true;
 
-                numArr += c;
+                numText += c;
             }
-            numArr += 'Z';
+            numText += 'Z';
         }
-        else if (num >= 1000000000000000000000000f && num < 1000000000000000000000000000f)
+        else if (num >= 1e24f && num < 1e27f)
         {
-            double b = num / 1000000000000000000000000f;
+            double y = num / 1e24f;
             bool ifPoint = false;
-            foreach (char c in b.ToString())
+            foreach (char c in y.ToString())
             {
                 if (ifPoint)
                 {
-                    numArr += c;
+                    numText += c;
                     break;
                 }
                 if (c == '.') ifPoint = true;
 
-                numArr += c;
+                numText += c;
             }
-            numArr += 'Y';
+            numText += 'Y';
         }
-        else if (num >= 1000000000000000000000000000f && num < 1000000000000000000000000000000f)
+        else if (num >= 1e27f && num < 1e30f)
         {
-            double b = num / 1000000000000000000000000000f;
+            double s = num / 1e27f;
             bool ifPoint = false;
-            foreach (char c in b.ToString())
+            foreach (char c in s.ToString())
             {
                 if (ifPoint)
                 {
-                    numArr += c;
+                    numText += c;
                     break;
                 }
                 if (c == '.') ifPoint = true;
 
-                numArr += c;
+                numText += c;
             }
-            numArr += 'S';
+            numText += 'S';
         }
         else
-            numArr = ((long)num).ToString();
+            numText = ((long)num).ToString();
 
-        return numArr;
+        return numText;
     }
 
     bool isScaleCoin = false;
@@ -640,17 +640,17 @@ public class TurntableDlg : BaseDlg
         float interval = Mathf.PI * 2 / count;
         for (int i = 0; i < count; i++)
         {
-            GameObject temp = Instantiate(obj, obj.transform.parent);
-            temp.transform.localPosition = startPos + new Vector3(0, 0, -100);
-            temp.SetActive(true);
+            GameObject flyingCoin = Instantiate(obj, obj.transform.parent);
+            flyingCoin.transform.localPosition = startPos + new Vector3(0, 0, -100);
+            flyingCoin.SetActive(true);
             float r = UnityEngine.Random.Range(0.2f, 1f);
             Sequence sequence = DOTween.Sequence();
-            sequence.Append(temp.transform.DOScale(390, 0.5f));
-            sequence.Append(temp.transform.DOScale(300, 0.5f));
-            temp.transform.DORotate(new Vector3(0, 180, 0), UnityEngine.Random.Range(0.25f, 0.35f), RotateMode.Fast).SetLoops(-1);
+            sequence.Append(flyingCoin.transform.DOScale(390, 0.5f));
+            sequence.Append(flyingCoin.transform.DOScale(300, 0.5f));
+            flyingCoin.transform.DORotate(new Vector3(0, 180, 0), UnityEngine.Random.Range(0.25f, 0.35f), RotateMode.Fast).SetLoops(-1);
             Sequence sequence1 = DOTween.Sequence();
-            sequence1.Append(temp.transform.DOMove(temp.transform.position + new Vector3(r * (float)Math.Sin(offset + interval * i), r * (float)Math.Cos(offset + interval * i), 0), 0.33f));
-            sequence1.Append(temp.transform.DOMove(endObj.transform.position, UnityEngine.Random.Range(0.55f, 1.05f), false).SetEase(Ease.InSine));
+            sequence1.Append(flyingCoin.transform.DOMove(flyingCoin.transform.position + new Vector3(r * (float)Math.Sin(offset + interval * i), r * (float)Math.Cos(offset + interval * i), 0), 0.33f));
+            sequence1.Append(flyingCoin.transform.DOMove(endObj.transform.position, UnityEngine.Random.Range(0.55f, 1.05f), false).SetEase(Ease.InSine));
             sequence1.AppendCallback(() =>
             {
                 if (!isScaleCoin)
@@ -664,7 +664,7 @@ public class TurntableDlg : BaseDlg
                         isScaleCoin = false;
                     });
                 }
-                Destroy(temp);
+                Destroy(flyingCoin);
                 if (typeCoin == 1)
                     AppData.Instance.coinCount += (double)coin / count;
                 else
