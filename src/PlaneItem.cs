@@ -444,9 +444,9 @@ public class PlaneItem : MonoBehaviour
             }
             str += 'B';
         }
-        else if (num >= 9.99999995904e+11 && num < 9.99999986991104e+14)
+        else if (num >= 1e12f && num < 1e15f)
         {
-            double a = num / 9.99999995904e+11;
+            double a = num / 1e12f;
             bool hasDecimalPoint = false;
             foreach (char str2 in a.ToString())
             {
@@ -463,9 +463,9 @@ public class PlaneItem : MonoBehaviour
             }
             str += 'T';
         }
-        else if (num >= 9.99999986991104e+14 && num < 9.999999843067494e+17)
+        else if (num >= 1e15f && num < 1e18f)
         {
-            double a = num / 9.99999986991104e+14;
+            double a = num / 1e15f;
             bool hasDecimalPoint = false;
             foreach (char str2 in a.ToString())
             {
@@ -482,9 +482,9 @@ public class PlaneItem : MonoBehaviour
             }
             str += 'P';
         }
-        else if (num >= 9.999999843067494e+17 && num < 1.0000000200408773e+21)
+        else if (num >= 1e18f && num < 1e21f)
         {
-            double a = num / 9.999999843067494e+17;
+            double a = num / 1e18f;
             bool hasDecimalPoint = false;
             foreach (char str2 in a.ToString())
             {
@@ -501,9 +501,9 @@ public class PlaneItem : MonoBehaviour
             }
             str += 'E';
         }
-        else if (num >= 1.0000000200408773e+21 && num < 1.0000000138484279e+24)
+        else if (num >= 1e21f && num < 1e24f)
         {
-            double a = num / 1.0000000200408773e+21;
+            double a = num / 1e21f;
             bool hasDecimalPoint = false;
             foreach (char str2 in a.ToString())
             {
@@ -520,9 +520,9 @@ public class PlaneItem : MonoBehaviour
             }
             str += 'Z';
         }
-        else if (num >= 1.0000000138484279e+24 && num < 9.999999884841548e+26)
+        else if (num >= 1e24f && num < 1e27f)
         {
-            double a = num / 1.0000000138484279e+24;
+            double a = num / 1e24f;
             bool hasDecimalPoint = false;
             foreach (char str2 in a.ToString())
             {
@@ -539,9 +539,9 @@ public class PlaneItem : MonoBehaviour
             }
             str += 'Y';
         }
-        else if (num >= 9.999999884841548e+26 && num < 1.0000000150474662e+30)
+        else if (num >= 1e27f && num < 1e30f)
         {
-            double a = num / 9.999999884841548e+26;
+            double a = num / 1e27f;
             bool hasDecimalPoint = false;
             foreach (char str2 in a.ToString())
             {

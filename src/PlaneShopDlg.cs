@@ -198,9 +198,9 @@ public class PlaneShopDlg : BaseDlg
             }
 
             returnStr += 'B';
-        }else if (num >= 9.99999995904e+11 && num < 9.99999986991104e+14)// T
+        }else if (num >= 1e12f && num < 1e15f)// T
         {
-            double temp = num / 9.99999995904e+11;
+            double temp = num / 1e12f;
             Boolean isPoint = false;
             foreach (var s in $"{temp}")
             {
@@ -220,9 +220,9 @@ public class PlaneShopDlg : BaseDlg
 
             returnStr += 'T';
         }
-        else if (num >= 9.99999986991104e+14 && num < 9.999999843067494e+17)// P
+        else if (num >= 1e15f && num < 1e18f)// P
         {
-            double temp = num / 9.99999986991104e+14;
+            double temp = num / 1e15f;
             Boolean isPoint = false;
             foreach (var s in $"{temp}")
             {
@@ -241,9 +241,9 @@ public class PlaneShopDlg : BaseDlg
             }
 
             returnStr += 'P';
-        }else if (num >= 9.999999843067494e+17 && num < 1.0000000200408773e+21)// E
+        }else if (num >= 1e18f && num < 1e21f)// E
         {
-            double temp = num / 9.999999843067494e+17;
+            double temp = num / 1e18f;
             Boolean isPoint = false;
             foreach (var s in $"{temp}")
             {
@@ -263,9 +263,9 @@ public class PlaneShopDlg : BaseDlg
 
             returnStr += 'E';
         }
-        else if (num >= 1.0000000200408773e+21 && num < 1.0000000138484279e+24)// Z
+        else if (num >= 1e21f && num < 1e24f)// Z
         {
-            double temp = num / 1.0000000200408773e+21;
+            double temp = num / 1e21f;
             Boolean isPoint = false;
             foreach (var s in $"{temp}")
             {
@@ -284,9 +284,9 @@ public class PlaneShopDlg : BaseDlg
             }
 
             returnStr += 'Z';
-        }else if (num >= 1.0000000138484279e+24 && num < 9.999999884841548e+26)// Y
+        }else if (num >= 1e24f && num < 1e27f)// Y
         {
-            double temp = num / 1.0000000138484279e+24;
+            double temp = num / 1e24f;
             Boolean isPoint = false;
             foreach (var s in $"{temp}")
             {
@@ -305,9 +305,9 @@ public class PlaneShopDlg : BaseDlg
             }
 
             returnStr += 'Y';
-        }else if (num >= 9.999999884841548e+26 && num < 1.0000000150474662e+30)// S
+        }else if (num >= 1e27f && num < 1e30f)// S
         {
-            double temp = num / 9.999999884841548e+26;
+            double temp = num / 1e27f;
             Boolean isPoint = false;
             foreach (var s in $"{temp}")
             {

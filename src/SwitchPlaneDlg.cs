@@ -107,9 +107,9 @@ public class SwitchPlaneDlg : BaseDlg
             result += 'B';
 
         }
-        else if (num >= 9.99999995904e+11 && num < 9.99999986991104e+14)
+        else if (num >= 1e12f && num < 1e15f)
         {
-            double trillions = num / 9.99999995904e+11;
+            double trillions = num / 1e12f;
             bool isDot = false;
             foreach (char num1 in trillions.ToString())
             {
@@ -126,9 +126,9 @@ public class SwitchPlaneDlg : BaseDlg
             }
             result += 'T';
         }
-        else if (num >= 9.99999986991104e+14 && num < 9.999999843067494e+17)
+        else if (num >= 1e15f && num < 1e18f)
         {
-            double quadrillions = num / 9.99999986991104e+14;
+            double quadrillions = num / 1e15f;
             bool isDot = false;
             foreach (char num1 in quadrillions.ToString())
             {
@@ -145,9 +145,9 @@ public class SwitchPlaneDlg : BaseDlg
             }
             result += 'P';
         }
-        else if (num >= 9.999999843067494e+17 && num < 1.0000000200408773e+21)
+        else if (num >= 1e18f && num < 1e21f)
         {
-            double quntillions = num / 9.999999843067494e+17;
+            double quntillions = num / 1e18f;
             bool isDot = false;
             foreach (char num1 in quntillions.ToString())
             {
@@ -164,9 +164,9 @@ public class SwitchPlaneDlg : BaseDlg
             }
             result += 'E';
         }
-        else if (num >= 1.0000000200408773e+21 && num < 1.0000000138484279e+24)
+        else if (num >= 1e21f && num < 1e24f)
         {
-            double sextillions = num / 1.0000000200408773e+21;
+            double sextillions = num / 1e21f;
             bool isDot = false;
             foreach (char num1 in sextillions.ToString())
             {
@@ -183,9 +183,9 @@ public class SwitchPlaneDlg : BaseDlg
             }
             result += 'Z';
         }
-        else if (num >= 1.0000000138484279e+24 && num < 9.999999884841548e+26)
+        else if (num >= 1e24f && num < 1e27f)
         {
-            double septillions = num / 1.0000000138484279e+24;
+            double septillions = num / 1e24f;
             bool isDot = false;
             foreach (char num1 in septillions.ToString())
             {
@@ -202,9 +202,9 @@ public class SwitchPlaneDlg : BaseDlg
             }
             result += 'Y';
         }
-        else if (num >= 9.999999884841548e+26 && num < 1.0000000150474662e+30)
+        else if (num >= 1e27f && num < 1e30f)
         {
-            double octillions = num / 9.999999884841548e+26;
+            double octillions = num / 1e27f;
             bool isDot = false;
             foreach (char num1 in octillions.ToString())
             {

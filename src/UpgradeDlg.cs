@@ -278,9 +278,9 @@ public class UpgradeDlg : BaseDlg
         }
 
 
-        else if (num >= 9.99999995904e+11 && num < 9.99999986991104e+14)
+        else if (num >= 1e12f && num < 1e15f)
         {
-            double a = num / 9.99999995904e+11;
+            double a = num / 1e12f;
             bool isContinue = false;
             foreach (char s in a.ToString())
             {
@@ -299,9 +299,9 @@ public class UpgradeDlg : BaseDlg
             S += 'T';
         }
 
-        else if (num >= 9.99999986991104e+14 && num < 9.999999843067494e+17)
+        else if (num >= 1e15f && num < 1e18f)
         {
-            double a = num / 9.99999986991104e+14;
+            double a = num / 1e15f;
             bool isContinue = false;
             foreach (char s in a.ToString())
             {
@@ -320,9 +320,9 @@ public class UpgradeDlg : BaseDlg
             S += 'P';
         }
 
-        else if (num >= 9.999999843067494e+17 && num < 1.0000000200408773e+21)
+        else if (num >= 1e18f && num < 1e21f)
         {
-            double a = num / 9.999999843067494e+17;
+            double a = num / 1e18f;
             bool isContinue = false;
             foreach (char s in a.ToString())
             {
@@ -341,9 +341,9 @@ public class UpgradeDlg : BaseDlg
             S += 'E';
         }
 
-        else if (num >= 1.0000000200408773e+21 && num < 1.0000000138484279e+24)
+        else if (num >= 1e21f && num < 1e24f)
         {
-            double a = num / 1.0000000200408773e+21;
+            double a = num / 1e21f;
             bool isContinue = false;
             foreach (char s in a.ToString())
             {
@@ -363,9 +363,9 @@ public class UpgradeDlg : BaseDlg
         }
 
 
-        else if (num >= 1.0000000138484279e+24 && num < 9.999999884841548e+26)
+        else if (num >= 1e24f && num < 1e27f)
         {
-            double a = num / 1.0000000138484279e+24;
+            double a = num / 1e24f;
             bool isContinue = false;
             foreach (char s in a.ToString())
             {
@@ -384,9 +384,9 @@ public class UpgradeDlg : BaseDlg
             S += 'Y';
         }
 
-        else if (num >= 9.999999884841548e+26 && num < 1.0000000150474662e+30)
+        else if (num >= 1e27f && num < 1e30f)
         {
-            double a = num / 9.999999884841548e+26;
+            double a = num / 1e27f;
             bool isContinue = false;
             foreach (char s in a.ToString())
             {

@@ -306,11 +306,11 @@ public class UpgradePlane : BaseUpgrade
 
             tmpStr += 'B';
         }
-        else if (num >= 9.99999995904e+11 && num < 9.99999986991104e+14)
+        else if (num >= 1e12f && num < 1e15f)
         {
             // Units after B follow the same divide-and-truncate pattern with their own bounds and
             // letters.
-            double tmp = num / 9.99999995904e+11;
+            double tmp = num / 1e12f;
 
             bool isPoint = false;
             foreach (var item in tmp.ToString())
@@ -329,9 +329,9 @@ public class UpgradePlane : BaseUpgrade
 
             tmpStr += 'T';
         }
-        else if (num >= 9.99999986991104e+14 && num < 9.999999843067494e+17)
+        else if (num >= 1e15f && num < 1e18f)
         {
-            double tmp = num / 9.99999986991104e+14;
+            double tmp = num / 1e15f;
 
             bool isPoint = false;
             foreach (var item in tmp.ToString())
@@ -350,9 +350,9 @@ public class UpgradePlane : BaseUpgrade
 
             tmpStr += 'P';
         }
-        else if (num >= 9.999999843067494e+17 && num < 1.0000000200408773e+21)
+        else if (num >= 1e18f && num < 1e21f)
         {
-            double tmp = num / 9.999999843067494e+17;
+            double tmp = num / 1e18f;
 
             bool isPoint = false;
             foreach (var item in tmp.ToString())
@@ -371,9 +371,9 @@ public class UpgradePlane : BaseUpgrade
 
             tmpStr += 'E';
         }
-        else if (num >= 1.0000000200408773e+21 && num < 1.0000000138484279e+24)
+        else if (num >= 1e21f && num < 1e24f)
         {
-            double tmp = num / 1.0000000200408773e+21;
+            double tmp = num / 1e21f;
 
             bool isPoint = false;
             foreach (var item in tmp.ToString())
@@ -392,9 +392,9 @@ public class UpgradePlane : BaseUpgrade
 
             tmpStr += 'Z';
         }
-        else if (num >= 1.0000000138484279e+24 && num < 9.999999884841548e+26)
+        else if (num >= 1e24f && num < 1e27f)
         {
-            double tmp = num / 1.0000000138484279e+24;
+            double tmp = num / 1e24f;
 
             bool isPoint = false;
             foreach (var item in tmp.ToString())
@@ -413,9 +413,9 @@ public class UpgradePlane : BaseUpgrade
 
             tmpStr += 'Y';
         }
-        else if (num >= 9.999999884841548e+26 && num < 1.0000000150474662e+30)
+        else if (num >= 1e27f && num < 1e30f)
         {
-            double tmp = num / 9.999999884841548e+26;
+            double tmp = num / 1e27f;
 
             bool isPoint = false;
             foreach (var item in tmp.ToString())

@@ -206,11 +206,11 @@ public class UpgradeProfit : BaseUpgrade
 
             tmpStr += 'B';
         }
-        else if (num >= 9.99999995904e+11 && num < 9.99999986991104e+14)
+        else if (num >= 1e12f && num < 1e15f)
         {
             // Branches after B reuse the pattern with their own bounds and letters, and the first
             // matching range wins.
-            double tmp = num / 9.99999995904e+11;
+            double tmp = num / 1e12f;
 
             bool isPoint = false;
             foreach (var item in tmp.ToString())
@@ -229,9 +229,9 @@ public class UpgradeProfit : BaseUpgrade
 
             tmpStr += 'T';
         }
-        else if (num >= 9.99999986991104e+14 && num < 9.999999843067494e+17)
+        else if (num >= 1e15f && num < 1e18f)
         {
-            double tmp = num / 9.99999986991104e+14;
+            double tmp = num / 1e15f;
 
             bool isPoint = false;
             foreach (var item in tmp.ToString())
@@ -250,9 +250,9 @@ public class UpgradeProfit : BaseUpgrade
 
             tmpStr += 'P';
         }
-        else if (num >= 9.999999843067494e+17 && num < 1.0000000200408773e+21)
+        else if (num >= 1e18f && num < 1e21f)
         {
-            double tmp = num / 9.999999843067494e+17;
+            double tmp = num / 1e18f;
 
             bool isPoint = false;
             foreach (var item in tmp.ToString())
@@ -271,9 +271,9 @@ public class UpgradeProfit : BaseUpgrade
 
             tmpStr += 'E';
         }
-        else if (num >= 1.0000000200408773e+21 && num < 1.0000000138484279e+24)
+        else if (num >= 1e21f && num < 1e24f)
         {
-            double tmp = num / 1.0000000200408773e+21;
+            double tmp = num / 1e21f;
 
             bool isPoint = false;
             foreach (var item in tmp.ToString())
@@ -292,9 +292,9 @@ public class UpgradeProfit : BaseUpgrade
 
             tmpStr += 'Z';
         }
-        else if (num >= 1.0000000138484279e+24 && num < 9.999999884841548e+26)
+        else if (num >= 1e24f && num < 1e27f)
         {
-            double tmp = num / 1.0000000138484279e+24;
+            double tmp = num / 1e24f;
 
             bool isPoint = false;
             foreach (var item in tmp.ToString())
@@ -313,9 +313,9 @@ public class UpgradeProfit : BaseUpgrade
 
             tmpStr += 'Y';
         }
-        else if (num >= 9.999999884841548e+26 && num < 1.0000000150474662e+30)
+        else if (num >= 1e27f && num < 1e30f)
         {
-            double tmp = num / 9.999999884841548e+26;
+            double tmp = num / 1e27f;
 
             bool isPoint = false;
             foreach (var item in tmp.ToString())

@@ -430,11 +430,11 @@ public class UpgradeWingman : BaseUpgrade
             }
             str += 'B';
         }
-        else if(num >= 9.99999995904e+11 && num < 9.99999986991104e+14)
+        else if(num >= 1e12f && num < 1e15f)
         {
             // From here on, each band divides by its own literal lower bound and appends the next
             // letter in turn: T, P, E, Z, Y, then S.
-            var temp = num / 9.99999995904e+11;
+            var temp = num / 1e12f;
             var diam = false;
             foreach (char item in temp.ToString())
             {
@@ -452,9 +452,9 @@ public class UpgradeWingman : BaseUpgrade
             }
             str += 'T';
         }
-        else if(num >= 9.99999986991104e+14 && num < 9.999999843067494e+17)
+        else if(num >= 1e15f && num < 1e18f)
         {
-            var temp = num / 9.99999986991104e+14;
+            var temp = num / 1e15f;
             var diam = false;
             foreach (char item in temp.ToString())
             {
@@ -472,9 +472,9 @@ public class UpgradeWingman : BaseUpgrade
             }
             str += 'P';
         }
-        else if(num >= 9.999999843067494e+17 && num < 1.0000000200408773e+21)
+        else if(num >= 1e18f && num < 1e21f)
         {
-            var temp = num / 9.999999843067494e+17;
+            var temp = num / 1e18f;
             var diam = false;
             foreach (char item in temp.ToString())
             {
@@ -492,9 +492,9 @@ public class UpgradeWingman : BaseUpgrade
             }
             str += 'E';
         }
-        else if(num >= 1.0000000200408773e+21 && num < 1.0000000138484279e+24)
+        else if(num >= 1e21f && num < 1e24f)
         {
-            var temp = num / 1.0000000200408773e+21;
+            var temp = num / 1e21f;
             var diam = false;
             foreach (char item in temp.ToString())
             {
@@ -512,9 +512,9 @@ public class UpgradeWingman : BaseUpgrade
             }
             str += 'Z';
         }
-        else if(num >= 1.0000000138484279e+24 && num < 9.999999884841548e+26)
+        else if(num >= 1e24f && num < 1e27f)
         {
-            var temp = num / 1.0000000138484279e+24;
+            var temp = num / 1e24f;
             var diam = false;
             foreach (char item in temp.ToString())
             {
@@ -532,9 +532,9 @@ public class UpgradeWingman : BaseUpgrade
             }
             str += 'Y';
         }
-        else if(num >= 9.999999884841548e+26 && num < 1.0000000150474662e+30)
+        else if(num >= 1e27f && num < 1e30f)
         {
-            var temp = num / 9.999999884841548e+26;
+            var temp = num / 1e27f;
             var diam = false;
             foreach (char item in temp.ToString())
             {
