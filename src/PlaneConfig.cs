@@ -50,11 +50,10 @@ public class PlaneConfig : BaseConfig
 
     public Constants.AirPlaneInfo GetAirPlaneInfo(int id)
     {
-        Constants.AirPlaneInfo info = infos.Find(
+        return infos.Find(
             delegate (Constants.AirPlaneInfo item)
             {
                 return item.id == id;
             });
-        return info;
     }
 }

@@ -121,28 +121,23 @@ public class WingmanConfig : BaseConfig
     {
         if (id == 1)
         {
-            long fire = (long)((1f - Mathf.Pow(1.05142f, (float)level)) * 170f / -0.051419973f + 380f);
-            return fire;
+            return (long)((1f - Mathf.Pow(1.05142f, (float)level)) * 170f / -0.051419973f + 380f);
         }
         else if (id == 2)
         {
-            long fire = (long)((1f - Mathf.Pow(1.05242f, (float)level)) * 3f / -0.05242002f + 14f);
-            return fire;
+            return (long)((1f - Mathf.Pow(1.05242f, (float)level)) * 3f / -0.05242002f + 14f);
         }
         else if (id == 3)
         {
-            long fire = (long)((1f - Mathf.Pow(1.05295f, (float)level)) * 50f / -0.052950025f);
-            return fire;
+            return (long)((1f - Mathf.Pow(1.05295f, (float)level)) * 50f / -0.052950025f);
         }
         else if (id==4)
         {
-            long fire = (long)((1f - Mathf.Pow(1.05055f, (float)level)) * 1350f / -0.050549984f + 3350f);
-            return fire;
+            return (long)((1f - Mathf.Pow(1.05055f, (float)level)) * 1350f / -0.050549984f + 3350f);
         }
         else
         {
-            long fire = (long)((1f - Mathf.Pow(1.0494f, (float)level)) * 165f / -0.049399972f + 395f);
-            return fire;
+            return (long)((1f - Mathf.Pow(1.0494f, (float)level)) * 165f / -0.049399972f + 395f);
         }
 
     }
@@ -167,7 +162,7 @@ public class WingmanConfig : BaseConfig
     {
         if (id == 2)
         {
-            return 1f / ((float)(0.07f * (1f - Mathf.Pow(1.083f, (float)level)) / -0.082999945f + 2.49f));
+            return 1f / (0.07f * (1f - Mathf.Pow(1.083f, (float)level)) / -0.082999945f + 2.49f);
         }
         else
         {
