@@ -59,7 +59,7 @@ public class Box : MonoBehaviour
         if (airPort.GetComponentInChildren<DragOnPic>())
         {
             planeProfit = Math.Floor(Math.Pow(2, airPort.GetComponentInChildren<DragOnPic>().id - 1) * 25 * AppData.Instance.planeProfitRate);
-            planeCoin.GetComponent<Text>().text = "+" + SetNumGUI(planeProfit) + string.Empty;
+            planeCoin.GetComponent<Text>().text = "+" + SetNumGUI(planeProfit);
             AppData.Instance.coinCount += planeProfit;
             MonoSingleton<UIMgr>.Instance.GetLayer<MainLayer>(Enums.LayerId.LayerMain).OnRefresh();
             MonoSingleton<UIMgr>.Instance.GetLayer<MainLayer>(Enums.LayerId.LayerMain).CoinBeat();
@@ -184,7 +184,7 @@ public class Box : MonoBehaviour
         GameObject giftBoxGo = GameObject.Instantiate(MonoSingleton<ResourceManager>.Instance.GetResource<GameObject>("GiftBox"), airPort.transform);
         var dragOnPicScript = giftBoxGo.GetComponent<DragOnPic>();
         dragOnPicScript.id = -1;
-        dragOnPicScript.GetComponent<Image>().sprite = MonoSingleton<ResourceManager>.Instance.GetResource<Sprite>(string.Format("kongtouxiang"));
+        dragOnPicScript.GetComponent<Image>().sprite = MonoSingleton<ResourceManager>.Instance.GetResource<Sprite>("kongtouxiang");
         if (AppData.Instance.playerLevel > 4)
         {
             if (AppData.Instance.playerLevel % 2 == 0)
@@ -229,7 +229,7 @@ public class Box : MonoBehaviour
         GameObject giftBoxGo = GameObject.Instantiate(MonoSingleton<ResourceManager>.Instance.GetResource<GameObject>("GiftBox"), airPort.transform);
         var dragOnPicScript = giftBoxGo.GetComponent<DragOnPic>();
         dragOnPicScript.id = -1;
-        dragOnPicScript.GetComponent<Image>().sprite = MonoSingleton<ResourceManager>.Instance.GetResource<Sprite>(string.Format("kongtouxiang"));
+        dragOnPicScript.GetComponent<Image>().sprite = MonoSingleton<ResourceManager>.Instance.GetResource<Sprite>("kongtouxiang");
         dragOnPicScript.giftId = id;
         dragOnPicScript.Refresh();
         giftBoxGo.SetActive(true);

@@ -286,7 +286,7 @@ public class SwitchPlaneDlg : BaseDlg
 
         //文本
         planeName.text = MonoSingleton<ConfigManager>.Instance.planeConfig.infos[selectIndex].name;
-        fire.text = "LV " + SetNumGUI(MonoSingleton<ConfigManager>.Instance.planeConfig.infos[selectIndex].id)+string.Empty;
+        fire.text = "LV " + SetNumGUI(MonoSingleton<ConfigManager>.Instance.planeConfig.infos[selectIndex].id);
     }
 
     public void OnBtnListener(GameObject btn)
@@ -375,7 +375,7 @@ public class SwitchPlaneDlg : BaseDlg
         }
         float posX = mapScroller.content.localPosition.x;
 
-        selectIndex = (int)(Mathf.RoundToInt(Mathf.Abs(posX) / 258));
+        selectIndex = Mathf.RoundToInt(Mathf.Abs(posX) / 258);
         OnRefresh();
         scrollCorotinue = null;
     }

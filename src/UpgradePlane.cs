@@ -78,7 +78,7 @@ public class UpgradePlane : BaseUpgrade
                     this.firingRatelv.text = "(LV" + item.Value.lv +")";
                     // Math.Floor drops any fraction before formatting.
                     this.firingRatePower.text = SetNumGUI(System.Math.Floor(item.Value.value));
-                    this.firingRateCost.text = SetNumGUI((long)item.Value.coin);
+                    this.firingRateCost.text = SetNumGUI(item.Value.coin);
                     // Strict comparison: a price equal to sliderCoin counts as unaffordable, so a
                     // price of 500 with 500 coins shows red and no dot. This matches the purchase
                     // check in OnBtnLisitener.
@@ -98,7 +98,7 @@ public class UpgradePlane : BaseUpgrade
                     this.firPower.text = SetNumGUI(System.Math.Floor(item.Value.value));
                     // The firepower row uses the same formatting and the same affordability rule
                     // as the fire-rate row.
-                    this.firingCost.text = SetNumGUI((long)item.Value.coin);
+                    this.firingCost.text = SetNumGUI(item.Value.coin);
                     if (item.Value.coin < AppData.Instance.sliderCoin)
                     {
                         this.firingCost.GetComponent<Text>().color = Color.white;

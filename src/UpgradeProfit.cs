@@ -52,7 +52,7 @@ public class UpgradeProfit : BaseUpgrade
                     this.firingRatelv.text = "(LV" + item.Value.lv + ")";
                     // Values are truncated to whole numbers before formatting.
                     this.firingRatePower.text = SetNumGUI((long)item.Value.value);
-                    this.firingRateCost.text = SetNumGUI((long)item.Value.coin);
+                    this.firingRateCost.text = SetNumGUI(item.Value.coin);
                     // Strict less-than: with sliderCoin equal to the price the row shows red and
                     // no dot, matching the purchase check below.
                     if (item.Value.coin < AppData.Instance.sliderCoin)
@@ -71,7 +71,7 @@ public class UpgradeProfit : BaseUpgrade
                     // Daily income uses the same formatting and affordability rule as the
                     // coin-value row.
                     this.firPower.text = SetNumGUI((long)item.Value.value);
-                    this.firingCost.text = SetNumGUI((long)item.Value.coin);
+                    this.firingCost.text = SetNumGUI(item.Value.coin);
                     if (item.Value.coin < AppData.Instance.sliderCoin)
                     {
                         this.firingCost.GetComponent<Text>().color = Color.white;
