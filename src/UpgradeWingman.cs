@@ -306,7 +306,6 @@ public class UpgradeWingman : BaseUpgrade
                             MonoSingleton<CallPlayer>.Instance.TakeCoinUp();
                             AppData.Instance.sliderCoin -= item.Value.coin;
                             AppData.Instance.wingmanDic[AppData.Instance.selectWingman][Constants.WingmanAttribute.AttributeRate]++;
-                            AppData.Instance.wingmanDic[AppData.Instance.selectWingman][Constants.WingmanAttribute.AttributeRate] = AppData.Instance.wingmanDic[AppData.Instance.selectWingman][Constants.WingmanAttribute.AttributeRate];
                             MonoSingleton<SoundManager>.Instance.Play(SoundId.SoundLevelUpBtn, false, null, (int)MusicType.Btn);
                         }
                     }
