@@ -211,204 +211,204 @@ public class UpgradeDlg : BaseDlg
     /// </summary>
     public string SetNumGUI(double num)
     {
-        string S = string.Empty;
+        string result = string.Empty;
 
         if (num >= 1000 && num < 1000000)
         {
             //随着数值变化要对应的变化单位，保留一位小数
-            double a = num / 1000.0d;
+            double scaled = num / 1000.0d;
             bool isContinue = false;
-            foreach (char s in a.ToString())
+            foreach (char s in scaled.ToString())
             {
                 if (isContinue)
                 {
-                    S += s;
+                    result += s;
                     break;
                 }
 
                 if (s == '.')
                     isContinue = true;
 
-                S += s;
+                result += s;
             }
-            S += 'K';
+            result += 'K';
         }
 
         else if (num >= 1000000 && num < 1000000000)
         {
             // Every later branch repeats the same copy loop with its own divisor and letter.
-            double a = num / 1000000.0d;
+            double scaled = num / 1000000.0d;
             bool isContinue = false;
-            foreach (char s in a.ToString())
+            foreach (char s in scaled.ToString())
             {
                 if (isContinue)
                 {
-                    S += s;
+                    result += s;
                     break;
                 }
 
                 if (s == '.')
                     isContinue = true;
 
-                S += s;
+                result += s;
             }
-            S += 'M';
+            result += 'M';
 
         }
 
         else if (num >= 1000000000 && num < 1000000000000)
         {
-            double a = num / 1000000000.0d;
+            double scaled = num / 1000000000.0d;
             bool isContinue = false;
-            foreach (char s in a.ToString())
+            foreach (char s in scaled.ToString())
             {
                 if (isContinue)
                 {
-                    S += s;
+                    result += s;
                     break;
                 }
 
                 if (s == '.')
                     isContinue = true;
 
-                S += s;
+                result += s;
             }
 
-            S += 'B';
+            result += 'B';
         }
 
 
         else if (num >= 1e12f && num < 1e15f)
         {
-            double a = num / 1e12f;
+            double scaled = num / 1e12f;
             bool isContinue = false;
-            foreach (char s in a.ToString())
+            foreach (char s in scaled.ToString())
             {
                 if (isContinue)
                 {
-                    S += s;
+                    result += s;
                     break;
                 }
 
                 if (s == '.')
                     isContinue = true;
 
-                S += s;
+                result += s;
             }
 
-            S += 'T';
+            result += 'T';
         }
 
         else if (num >= 1e15f && num < 1e18f)
         {
-            double a = num / 1e15f;
+            double scaled = num / 1e15f;
             bool isContinue = false;
-            foreach (char s in a.ToString())
+            foreach (char s in scaled.ToString())
             {
                 if (isContinue)
                 {
-                    S += s;
+                    result += s;
                     break;
                 }
 
                 if (s == '.')
                     isContinue = true;
 
-                S += s;
+                result += s;
             }
 
-            S += 'P';
+            result += 'P';
         }
 
         else if (num >= 1e18f && num < 1e21f)
         {
-            double a = num / 1e18f;
+            double scaled = num / 1e18f;
             bool isContinue = false;
-            foreach (char s in a.ToString())
+            foreach (char s in scaled.ToString())
             {
                 if (isContinue)
                 {
-                    S += s;
+                    result += s;
                     break;
                 }
 
                 if (s == '.')
                     isContinue = true;
 
-                S += s;
+                result += s;
             }
 
-            S += 'E';
+            result += 'E';
         }
 
         else if (num >= 1e21f && num < 1e24f)
         {
-            double a = num / 1e21f;
+            double scaled = num / 1e21f;
             bool isContinue = false;
-            foreach (char s in a.ToString())
+            foreach (char s in scaled.ToString())
             {
                 if (isContinue)
                 {
-                    S += s;
+                    result += s;
                     break;
                 }
 
                 if (s == '.')
                     isContinue = true;
 
-                S += s;
+                result += s;
             }
 
-            S += 'Z';
+            result += 'Z';
         }
 
 
         else if (num >= 1e24f && num < 1e27f)
         {
-            double a = num / 1e24f;
+            double scaled = num / 1e24f;
             bool isContinue = false;
-            foreach (char s in a.ToString())
+            foreach (char s in scaled.ToString())
             {
                 if (isContinue)
                 {
-                    S += s;
+                    result += s;
                     break;
                 }
 
                 if (s == '.')
                     isContinue = true;
 
-                S += s;
+                result += s;
             }
 
-            S += 'Y';
+            result += 'Y';
         }
 
         else if (num >= 1e27f && num < 1e30f)
         {
-            double a = num / 1e27f;
+            double scaled = num / 1e27f;
             bool isContinue = false;
-            foreach (char s in a.ToString())
+            foreach (char s in scaled.ToString())
             {
                 if (isContinue)
                 {
-                    S += s;
+                    result += s;
                     break;
                 }
 
                 if (s == '.')
                     isContinue = true;
 
-                S += s;
+                result += s;
             }
 
-            S += 'S';
+            result += 'S';
         }
 
 
         else
-            S = ((long)num).ToString();
+            result = ((long)num).ToString();
 
-        return S;
+        return result;
     }
 }
