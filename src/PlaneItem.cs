@@ -77,7 +77,7 @@ public class PlaneItem : MonoBehaviour
     Constants.AirPlaneInfo _info;
 
     int coinValue = 1;
-    bool isLook;
+    bool isLock;
 
 
     void Start()
@@ -111,7 +111,7 @@ public class PlaneItem : MonoBehaviour
     /// </summary>
     public void OnRefresh()
     {
-        isLook = !AppData.Instance.planeIds.Contains(_info.id);     //  如果飞机等级 不在飞机等级ID集合中  isLook为真
+        isLock = !AppData.Instance.planeIds.Contains(_info.id);     //  如果飞机等级 不在飞机等级ID集合中  isLock为真
 
         /// 飞机名称
         planeName.text = _info.name;
@@ -133,7 +133,7 @@ public class PlaneItem : MonoBehaviour
 
 
         /// 如果为没有解锁 将飞机设置为黑色 并显示购买图片锁
-        if (isLook)
+        if (isLock)
         {
             /// 设置飞机颜色
             imgPlane.color = Color.black;
@@ -387,174 +387,174 @@ public class PlaneItem : MonoBehaviour
         string str = string.Empty;
         if (num >= 1000 && num < 1000 * 1000)
         {
-            double a = num / 1000f;
+            double scaled = num / 1000f;
             bool hasDecimalPoint = false;
 
-            foreach (char str2 in a.ToString())
+            foreach (char ch in scaled.ToString())
             {
                 if (hasDecimalPoint)
                 {
-                    str += str2;
+                    str += ch;
                     break;
                 }
-                if (str2 == '.')
+                if (ch == '.')
                 {
                     hasDecimalPoint = true;
                 }
-                str += str2;
+                str += ch;
             }
             str += 'K';
 
         }
         else if (num >= 1000 * 1000 && num < 1000 * 1000 * 1000)
         {
-            double a = num / 1e6;
+            double scaled = num / 1e6;
             bool hasDecimalPoint = false;
-            foreach (char str2 in a.ToString())
+            foreach (char ch in scaled.ToString())
             {
                 if (hasDecimalPoint)
                 {
-                    str += str2;
+                    str += ch;
                     break;
                 }
-                if (str2 == '.')
+                if (ch == '.')
                 {
                     hasDecimalPoint = true;
                 }
-                str += str2;
+                str += ch;
             }
             str += 'M';
         }
         else if (num >= 1000 * 1000 * 1000 && num < 1000 * 1000 * 1000 * 1000d)
         {
-            double a = num / 1e9;
+            double scaled = num / 1e9;
             bool hasDecimalPoint = false;
-            foreach (char str2 in a.ToString())
+            foreach (char ch in scaled.ToString())
             {
                 if (hasDecimalPoint)
                 {
-                    str += str2;
+                    str += ch;
                     break;
                 }
-                if (str2 == '.')
+                if (ch == '.')
                 {
                     hasDecimalPoint = true;
                 }
-                str += str2;
+                str += ch;
             }
             str += 'B';
         }
         else if (num >= 1e12f && num < 1e15f)
         {
-            double a = num / 1e12f;
+            double scaled = num / 1e12f;
             bool hasDecimalPoint = false;
-            foreach (char str2 in a.ToString())
+            foreach (char ch in scaled.ToString())
             {
                 if (hasDecimalPoint)
                 {
-                    str += str2;
+                    str += ch;
                     break;
                 }
-                if (str2 == '.')
+                if (ch == '.')
                 {
                     hasDecimalPoint = true;
                 }
-                str += str2;
+                str += ch;
             }
             str += 'T';
         }
         else if (num >= 1e15f && num < 1e18f)
         {
-            double a = num / 1e15f;
+            double scaled = num / 1e15f;
             bool hasDecimalPoint = false;
-            foreach (char str2 in a.ToString())
+            foreach (char ch in scaled.ToString())
             {
                 if (hasDecimalPoint)
                 {
-                    str += str2;
+                    str += ch;
                     break;
                 }
-                if (str2 == '.')
+                if (ch == '.')
                 {
                     hasDecimalPoint = true;
                 }
-                str += str2;
+                str += ch;
             }
             str += 'P';
         }
         else if (num >= 1e18f && num < 1e21f)
         {
-            double a = num / 1e18f;
+            double scaled = num / 1e18f;
             bool hasDecimalPoint = false;
-            foreach (char str2 in a.ToString())
+            foreach (char ch in scaled.ToString())
             {
                 if (hasDecimalPoint)
                 {
-                    str += str2;
+                    str += ch;
                     break;
                 }
-                if (str2 == '.')
+                if (ch == '.')
                 {
                     hasDecimalPoint = true;
                 }
-                str += str2;
+                str += ch;
             }
             str += 'E';
         }
         else if (num >= 1e21f && num < 1e24f)
         {
-            double a = num / 1e21f;
+            double scaled = num / 1e21f;
             bool hasDecimalPoint = false;
-            foreach (char str2 in a.ToString())
+            foreach (char ch in scaled.ToString())
             {
                 if (hasDecimalPoint)
                 {
-                    str += str2;
+                    str += ch;
                     break;
                 }
-                if (str2 == '.')
+                if (ch == '.')
                 {
                     hasDecimalPoint = true;
                 }
-                str += str2;
+                str += ch;
             }
             str += 'Z';
         }
         else if (num >= 1e24f && num < 1e27f)
         {
-            double a = num / 1e24f;
+            double scaled = num / 1e24f;
             bool hasDecimalPoint = false;
-            foreach (char str2 in a.ToString())
+            foreach (char ch in scaled.ToString())
             {
                 if (hasDecimalPoint)
                 {
-                    str += str2;
+                    str += ch;
                     break;
                 }
-                if (str2 == '.')
+                if (ch == '.')
                 {
                     hasDecimalPoint = true;
                 }
-                str += str2;
+                str += ch;
             }
             str += 'Y';
         }
         else if (num >= 1e27f && num < 1e30f)
         {
-            double a = num / 1e27f;
+            double scaled = num / 1e27f;
             bool hasDecimalPoint = false;
-            foreach (char str2 in a.ToString())
+            foreach (char ch in scaled.ToString())
             {
                 if (hasDecimalPoint)
                 {
-                    str += str2;
+                    str += ch;
                     break;
                 }
-                if (str2 == '.')
+                if (ch == '.')
                 {
                     hasDecimalPoint = true;
                 }
-                str += str2;
+                str += ch;
             }
             str += 'S';
         }
