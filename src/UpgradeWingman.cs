@@ -368,12 +368,12 @@ public class UpgradeWingman : BaseUpgrade
         if (num >= 1000 && num < 1000000)
         {
             var temp = num / 1000;
-            var diam = false;
-            // diam turns on at the decimal point; the next character is appended and the loop
+            var isPoint = false;
+            // isPoint turns on at the decimal point; the next character is appended and the loop
             // stops, which keeps exactly one decimal digit.
             foreach (char item in temp.ToString())
             {
-                if (diam)
+                if (isPoint)
                 {
                     str += item;
                     break;
@@ -381,7 +381,7 @@ public class UpgradeWingman : BaseUpgrade
 
                 if (item == '.')
                 {
-                    diam = true;
+                    isPoint = true;
                 }
                 str += item;
             }
@@ -391,10 +391,10 @@ public class UpgradeWingman : BaseUpgrade
         {
             // Millions band: 2500000 / 1000000 = 2.5, shown as "2.5M".
             var temp = num / 1000000;
-            var diam = false;
+            var isPoint = false;
             foreach (char item in temp.ToString())
             {
-                if (diam)
+                if (isPoint)
                 {
                     str += item;
                     break;
@@ -402,7 +402,7 @@ public class UpgradeWingman : BaseUpgrade
 
                 if (item == '.')
                 {
-                    diam = true;
+                    isPoint = true;
                 }
                 str += item;
             }
@@ -412,10 +412,10 @@ public class UpgradeWingman : BaseUpgrade
         {
             // Billions band below 1e12, suffix B.
             var temp = num / 1000000000;
-            var diam = false;
+            var isPoint = false;
             foreach (char item in temp.ToString())
             {
-                if (diam)
+                if (isPoint)
                 {
                     str += item;
                     break;
@@ -423,7 +423,7 @@ public class UpgradeWingman : BaseUpgrade
 
                 if (item == '.')
                 {
-                    diam = true;
+                    isPoint = true;
                 }
                 str += item;
             }
@@ -434,10 +434,10 @@ public class UpgradeWingman : BaseUpgrade
             // From here on, each band divides by its own literal lower bound and appends the next
             // letter in turn: T, P, E, Z, Y, then S.
             var temp = num / 1e12f;
-            var diam = false;
+            var isPoint = false;
             foreach (char item in temp.ToString())
             {
-                if (diam)
+                if (isPoint)
                 {
                     str += item;
                     break;
@@ -445,7 +445,7 @@ public class UpgradeWingman : BaseUpgrade
 
                 if (item == '.')
                 {
-                    diam = true;
+                    isPoint = true;
                 }
                 str += item;
             }
@@ -454,10 +454,10 @@ public class UpgradeWingman : BaseUpgrade
         else if(num >= 1e15f && num < 1e18f)
         {
             var temp = num / 1e15f;
-            var diam = false;
+            var isPoint = false;
             foreach (char item in temp.ToString())
             {
-                if (diam)
+                if (isPoint)
                 {
                     str += item;
                     break;
@@ -465,7 +465,7 @@ public class UpgradeWingman : BaseUpgrade
 
                 if (item == '.')
                 {
-                    diam = true;
+                    isPoint = true;
                 }
                 str += item;
             }
@@ -474,10 +474,10 @@ public class UpgradeWingman : BaseUpgrade
         else if(num >= 1e18f && num < 1e21f)
         {
             var temp = num / 1e18f;
-            var diam = false;
+            var isPoint = false;
             foreach (char item in temp.ToString())
             {
-                if (diam)
+                if (isPoint)
                 {
                     str += item;
                     break;
@@ -485,7 +485,7 @@ public class UpgradeWingman : BaseUpgrade
 
                 if (item == '.')
                 {
-                    diam = true;
+                    isPoint = true;
                 }
                 str += item;
             }
@@ -494,10 +494,10 @@ public class UpgradeWingman : BaseUpgrade
         else if(num >= 1e21f && num < 1e24f)
         {
             var temp = num / 1e21f;
-            var diam = false;
+            var isPoint = false;
             foreach (char item in temp.ToString())
             {
-                if (diam)
+                if (isPoint)
                 {
                     str += item;
                     break;
@@ -505,7 +505,7 @@ public class UpgradeWingman : BaseUpgrade
 
                 if (item == '.')
                 {
-                    diam = true;
+                    isPoint = true;
                 }
                 str += item;
             }
@@ -514,10 +514,10 @@ public class UpgradeWingman : BaseUpgrade
         else if(num >= 1e24f && num < 1e27f)
         {
             var temp = num / 1e24f;
-            var diam = false;
+            var isPoint = false;
             foreach (char item in temp.ToString())
             {
-                if (diam)
+                if (isPoint)
                 {
                     str += item;
                     break;
@@ -525,7 +525,7 @@ public class UpgradeWingman : BaseUpgrade
 
                 if (item == '.')
                 {
-                    diam = true;
+                    isPoint = true;
                 }
                 str += item;
             }
@@ -534,10 +534,10 @@ public class UpgradeWingman : BaseUpgrade
         else if(num >= 1e27f && num < 1e30f)
         {
             var temp = num / 1e27f;
-            var diam = false;
+            var isPoint = false;
             foreach (char item in temp.ToString())
             {
-                if (diam)
+                if (isPoint)
                 {
                     str += item;
                     break;
@@ -545,7 +545,7 @@ public class UpgradeWingman : BaseUpgrade
 
                 if (item == '.')
                 {
-                    diam = true;
+                    isPoint = true;
                 }
                 str += item;
             }
