@@ -147,9 +147,9 @@ public class SwitchPlaneDlg : BaseDlg
         }
         else if (num >= 1e18f && num < 1e21f)
         {
-            double quntillions = num / 1e18f;
+            double quintillions = num / 1e18f;
             bool isDot = false;
-            foreach (char num1 in quntillions.ToString())
+            foreach (char num1 in quintillions.ToString())
             {
                 if (isDot)
                 {
@@ -326,7 +326,7 @@ public class SwitchPlaneDlg : BaseDlg
         mapScroller.StopMovement();
 
         targetPos = -Mathf.Round(Mathf.Abs(targetPos) / 258) * 258;
-        scrollCorotinue = StartCoroutine(ScrollToValue(targetPos, scrollSpeed));
+        scrollCoroutine = StartCoroutine(ScrollToValue(targetPos, scrollSpeed));
         OnRefresh();
     }
 
@@ -346,10 +346,10 @@ public class SwitchPlaneDlg : BaseDlg
     {
         lastScrollTimer = Time.realtimeSinceStartup;
         scrollPos = mapScroller.verticalNormalizedPosition;
-        if (scrollCorotinue != null)
+        if (scrollCoroutine != null)
         {
-            StopCoroutine(scrollCorotinue);
-            scrollCorotinue = null;
+            StopCoroutine(scrollCoroutine);
+            scrollCoroutine = null;
         }
     }
 
@@ -357,7 +357,7 @@ public class SwitchPlaneDlg : BaseDlg
     private float scrollSpeed;
     private float scrollPos;
     private float lastScrollTimer;
-    private Coroutine scrollCorotinue;
+    private Coroutine scrollCoroutine;
     /// 滚动到指定值
     /// <param name="value"></param>
     /// <param name="speed"></param>
@@ -377,19 +377,19 @@ public class SwitchPlaneDlg : BaseDlg
 
         selectIndex = Mathf.RoundToInt(Mathf.Abs(posX) / 258);
         OnRefresh();
-        scrollCorotinue = null;
+        scrollCoroutine = null;
     }
 
     /// 显示地图
     /// <param name="value"></param>
     public void OnMapSelect(float value)
     {
-        if (scrollCorotinue != null)
+        if (scrollCoroutine != null)
         {
-            StopCoroutine(scrollCorotinue);
-            scrollCorotinue = null;
+            StopCoroutine(scrollCoroutine);
+            scrollCoroutine = null;
         }
-        scrollCorotinue = StartCoroutine(ScrollToValue(-value * 258, 2));
+        scrollCoroutine = StartCoroutine(ScrollToValue(-value * 258, 2));
     }
     #endregion
     #endregion
