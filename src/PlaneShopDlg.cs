@@ -85,13 +85,11 @@ public class PlaneShopDlg : BaseDlg
             }
             else
             {
-                // The local name items shadows the field here; this.items is the pool being
-                // appended to.
-                PlaneItem items = GameObject.Instantiate(this.item.gameObject, this.item.transform.parent)
+                PlaneItem newItem = GameObject.Instantiate(this.item.gameObject, this.item.transform.parent)
                     .GetComponent<PlaneItem>();
-                items.OnShow(infos[i]);
-                this.items.Add(items);
-                items.gameObject.SetActive(true);
+                newItem.OnShow(infos[i]);
+                this.items.Add(newItem);
+                newItem.gameObject.SetActive(true);
             }
         }
 

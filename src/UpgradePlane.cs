@@ -61,11 +61,11 @@ public class UpgradePlane : BaseUpgrade
             }
             else
             {
-                PlaneChangeItem tmp = GameObject.Instantiate(this.item.gameObject, this.item.transform.parent).GetComponent<PlaneChangeItem>();
-                tmp.OnShow(infos[i]);
-                this.items.Add(tmp);
+                PlaneChangeItem newItem = GameObject.Instantiate(this.item.gameObject, this.item.transform.parent).GetComponent<PlaneChangeItem>();
+                newItem.OnShow(infos[i]);
+                this.items.Add(newItem);
                 // The clone copies the template's active state, so it is switched on explicitly.
-                tmp.gameObject.SetActive(true);
+                newItem.gameObject.SetActive(true);
             }
         }
 
