@@ -29,21 +29,21 @@ public class LayoutBox : MonoBehaviour
     }
     public void RefreshLayout()
     {
-        var tmp = boxes.Where(item => item.gameObject.activeSelf).ToList();
-        if (tmp.Count == 0)
+        var activeBoxes = boxes.Where(item => item.gameObject.activeSelf).ToList();
+        if (activeBoxes.Count == 0)
         {
             return;
         }
-        maxCol = (tmp.Count / 3) + (tmp.Count % 3 == 0 ? 0 : 1);
-        maxRow = (tmp.Count / maxCol) + (tmp.Count % maxCol == 0 ? 0 : 1);
+        maxCol = (activeBoxes.Count / 3) + (activeBoxes.Count % 3 == 0 ? 0 : 1);
+        maxRow = (activeBoxes.Count / maxCol) + (activeBoxes.Count % maxCol == 0 ? 0 : 1);
 
-        for (int i = 0; i < tmp.Count; i++)
+        for (int i = 0; i < activeBoxes.Count; i++)
         {
             row = i / maxCol;
             col = i % maxCol;
-            x = col * w - 0.5f * w * (row == maxRow - 1 && tmp.Count % maxCol != 0 ? (tmp.Count % maxCol) : maxCol) + 0.5f * w;
+            x = col * w - 0.5f * w * (row == maxRow - 1 && activeBoxes.Count % maxCol != 0 ? (activeBoxes.Count % maxCol) : maxCol) + 0.5f * w;
             y = -row * h;
-            tmp[i].transform.localPosition = new Vector2(x, y);
+            activeBoxes[i].transform.localPosition = new Vector2(x, y);
         }
     }
     /// <summary>
@@ -52,8 +52,8 @@ public class LayoutBox : MonoBehaviour
     /// <returns></returns>
     public Box GetEmptyBox()
     {
-        var box = boxes.Where(item => item.gameObject.activeSelf).ToList();
-        var emptyBoxs = box.Where(box => box.IsEmpty()).ToList();
+        var activeBoxes = boxes.Where(item => item.gameObject.activeSelf).ToList();
+        var emptyBoxs = activeBoxes.Where(box => box.IsEmpty()).ToList();
         if (emptyBoxs.Count == 0)
         {
             return null;
@@ -71,12 +71,12 @@ public class LayoutBox : MonoBehaviour
     /// <returns></returns>
     public List<Box> GetNotEmptyBox()
     {
-        var box = boxes.Where(item => item.gameObject.activeSelf).ToList();
-        var emptyBoxs = box.Where(box => box.IsNotEmpty()).ToList();
-        if (emptyBoxs.Count == 0)
+        var activeBoxes = boxes.Where(item => item.gameObject.activeSelf).ToList();
+        var filledBoxes = activeBoxes.Where(box => box.IsNotEmpty()).ToList();
+        if (filledBoxes.Count == 0)
         {
             return null;
         }
-        return emptyBoxs;
+        return filledBoxes;
     }
 }
