@@ -21,7 +21,7 @@ public class DragOnPic : BaseImage, IBeginDragHandler, IDragHandler, IEndDragHan
     private CanvasGroup cg;
     private RectTransform rt;
     private Vector3 newPosition;
-    private DragOnPic go;
+    private DragOnPic placeholder;
     GameObject targetObj;
     int coinValue = 1;
     bool achieveValue;
@@ -49,9 +49,9 @@ public class DragOnPic : BaseImage, IBeginDragHandler, IDragHandler, IEndDragHan
         cg.blocksRaycasts = false;
 
         transform.SetParent(tempParent);
-        go = Instantiate(this, myParent);
-        go.transform.localPosition = Vector3.zero;
-        go.transform.GetComponent<Image>().color = new Color(1, 1, 1, 0.3f);
+        placeholder = Instantiate(this, myParent);
+        placeholder.transform.localPosition = Vector3.zero;
+        placeholder.transform.GetComponent<Image>().color = new Color(1, 1, 1, 0.3f);
         if (AirportManager.Instance.CanMergePlane() is not null)
         {
             foreach (var item in AirportManager.Instance.CanMergePlane())
@@ -107,7 +107,7 @@ public class DragOnPic : BaseImage, IBeginDragHandler, IDragHandler, IEndDragHan
             }
         }
         MonoSingleton<EventManager>.Instance.TriggerEvent(EventKey.EventHideDel);
-        go.gameObject.SetActive(false);
+        placeholder.gameObject.SetActive(false);
         var target = eventData.pointerEnter;
         if (target == null)
         {
