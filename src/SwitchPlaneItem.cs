@@ -7,10 +7,10 @@ public class SwitchPlaneItem : MonoBehaviour
     [SerializeField] private Image planeImg;
     [SerializeField] private GameObject lockImg;
     private int selfIndex;
-    private float sum;
+    private float scrollRange;
     public void OnShow(Constants.AirPlaneInfo info, int index)
     {
-        sum = 180 * (MonoSingleton<ConfigManager>.Instance.planeConfig.infos.Count + 2) + 78 * (MonoSingleton<ConfigManager>.Instance.planeConfig.infos.Count + 1)-720;
+        scrollRange = 180 * (MonoSingleton<ConfigManager>.Instance.planeConfig.infos.Count + 2) + 78 * (MonoSingleton<ConfigManager>.Instance.planeConfig.infos.Count + 1)-720;
         planeImg.sprite = MonoSingleton<ResourceManager>.Instance.GetResource<Sprite>(string.Format("0{0}", info.imgPlane));
         lockImg.SetActive(false);
         if (AppData.Instance.curMaxPlaneLevel < info.id)
@@ -33,11 +33,11 @@ public class SwitchPlaneItem : MonoBehaviour
     public void UpdateRate(float rate)
     {
         //check offset
-        transform.localScale = Vector3.one * Mathf.Lerp(1.8f, 1f, Mathf.Abs(GetOffset()-rate)*sum/258);
+        transform.localScale = Vector3.one * Mathf.Lerp(1.8f, 1f, Mathf.Abs(GetOffset()-rate)*scrollRange/258);
     }
 
     public float GetOffset()
     {
-        return selfIndex * 258f/sum;
+        return selfIndex * 258f/scrollRange;
     }
 }
