@@ -26,16 +26,16 @@ public class Box : MonoBehaviour
     private Coroutine giftBoxCoroutine;
     private Coroutine buyPlaneCoroutine;
     private float timer;
-    private float tempTime;
+    private float coinCheckTimer;
     private double planeProfit;
     private GameObject partic;
     private void Update()
     {
         timer += Time.deltaTime * AppData.Instance.quickRate;
-        tempTime += Time.deltaTime;
-        if (tempTime > 0.5f)
+        coinCheckTimer += Time.deltaTime;
+        if (coinCheckTimer > 0.5f)
         {
-            tempTime = 0;
+            coinCheckTimer = 0;
             if (airPort.GetComponentInChildren<DragOnPic>() == null)
             {
                 planeCoin.gameObject.SetActive(false);
