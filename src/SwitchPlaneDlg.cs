@@ -306,11 +306,11 @@ public class SwitchPlaneDlg : BaseDlg
     }
 
     #region 滑动
-    public void OnScrollListener(Vector2 delta)
+    public void OnScrollListener(Vector2 normalizedPos)
     {
         foreach (SwitchPlaneItem item in items)
         {
-            item.UpdateRate(delta.x);
+            item.UpdateRate(normalizedPos.x);
         }
 
     }
