@@ -61,11 +61,11 @@ public class UpgradePlane : BaseUpgrade
             }
             else
             {
-                PlaneChangeItem tmp = GameObject.Instantiate(this.item.gameObject, this.item.transform.parent).GetComponent<PlaneChangeItem>();
-                tmp.OnShow(infos[i]);
-                this.items.Add(tmp);
+                PlaneChangeItem newItem = GameObject.Instantiate(this.item.gameObject, this.item.transform.parent).GetComponent<PlaneChangeItem>();
+                newItem.OnShow(infos[i]);
+                this.items.Add(newItem);
                 // The clone copies the template's active state, so it is switched on explicitly.
-                tmp.gameObject.SetActive(true);
+                newItem.gameObject.SetActive(true);
             }
         }
 
@@ -78,7 +78,7 @@ public class UpgradePlane : BaseUpgrade
                     this.firingRatelv.text = "(LV" + item.Value.lv +")";
                     // Math.Floor drops any fraction before formatting.
                     this.firingRatePower.text = SetNumGUI(System.Math.Floor(item.Value.value));
-                    this.firingRateCost.text = SetNumGUI((long)item.Value.coin);
+                    this.firingRateCost.text = SetNumGUI(item.Value.coin);
                     // Strict comparison: a price equal to sliderCoin counts as unaffordable, so a
                     // price of 500 with 500 coins shows red and no dot. This matches the purchase
                     // check in OnBtnLisitener.
@@ -98,7 +98,7 @@ public class UpgradePlane : BaseUpgrade
                     this.firPower.text = SetNumGUI(System.Math.Floor(item.Value.value));
                     // The firepower row uses the same formatting and the same affordability rule
                     // as the fire-rate row.
-                    this.firingCost.text = SetNumGUI((long)item.Value.coin);
+                    this.firingCost.text = SetNumGUI(item.Value.coin);
                     if (item.Value.coin < AppData.Instance.sliderCoin)
                     {
                         this.firingCost.GetComponent<Text>().color = Color.white;
@@ -306,11 +306,11 @@ public class UpgradePlane : BaseUpgrade
 
             tmpStr += 'B';
         }
-        else if (num >= 9.99999995904e+11 && num < 9.99999986991104e+14)
+        else if (num >= 1e12f && num < 1e15f)
         {
             // Units after B follow the same divide-and-truncate pattern with their own bounds and
             // letters.
-            double tmp = num / 9.99999995904e+11;
+            double tmp = num / 1e12f;
 
             bool isPoint = false;
             foreach (var item in tmp.ToString())
@@ -329,9 +329,9 @@ public class UpgradePlane : BaseUpgrade
 
             tmpStr += 'T';
         }
-        else if (num >= 9.99999986991104e+14 && num < 9.999999843067494e+17)
+        else if (num >= 1e15f && num < 1e18f)
         {
-            double tmp = num / 9.99999986991104e+14;
+            double tmp = num / 1e15f;
 
             bool isPoint = false;
             foreach (var item in tmp.ToString())
@@ -350,9 +350,9 @@ public class UpgradePlane : BaseUpgrade
 
             tmpStr += 'P';
         }
-        else if (num >= 9.999999843067494e+17 && num < 1.0000000200408773e+21)
+        else if (num >= 1e18f && num < 1e21f)
         {
-            double tmp = num / 9.999999843067494e+17;
+            double tmp = num / 1e18f;
 
             bool isPoint = false;
             foreach (var item in tmp.ToString())
@@ -371,9 +371,9 @@ public class UpgradePlane : BaseUpgrade
 
             tmpStr += 'E';
         }
-        else if (num >= 1.0000000200408773e+21 && num < 1.0000000138484279e+24)
+        else if (num >= 1e21f && num < 1e24f)
         {
-            double tmp = num / 1.0000000200408773e+21;
+            double tmp = num / 1e21f;
 
             bool isPoint = false;
             foreach (var item in tmp.ToString())
@@ -392,9 +392,9 @@ public class UpgradePlane : BaseUpgrade
 
             tmpStr += 'Z';
         }
-        else if (num >= 1.0000000138484279e+24 && num < 9.999999884841548e+26)
+        else if (num >= 1e24f && num < 1e27f)
         {
-            double tmp = num / 1.0000000138484279e+24;
+            double tmp = num / 1e24f;
 
             bool isPoint = false;
             foreach (var item in tmp.ToString())
@@ -413,9 +413,9 @@ public class UpgradePlane : BaseUpgrade
 
             tmpStr += 'Y';
         }
-        else if (num >= 9.999999884841548e+26 && num < 1.0000000150474662e+30)
+        else if (num >= 1e27f && num < 1e30f)
         {
-            double tmp = num / 9.999999884841548e+26;
+            double tmp = num / 1e27f;
 
             bool isPoint = false;
             foreach (var item in tmp.ToString())

@@ -306,7 +306,6 @@ public class UpgradeWingman : BaseUpgrade
                             MonoSingleton<CallPlayer>.Instance.TakeCoinUp();
                             AppData.Instance.sliderCoin -= item.Value.coin;
                             AppData.Instance.wingmanDic[AppData.Instance.selectWingman][Constants.WingmanAttribute.AttributeRate]++;
-                            AppData.Instance.wingmanDic[AppData.Instance.selectWingman][Constants.WingmanAttribute.AttributeRate] = AppData.Instance.wingmanDic[AppData.Instance.selectWingman][Constants.WingmanAttribute.AttributeRate];
                             MonoSingleton<SoundManager>.Instance.Play(SoundId.SoundLevelUpBtn, false, null, (int)MusicType.Btn);
                         }
                     }
@@ -369,12 +368,12 @@ public class UpgradeWingman : BaseUpgrade
         if (num >= 1000 && num < 1000000)
         {
             var temp = num / 1000;
-            var diam = false;
-            // diam turns on at the decimal point; the next character is appended and the loop
+            var isPoint = false;
+            // isPoint turns on at the decimal point; the next character is appended and the loop
             // stops, which keeps exactly one decimal digit.
             foreach (char item in temp.ToString())
             {
-                if (diam)
+                if (isPoint)
                 {
                     str += item;
                     break;
@@ -382,7 +381,7 @@ public class UpgradeWingman : BaseUpgrade
 
                 if (item == '.')
                 {
-                    diam = true;
+                    isPoint = true;
                 }
                 str += item;
             }
@@ -392,10 +391,10 @@ public class UpgradeWingman : BaseUpgrade
         {
             // Millions band: 2500000 / 1000000 = 2.5, shown as "2.5M".
             var temp = num / 1000000;
-            var diam = false;
+            var isPoint = false;
             foreach (char item in temp.ToString())
             {
-                if (diam)
+                if (isPoint)
                 {
                     str += item;
                     break;
@@ -403,7 +402,7 @@ public class UpgradeWingman : BaseUpgrade
 
                 if (item == '.')
                 {
-                    diam = true;
+                    isPoint = true;
                 }
                 str += item;
             }
@@ -413,10 +412,10 @@ public class UpgradeWingman : BaseUpgrade
         {
             // Billions band below 1e12, suffix B.
             var temp = num / 1000000000;
-            var diam = false;
+            var isPoint = false;
             foreach (char item in temp.ToString())
             {
-                if (diam)
+                if (isPoint)
                 {
                     str += item;
                     break;
@@ -424,21 +423,21 @@ public class UpgradeWingman : BaseUpgrade
 
                 if (item == '.')
                 {
-                    diam = true;
+                    isPoint = true;
                 }
                 str += item;
             }
             str += 'B';
         }
-        else if(num >= 9.99999995904e+11 && num < 9.99999986991104e+14)
+        else if(num >= 1e12f && num < 1e15f)
         {
             // From here on, each band divides by its own literal lower bound and appends the next
             // letter in turn: T, P, E, Z, Y, then S.
-            var temp = num / 9.99999995904e+11;
-            var diam = false;
+            var temp = num / 1e12f;
+            var isPoint = false;
             foreach (char item in temp.ToString())
             {
-                if (diam)
+                if (isPoint)
                 {
                     str += item;
                     break;
@@ -446,19 +445,19 @@ public class UpgradeWingman : BaseUpgrade
 
                 if (item == '.')
                 {
-                    diam = true;
+                    isPoint = true;
                 }
                 str += item;
             }
             str += 'T';
         }
-        else if(num >= 9.99999986991104e+14 && num < 9.999999843067494e+17)
+        else if(num >= 1e15f && num < 1e18f)
         {
-            var temp = num / 9.99999986991104e+14;
-            var diam = false;
+            var temp = num / 1e15f;
+            var isPoint = false;
             foreach (char item in temp.ToString())
             {
-                if (diam)
+                if (isPoint)
                 {
                     str += item;
                     break;
@@ -466,19 +465,19 @@ public class UpgradeWingman : BaseUpgrade
 
                 if (item == '.')
                 {
-                    diam = true;
+                    isPoint = true;
                 }
                 str += item;
             }
             str += 'P';
         }
-        else if(num >= 9.999999843067494e+17 && num < 1.0000000200408773e+21)
+        else if(num >= 1e18f && num < 1e21f)
         {
-            var temp = num / 9.999999843067494e+17;
-            var diam = false;
+            var temp = num / 1e18f;
+            var isPoint = false;
             foreach (char item in temp.ToString())
             {
-                if (diam)
+                if (isPoint)
                 {
                     str += item;
                     break;
@@ -486,19 +485,19 @@ public class UpgradeWingman : BaseUpgrade
 
                 if (item == '.')
                 {
-                    diam = true;
+                    isPoint = true;
                 }
                 str += item;
             }
             str += 'E';
         }
-        else if(num >= 1.0000000200408773e+21 && num < 1.0000000138484279e+24)
+        else if(num >= 1e21f && num < 1e24f)
         {
-            var temp = num / 1.0000000200408773e+21;
-            var diam = false;
+            var temp = num / 1e21f;
+            var isPoint = false;
             foreach (char item in temp.ToString())
             {
-                if (diam)
+                if (isPoint)
                 {
                     str += item;
                     break;
@@ -506,19 +505,19 @@ public class UpgradeWingman : BaseUpgrade
 
                 if (item == '.')
                 {
-                    diam = true;
+                    isPoint = true;
                 }
                 str += item;
             }
             str += 'Z';
         }
-        else if(num >= 1.0000000138484279e+24 && num < 9.999999884841548e+26)
+        else if(num >= 1e24f && num < 1e27f)
         {
-            var temp = num / 1.0000000138484279e+24;
-            var diam = false;
+            var temp = num / 1e24f;
+            var isPoint = false;
             foreach (char item in temp.ToString())
             {
-                if (diam)
+                if (isPoint)
                 {
                     str += item;
                     break;
@@ -526,19 +525,19 @@ public class UpgradeWingman : BaseUpgrade
 
                 if (item == '.')
                 {
-                    diam = true;
+                    isPoint = true;
                 }
                 str += item;
             }
             str += 'Y';
         }
-        else if(num >= 9.999999884841548e+26 && num < 1.0000000150474662e+30)
+        else if(num >= 1e27f && num < 1e30f)
         {
-            var temp = num / 9.999999884841548e+26;
-            var diam = false;
+            var temp = num / 1e27f;
+            var isPoint = false;
             foreach (char item in temp.ToString())
             {
-                if (diam)
+                if (isPoint)
                 {
                     str += item;
                     break;
@@ -546,7 +545,7 @@ public class UpgradeWingman : BaseUpgrade
 
                 if (item == '.')
                 {
-                    diam = true;
+                    isPoint = true;
                 }
                 str += item;
             }
