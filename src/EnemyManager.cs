@@ -461,7 +461,7 @@ public class EnemyManager : MonoSingleton<EnemyManager> {
     static public int GetEnemyHp() {
         int hpCount = 0;
         float tmpHp = 0.925f * (10f + MonoSingleton<EnemyManager>.Instance.nowLevel / 3f) *
-                      (Mathf.Pow(1.052f, (float) MonoSingleton<EnemyManager>.Instance.nowLevel) - 1) / 0.52f;
+                      (Mathf.Pow(1.052f, MonoSingleton<EnemyManager>.Instance.nowLevel) - 1) / 0.52f;
 
         if (MonoSingleton<EnemyManager>.Instance.enemyIndex % 2 == 0 ||
             MonoSingleton<EnemyManager>.Instance.batchInfo.maxHpCount < tmpHp * 11) {
@@ -494,7 +494,7 @@ public class EnemyManager : MonoSingleton<EnemyManager> {
         float hpCount = 0;
 
         float tmpHp = 0.925f * (10f + MonoSingleton<EnemyManager>.Instance.nowLevel / 3f) *
-                      (Mathf.Pow(1.052f, (float) MonoSingleton<EnemyManager>.Instance.nowLevel) - 1) / 0.52f;
+                      (Mathf.Pow(1.052f, MonoSingleton<EnemyManager>.Instance.nowLevel) - 1) / 0.52f;
         hpCount = (-23000f / (MonoSingleton<EnemyManager>.Instance.nowLevel + 78) + 300) * tmpHp;
         hpCount = batchIndex == 0 ? hpCount : (batchIndex == 1 ? 3 * hpCount : 3 * hpCount);
         return Mathf.CeilToInt(hpCount);

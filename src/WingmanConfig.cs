@@ -121,23 +121,23 @@ public class WingmanConfig : BaseConfig
     {
         if (id == 1)
         {
-            return (long)((1f - Mathf.Pow(1.05142f, (float)level)) * 170f / -0.051419973f + 380f);
+            return (long)((1f - Mathf.Pow(1.05142f, level)) * 170f / (1f - 1.05142f) + 380f);
         }
         else if (id == 2)
         {
-            return (long)((1f - Mathf.Pow(1.05242f, (float)level)) * 3f / -0.05242002f + 14f);
+            return (long)((1f - Mathf.Pow(1.05242f, level)) * 3f / (1f - 1.05242f) + 14f);
         }
         else if (id == 3)
         {
-            return (long)((1f - Mathf.Pow(1.05295f, (float)level)) * 50f / -0.052950025f);
+            return (long)((1f - Mathf.Pow(1.05295f, level)) * 50f / (1f - 1.05295f));
         }
         else if (id==4)
         {
-            return (long)((1f - Mathf.Pow(1.05055f, (float)level)) * 1350f / -0.050549984f + 3350f);
+            return (long)((1f - Mathf.Pow(1.05055f, level)) * 1350f / (1f - 1.05055f) + 3350f);
         }
         else
         {
-            return (long)((1f - Mathf.Pow(1.0494f, (float)level)) * 165f / -0.049399972f + 395f);
+            return (long)((1f - Mathf.Pow(1.0494f, level)) * 165f / (1f - 1.0494f) + 395f);
         }
 
     }
@@ -162,7 +162,7 @@ public class WingmanConfig : BaseConfig
     {
         if (id == 2)
         {
-            return 1f / (0.07f * (1f - Mathf.Pow(1.083f, (float)level)) / -0.082999945f + 2.49f);
+            return 1f / (0.07f * (1f - Mathf.Pow(1.083f, level)) / (1f - 1.083f) + 2.49f);
         }
         else
         {
