@@ -132,11 +132,11 @@ public class PlaneShopDlg : BaseDlg
         string returnStr = string.Empty;
         if (num >= 1000 && num < 1000000) // K
         {
-            double temp = num / 1000;
+            double scaled = num / 1000;
             Boolean isPoint = false;
             // Copies characters until one past the decimal point: the '.' sets isPoint, the next
             // character is appended and the loop stops.
-            foreach (var s in $"{temp}")
+            foreach (var s in $"{scaled}")
             {
                 if (isPoint == true)
                 {
@@ -156,9 +156,9 @@ public class PlaneShopDlg : BaseDlg
         }
         else if (num >= 1000000 && num < 1000000000) // M
         {
-            double temp = num / 1000000;
+            double scaled = num / 1000000;
             Boolean isPoint = false;
-            foreach (var s in $"{temp}")
+            foreach (var s in $"{scaled}")
             {
                 if (isPoint == true)
                 {
@@ -177,9 +177,9 @@ public class PlaneShopDlg : BaseDlg
             returnStr += 'M';
         }else if (num >= 1000000000 && num < 1000000000000)// B
         {
-            double temp = num / 1000000000;
+            double scaled = num / 1000000000;
             Boolean isPoint = false;
-            foreach (var s in $"{temp}")
+            foreach (var s in $"{scaled}")
             {
                 if (isPoint == true)
                 {
@@ -198,9 +198,9 @@ public class PlaneShopDlg : BaseDlg
             returnStr += 'B';
         }else if (num >= 1e12f && num < 1e15f)// T
         {
-            double temp = num / 1e12f;
+            double scaled = num / 1e12f;
             Boolean isPoint = false;
-            foreach (var s in $"{temp}")
+            foreach (var s in $"{scaled}")
             {
                 if (isPoint == true)
                 {
@@ -220,9 +220,9 @@ public class PlaneShopDlg : BaseDlg
         }
         else if (num >= 1e15f && num < 1e18f)// P
         {
-            double temp = num / 1e15f;
+            double scaled = num / 1e15f;
             Boolean isPoint = false;
-            foreach (var s in $"{temp}")
+            foreach (var s in $"{scaled}")
             {
                 if (isPoint == true)
                 {
@@ -241,9 +241,9 @@ public class PlaneShopDlg : BaseDlg
             returnStr += 'P';
         }else if (num >= 1e18f && num < 1e21f)// E
         {
-            double temp = num / 1e18f;
+            double scaled = num / 1e18f;
             Boolean isPoint = false;
-            foreach (var s in $"{temp}")
+            foreach (var s in $"{scaled}")
             {
                 if (isPoint == true)
                 {
@@ -263,9 +263,9 @@ public class PlaneShopDlg : BaseDlg
         }
         else if (num >= 1e21f && num < 1e24f)// Z
         {
-            double temp = num / 1e21f;
+            double scaled = num / 1e21f;
             Boolean isPoint = false;
-            foreach (var s in $"{temp}")
+            foreach (var s in $"{scaled}")
             {
                 if (isPoint == true)
                 {
@@ -284,9 +284,9 @@ public class PlaneShopDlg : BaseDlg
             returnStr += 'Z';
         }else if (num >= 1e24f && num < 1e27f)// Y
         {
-            double temp = num / 1e24f;
+            double scaled = num / 1e24f;
             Boolean isPoint = false;
-            foreach (var s in $"{temp}")
+            foreach (var s in $"{scaled}")
             {
                 if (isPoint == true)
                 {
@@ -305,9 +305,9 @@ public class PlaneShopDlg : BaseDlg
             returnStr += 'Y';
         }else if (num >= 1e27f && num < 1e30f)// S
         {
-            double temp = num / 1e27f;
+            double scaled = num / 1e27f;
             Boolean isPoint = false;
-            foreach (var s in $"{temp}")
+            foreach (var s in $"{scaled}")
             {
                 if (isPoint == true)
                 {

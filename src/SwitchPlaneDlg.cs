@@ -53,18 +53,18 @@ public class SwitchPlaneDlg : BaseDlg
         {
             double thousends = num / 1000;
             bool isDot = false;
-            foreach (char num1 in thousends.ToString())
+            foreach (char c in thousends.ToString())
             {
                 if (isDot)
                 {
-                    result += num1;
+                    result += c;
                     break;
                 }
-                if (num1 == '.')
+                if (c == '.')
                 {
                     isDot = true;
                 }
-                result += num1;
+                result += c;
             }
             result += 'K';
         }
@@ -72,18 +72,18 @@ public class SwitchPlaneDlg : BaseDlg
         {
             double millions = num / 1000000;
             bool isDot = false;
-            foreach (char num1 in millions.ToString())
+            foreach (char c in millions.ToString())
             {
                 if (isDot)
                 {
-                    result += num1;
+                    result += c;
                     break;
                 }
-                if (num1 == '.')
+                if (c == '.')
                 {
                     isDot = true;
                 }
-                result += num1;
+                result += c;
             }
             result += 'M';
         }
@@ -91,18 +91,18 @@ public class SwitchPlaneDlg : BaseDlg
         {
             double billions = num / 1000000000;
             bool isDot = false;
-            foreach (char num1 in billions.ToString())
+            foreach (char c in billions.ToString())
             {
                 if (isDot)
                 {
-                    result += num1;
+                    result += c;
                     break;
                 }
-                if (num1 == '.')
+                if (c == '.')
                 {
                     isDot = true;
                 }
-                result += num1;
+                result += c;
             }
             result += 'B';
 
@@ -111,18 +111,18 @@ public class SwitchPlaneDlg : BaseDlg
         {
             double trillions = num / 1e12f;
             bool isDot = false;
-            foreach (char num1 in trillions.ToString())
+            foreach (char c in trillions.ToString())
             {
                 if (isDot)
                 {
-                    result += num1;
+                    result += c;
                     break;
                 }
-                if (num1 == '.')
+                if (c == '.')
                 {
                     isDot = true;
                 }
-                result += num1;
+                result += c;
             }
             result += 'T';
         }
@@ -130,18 +130,18 @@ public class SwitchPlaneDlg : BaseDlg
         {
             double quadrillions = num / 1e15f;
             bool isDot = false;
-            foreach (char num1 in quadrillions.ToString())
+            foreach (char c in quadrillions.ToString())
             {
                 if (isDot)
                 {
-                    result += num1;
+                    result += c;
                     break;
                 }
-                if (num1 == '.')
+                if (c == '.')
                 {
                     isDot = true;
                 }
-                result += num1;
+                result += c;
             }
             result += 'P';
         }
@@ -149,18 +149,18 @@ public class SwitchPlaneDlg : BaseDlg
         {
             double quintillions = num / 1e18f;
             bool isDot = false;
-            foreach (char num1 in quintillions.ToString())
+            foreach (char c in quintillions.ToString())
             {
                 if (isDot)
                 {
-                    result += num1;
+                    result += c;
                     break;
                 }
-                if (num1 == '.')
+                if (c == '.')
                 {
                     isDot = true;
                 }
-                result += num1;
+                result += c;
             }
             result += 'E';
         }
@@ -168,18 +168,18 @@ public class SwitchPlaneDlg : BaseDlg
         {
             double sextillions = num / 1e21f;
             bool isDot = false;
-            foreach (char num1 in sextillions.ToString())
+            foreach (char c in sextillions.ToString())
             {
                 if (isDot)
                 {
-                    result += num1;
+                    result += c;
                     break;
                 }
-                if (num1 == '.')
+                if (c == '.')
                 {
                     isDot = true;
                 }
-                result += num1;
+                result += c;
             }
             result += 'Z';
         }
@@ -187,18 +187,18 @@ public class SwitchPlaneDlg : BaseDlg
         {
             double septillions = num / 1e24f;
             bool isDot = false;
-            foreach (char num1 in septillions.ToString())
+            foreach (char c in septillions.ToString())
             {
                 if (isDot)
                 {
-                    result += num1;
+                    result += c;
                     break;
                 }
-                if (num1 == '.')
+                if (c == '.')
                 {
                     isDot = true;
                 }
-                result += num1;
+                result += c;
             }
             result += 'Y';
         }
@@ -206,18 +206,18 @@ public class SwitchPlaneDlg : BaseDlg
         {
             double octillions = num / 1e27f;
             bool isDot = false;
-            foreach (char num1 in octillions.ToString())
+            foreach (char c in octillions.ToString())
             {
                 if (isDot)
                 {
-                    result += num1;
+                    result += c;
                     break;
                 }
-                if (num1 == '.')
+                if (c == '.')
                 {
                     isDot = true;
                 }
-                result += num1;
+                result += c;
             }
             result += 'S';
         }

@@ -239,208 +239,208 @@ public class UpgradePlane : BaseUpgrade
     /// </summary>
     public string SetNumGUI(double num)
     {
-        string tmpStr = string.Empty;
+        string numText = string.Empty;
         if (num >= 1000 && num < 1000000)
         {
-            double tmp = num / 1000;
+            double scaled = num / 1000;
 
             bool isPoint = false;
             // Copies characters until one character after the point has been appended; a whole
             // quotient has no point and is copied in full.
-            foreach (var item in tmp.ToString())
+            foreach (var item in scaled.ToString())
             {
                 if (isPoint)
                 {
-                    tmpStr += item;
+                    numText += item;
                     break;
                 }
                 if (item == '.')
                 {
                     isPoint = true;
                 }
-                tmpStr += item;
+                numText += item;
             }
 
-            tmpStr += 'K';
+            numText += 'K';
         }
         else if (num >= 1000000 && num < 1000000000)
         {
             // 2500000 divided by 1000000 gives 2.5, which becomes "2.5M".
-            double tmp = num / 1000000;
+            double scaled = num / 1000000;
 
             bool isPoint = false;
-            foreach (var item in tmp.ToString())
+            foreach (var item in scaled.ToString())
             {
                 if (isPoint)
                 {
-                    tmpStr += item;
+                    numText += item;
                     break;
                 }
                 if (item == '.')
                 {
                     isPoint = true;
                 }
-                tmpStr += item;
+                numText += item;
             }
 
-            tmpStr += 'M';
+            numText += 'M';
         }
         else if (num >= 1000000000 && num < 1000000000000)
         {
-            double tmp = num / 1000000000;
+            double scaled = num / 1000000000;
 
             bool isPoint = false;
-            foreach (var item in tmp.ToString())
+            foreach (var item in scaled.ToString())
             {
                 if (isPoint)
                 {
-                    tmpStr += item;
+                    numText += item;
                     break;
                 }
                 if (item == '.')
                 {
                     isPoint = true;
                 }
-                tmpStr += item;
+                numText += item;
             }
 
-            tmpStr += 'B';
+            numText += 'B';
         }
         else if (num >= 1e12f && num < 1e15f)
         {
             // Units after B follow the same divide-and-truncate pattern with their own bounds and
             // letters.
-            double tmp = num / 1e12f;
+            double scaled = num / 1e12f;
 
             bool isPoint = false;
-            foreach (var item in tmp.ToString())
+            foreach (var item in scaled.ToString())
             {
                 if (isPoint)
                 {
-                    tmpStr += item;
+                    numText += item;
                     break;
                 }
                 if (item == '.')
                 {
                     isPoint = true;
                 }
-                tmpStr += item;
+                numText += item;
             }
 
-            tmpStr += 'T';
+            numText += 'T';
         }
         else if (num >= 1e15f && num < 1e18f)
         {
-            double tmp = num / 1e15f;
+            double scaled = num / 1e15f;
 
             bool isPoint = false;
-            foreach (var item in tmp.ToString())
+            foreach (var item in scaled.ToString())
             {
                 if (isPoint)
                 {
-                    tmpStr += item;
+                    numText += item;
                     break;
                 }
                 if (item == '.')
                 {
                     isPoint = true;
                 }
-                tmpStr += item;
+                numText += item;
             }
 
-            tmpStr += 'P';
+            numText += 'P';
         }
         else if (num >= 1e18f && num < 1e21f)
         {
-            double tmp = num / 1e18f;
+            double scaled = num / 1e18f;
 
             bool isPoint = false;
-            foreach (var item in tmp.ToString())
+            foreach (var item in scaled.ToString())
             {
                 if (isPoint)
                 {
-                    tmpStr += item;
+                    numText += item;
                     break;
                 }
                 if (item == '.')
                 {
                     isPoint = true;
                 }
-                tmpStr += item;
+                numText += item;
             }
 
-            tmpStr += 'E';
+            numText += 'E';
         }
         else if (num >= 1e21f && num < 1e24f)
         {
-            double tmp = num / 1e21f;
+            double scaled = num / 1e21f;
 
             bool isPoint = false;
-            foreach (var item in tmp.ToString())
+            foreach (var item in scaled.ToString())
             {
                 if (isPoint)
                 {
-                    tmpStr += item;
+                    numText += item;
                     break;
                 }
                 if (item == '.')
                 {
                     isPoint = true;
                 }
-                tmpStr += item;
+                numText += item;
             }
 
-            tmpStr += 'Z';
+            numText += 'Z';
         }
         else if (num >= 1e24f && num < 1e27f)
         {
-            double tmp = num / 1e24f;
+            double scaled = num / 1e24f;
 
             bool isPoint = false;
-            foreach (var item in tmp.ToString())
+            foreach (var item in scaled.ToString())
             {
                 if (isPoint)
                 {
-                    tmpStr += item;
+                    numText += item;
                     break;
                 }
                 if (item == '.')
                 {
                     isPoint = true;
                 }
-                tmpStr += item;
+                numText += item;
             }
 
-            tmpStr += 'Y';
+            numText += 'Y';
         }
         else if (num >= 1e27f && num < 1e30f)
         {
-            double tmp = num / 1e27f;
+            double scaled = num / 1e27f;
 
             bool isPoint = false;
-            foreach (var item in tmp.ToString())
+            foreach (var item in scaled.ToString())
             {
                 if (isPoint)
                 {
-                    tmpStr += item;
+                    numText += item;
                     break;
                 }
                 if (item == '.')
                 {
                     isPoint = true;
                 }
-                tmpStr += item;
+                numText += item;
             }
 
-            tmpStr += 'S';
+            numText += 'S';
         }
         else
         {
             // Anything below 1000, negatives included, or past the last range is printed as a
             // whole number with the fraction dropped: 999 gives "999".
-            tmpStr = ((long)num).ToString();
+            numText = ((long)num).ToString();
         }
 
-        return tmpStr;
+        return numText;
     }
 }

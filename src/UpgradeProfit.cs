@@ -141,205 +141,205 @@ public class UpgradeProfit : BaseUpgrade
     /// </summary>
     public string SetNumGUI(double num)
     {
-        string tmpStr = string.Empty;
+        string numText = string.Empty;
         if (num >= 1000 && num < 1000000)
         {
-            double tmp = num / 1000;
+            double scaled = num / 1000;
 
             bool isPoint = false;
-            foreach (var item in tmp.ToString())
+            foreach (var item in scaled.ToString())
             {
                 if (isPoint)
                 {
-                    tmpStr += item;
+                    numText += item;
                     break;
                 }
                 if (item == '.')
                 {
                     isPoint = true;
                 }
-                tmpStr += item;
+                numText += item;
             }
 
-            tmpStr += 'K';
+            numText += 'K';
         }
         else if (num >= 1000000 && num < 1000000000)
         {
-            double tmp = num / 1000000;
+            double scaled = num / 1000000;
 
             bool isPoint = false;
             // Stops after the first digit past '.', so 12.3456 becomes "12.3".
-            foreach (var item in tmp.ToString())
+            foreach (var item in scaled.ToString())
             {
                 if (isPoint)
                 {
-                    tmpStr += item;
+                    numText += item;
                     break;
                 }
                 if (item == '.')
                 {
                     isPoint = true;
                 }
-                tmpStr += item;
+                numText += item;
             }
 
-            tmpStr += 'M';
+            numText += 'M';
         }
         else if (num >= 1000000000 && num < 1000000000000)
         {
-            double tmp = num / 1000000000;
+            double scaled = num / 1000000000;
 
             bool isPoint = false;
-            foreach (var item in tmp.ToString())
+            foreach (var item in scaled.ToString())
             {
                 if (isPoint)
                 {
-                    tmpStr += item;
+                    numText += item;
                     break;
                 }
                 if (item == '.')
                 {
                     isPoint = true;
                 }
-                tmpStr += item;
+                numText += item;
             }
 
-            tmpStr += 'B';
+            numText += 'B';
         }
         else if (num >= 1e12f && num < 1e15f)
         {
             // Branches after B reuse the pattern with their own bounds and letters, and the first
             // matching range wins.
-            double tmp = num / 1e12f;
+            double scaled = num / 1e12f;
 
             bool isPoint = false;
-            foreach (var item in tmp.ToString())
+            foreach (var item in scaled.ToString())
             {
                 if (isPoint)
                 {
-                    tmpStr += item;
+                    numText += item;
                     break;
                 }
                 if (item == '.')
                 {
                     isPoint = true;
                 }
-                tmpStr += item;
+                numText += item;
             }
 
-            tmpStr += 'T';
+            numText += 'T';
         }
         else if (num >= 1e15f && num < 1e18f)
         {
-            double tmp = num / 1e15f;
+            double scaled = num / 1e15f;
 
             bool isPoint = false;
-            foreach (var item in tmp.ToString())
+            foreach (var item in scaled.ToString())
             {
                 if (isPoint)
                 {
-                    tmpStr += item;
+                    numText += item;
                     break;
                 }
                 if (item == '.')
                 {
                     isPoint = true;
                 }
-                tmpStr += item;
+                numText += item;
             }
 
-            tmpStr += 'P';
+            numText += 'P';
         }
         else if (num >= 1e18f && num < 1e21f)
         {
-            double tmp = num / 1e18f;
+            double scaled = num / 1e18f;
 
             bool isPoint = false;
-            foreach (var item in tmp.ToString())
+            foreach (var item in scaled.ToString())
             {
                 if (isPoint)
                 {
-                    tmpStr += item;
+                    numText += item;
                     break;
                 }
                 if (item == '.')
                 {
                     isPoint = true;
                 }
-                tmpStr += item;
+                numText += item;
             }
 
-            tmpStr += 'E';
+            numText += 'E';
         }
         else if (num >= 1e21f && num < 1e24f)
         {
-            double tmp = num / 1e21f;
+            double scaled = num / 1e21f;
 
             bool isPoint = false;
-            foreach (var item in tmp.ToString())
+            foreach (var item in scaled.ToString())
             {
                 if (isPoint)
                 {
-                    tmpStr += item;
+                    numText += item;
                     break;
                 }
                 if (item == '.')
                 {
                     isPoint = true;
                 }
-                tmpStr += item;
+                numText += item;
             }
 
-            tmpStr += 'Z';
+            numText += 'Z';
         }
         else if (num >= 1e24f && num < 1e27f)
         {
-            double tmp = num / 1e24f;
+            double scaled = num / 1e24f;
 
             bool isPoint = false;
-            foreach (var item in tmp.ToString())
+            foreach (var item in scaled.ToString())
             {
                 if (isPoint)
                 {
-                    tmpStr += item;
+                    numText += item;
                     break;
                 }
                 if (item == '.')
                 {
                     isPoint = true;
                 }
-                tmpStr += item;
+                numText += item;
             }
 
-            tmpStr += 'Y';
+            numText += 'Y';
         }
         else if (num >= 1e27f && num < 1e30f)
         {
-            double tmp = num / 1e27f;
+            double scaled = num / 1e27f;
 
             bool isPoint = false;
-            foreach (var item in tmp.ToString())
+            foreach (var item in scaled.ToString())
             {
                 if (isPoint)
                 {
-                    tmpStr += item;
+                    numText += item;
                     break;
                 }
                 if (item == '.')
                 {
                     isPoint = true;
                 }
-                tmpStr += item;
+                numText += item;
             }
 
-            tmpStr += 'S';
+            numText += 'S';
         }
         else
         {
             // Below 1000 or past the last range, num is printed as a whole number.
-            tmpStr = ((long)num).ToString();
+            numText = ((long)num).ToString();
         }
 
-        return tmpStr;
+        return numText;
     }
 }

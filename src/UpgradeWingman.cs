@@ -367,11 +367,11 @@ public class UpgradeWingman : BaseUpgrade
         // Thousands band: from 1000 up to, but not including, 1000000.
         if (num >= 1000 && num < 1000000)
         {
-            var temp = num / 1000;
+            var scaled = num / 1000;
             var isPoint = false;
             // isPoint turns on at the decimal point; the next character is appended and the loop
             // stops, which keeps exactly one decimal digit.
-            foreach (char item in temp.ToString())
+            foreach (char item in scaled.ToString())
             {
                 if (isPoint)
                 {
@@ -390,9 +390,9 @@ public class UpgradeWingman : BaseUpgrade
         else if(num >= 1000000 && num < 1000000000)
         {
             // Millions band: 2500000 / 1000000 = 2.5, shown as "2.5M".
-            var temp = num / 1000000;
+            var scaled = num / 1000000;
             var isPoint = false;
-            foreach (char item in temp.ToString())
+            foreach (char item in scaled.ToString())
             {
                 if (isPoint)
                 {
@@ -411,9 +411,9 @@ public class UpgradeWingman : BaseUpgrade
         else if(num >= 1000000000 && num < 1000000000000)
         {
             // Billions band below 1e12, suffix B.
-            var temp = num / 1000000000;
+            var scaled = num / 1000000000;
             var isPoint = false;
-            foreach (char item in temp.ToString())
+            foreach (char item in scaled.ToString())
             {
                 if (isPoint)
                 {
@@ -433,9 +433,9 @@ public class UpgradeWingman : BaseUpgrade
         {
             // From here on, each band divides by its own literal lower bound and appends the next
             // letter in turn: T, P, E, Z, Y, then S.
-            var temp = num / 1e12f;
+            var scaled = num / 1e12f;
             var isPoint = false;
-            foreach (char item in temp.ToString())
+            foreach (char item in scaled.ToString())
             {
                 if (isPoint)
                 {
@@ -453,9 +453,9 @@ public class UpgradeWingman : BaseUpgrade
         }
         else if(num >= 1e15f && num < 1e18f)
         {
-            var temp = num / 1e15f;
+            var scaled = num / 1e15f;
             var isPoint = false;
-            foreach (char item in temp.ToString())
+            foreach (char item in scaled.ToString())
             {
                 if (isPoint)
                 {
@@ -473,9 +473,9 @@ public class UpgradeWingman : BaseUpgrade
         }
         else if(num >= 1e18f && num < 1e21f)
         {
-            var temp = num / 1e18f;
+            var scaled = num / 1e18f;
             var isPoint = false;
-            foreach (char item in temp.ToString())
+            foreach (char item in scaled.ToString())
             {
                 if (isPoint)
                 {
@@ -493,9 +493,9 @@ public class UpgradeWingman : BaseUpgrade
         }
         else if(num >= 1e21f && num < 1e24f)
         {
-            var temp = num / 1e21f;
+            var scaled = num / 1e21f;
             var isPoint = false;
-            foreach (char item in temp.ToString())
+            foreach (char item in scaled.ToString())
             {
                 if (isPoint)
                 {
@@ -513,9 +513,9 @@ public class UpgradeWingman : BaseUpgrade
         }
         else if(num >= 1e24f && num < 1e27f)
         {
-            var temp = num / 1e24f;
+            var scaled = num / 1e24f;
             var isPoint = false;
-            foreach (char item in temp.ToString())
+            foreach (char item in scaled.ToString())
             {
                 if (isPoint)
                 {
@@ -533,9 +533,9 @@ public class UpgradeWingman : BaseUpgrade
         }
         else if(num >= 1e27f && num < 1e30f)
         {
-            var temp = num / 1e27f;
+            var scaled = num / 1e27f;
             var isPoint = false;
-            foreach (char item in temp.ToString())
+            foreach (char item in scaled.ToString())
             {
                 if (isPoint)
                 {
