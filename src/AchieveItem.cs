@@ -82,18 +82,18 @@ public class AchieveItem : MonoBehaviour
         {
             double thousends = num / 1000;
             bool isDot = false;
-            foreach (char num1 in thousends.ToString())
+            foreach (char c in thousends.ToString())
             {
                 if (isDot)
                 {
-                    result += num1;
+                    result += c;
                     break;
                 }
-                if(num1=='.')
+                if(c=='.')
                 {
                     isDot = true;
                 }
-                result += num1;
+                result += c;
             }
             result += 'K';
         }
@@ -101,18 +101,18 @@ public class AchieveItem : MonoBehaviour
         {
             double millions = num / 1000000;
             bool isDot = false;
-            foreach (char num1 in millions.ToString())
+            foreach (char c in millions.ToString())
             {
                 if (isDot)
                 {
-                    result += num1;
+                    result += c;
                     break;
                 }
-                if (num1 == '.')
+                if (c == '.')
                 {
                     isDot = true;
                 }
-                result += num1;
+                result += c;
             }
             result += 'M';
         }
@@ -120,18 +120,18 @@ public class AchieveItem : MonoBehaviour
         {
             double billions = num / 1000000000;
             bool isDot = false;
-            foreach (char num1 in billions.ToString())
+            foreach (char c in billions.ToString())
             {
                 if (isDot)
                 {
-                    result += num1;
+                    result += c;
                     break;
                 }
-                if (num1 == '.')
+                if (c == '.')
                 {
                     isDot = true;
                 }
-                result += num1;
+                result += c;
             }
             result += 'B';
 
@@ -140,18 +140,18 @@ public class AchieveItem : MonoBehaviour
         {
             double trillions = num / 1e12f;
             bool isDot = false;
-            foreach (char num1 in trillions.ToString())
+            foreach (char c in trillions.ToString())
             {
                 if (isDot)
                 {
-                    result += num1;
+                    result += c;
                     break;
                 }
-                if (num1 == '.')
+                if (c == '.')
                 {
                     isDot = true;
                 }
-                result += num1;
+                result += c;
             }
             result += 'T';
         }
@@ -159,18 +159,18 @@ public class AchieveItem : MonoBehaviour
         {
             double quadrillions = num / 1e15f;
             bool isDot = false;
-            foreach (char num1 in quadrillions.ToString())
+            foreach (char c in quadrillions.ToString())
             {
                 if (isDot)
                 {
-                    result += num1;
+                    result += c;
                     break;
                 }
-                if (num1 == '.')
+                if (c == '.')
                 {
                     isDot = true;
                 }
-                result += num1;
+                result += c;
             }
             result += 'P';
         }
@@ -178,18 +178,18 @@ public class AchieveItem : MonoBehaviour
         {
             double quntillions = num / 1e18f;
             bool isDot = false;
-            foreach (char num1 in quntillions.ToString())
+            foreach (char c in quntillions.ToString())
             {
                 if (isDot)
                 {
-                    result += num1;
+                    result += c;
                     break;
                 }
-                if (num1 == '.')
+                if (c == '.')
                 {
                     isDot = true;
                 }
-                result += num1;
+                result += c;
             }
             result += 'E';
         }
@@ -197,18 +197,18 @@ public class AchieveItem : MonoBehaviour
         {
             double sextillions = num / 1e21f;
             bool isDot = false;
-            foreach (char num1 in sextillions.ToString())
+            foreach (char c in sextillions.ToString())
             {
                 if (isDot)
                 {
-                    result += num1;
+                    result += c;
                     break;
                 }
-                if (num1 == '.')
+                if (c == '.')
                 {
                     isDot = true;
                 }
-                result += num1;
+                result += c;
             }
             result += 'Z';
         }
@@ -216,18 +216,18 @@ public class AchieveItem : MonoBehaviour
         {
             double septillions = num / 1e24f;
             bool isDot = false;
-            foreach (char num1 in septillions.ToString())
+            foreach (char c in septillions.ToString())
             {
                 if (isDot)
                 {
-                    result += num1;
+                    result += c;
                     break;
                 }
-                if (num1 == '.')
+                if (c == '.')
                 {
                     isDot = true;
                 }
-                result += num1;
+                result += c;
             }
             result += 'Y';
         }
@@ -235,18 +235,18 @@ public class AchieveItem : MonoBehaviour
         {
             double octillions = num / 1e27f;
             bool isDot = false;
-            foreach (char num1 in octillions.ToString())
+            foreach (char c in octillions.ToString())
             {
                 if (isDot)
                 {
-                    result += num1;
+                    result += c;
                     break;
                 }
-                if (num1 == '.')
+                if (c == '.')
                 {
                     isDot = true;
                 }
-                result += num1;
+                result += c;
             }
             result += 'S';
         }

@@ -176,18 +176,18 @@ public class CoinDlg : BaseDlg
 
             bool isPoint = false;
 
-            foreach (char a in d.ToString())
+            foreach (char c in d.ToString())
             {
                 if (isPoint)
                 {
-                    numText += a;
+                    numText += c;
                     break;
                 }
-                if (a == '.')
+                if (c == '.')
                 {
                     isPoint = true;
                 }
-                numText += a;
+                numText += c;
             }
             numText += 'K';
         }
@@ -197,18 +197,18 @@ public class CoinDlg : BaseDlg
 
             bool isPoint = false;
 
-            foreach (char a in d.ToString())
+            foreach (char c in d.ToString())
             {
                 if (isPoint)
                 {
-                    numText += a;
+                    numText += c;
                     break;
                 }
-                if (a == '.')
+                if (c == '.')
                 {
                     isPoint = true;
                 }
-                numText += a;
+                numText += c;
             }
             numText += 'M';
         }
@@ -218,18 +218,18 @@ public class CoinDlg : BaseDlg
 
             bool isPoint = false;
 
-            foreach (char a in d.ToString())
+            foreach (char c in d.ToString())
             {
                 if (isPoint)
                 {
-                    numText += a;
+                    numText += c;
                     break;
                 }
-                if (a == '.')
+                if (c == '.')
                 {
                     isPoint = true;
                 }
-                numText += a;
+                numText += c;
             }
             numText += 'B';
         }
@@ -239,18 +239,18 @@ public class CoinDlg : BaseDlg
 
             bool isPoint = false;
 
-            foreach (char a in d.ToString())
+            foreach (char c in d.ToString())
             {
                 if (isPoint)
                 {
-                    numText += a;
+                    numText += c;
                     break;
                 }
-                if (a == '.')
+                if (c == '.')
                 {
                     isPoint = true;
                 }
-                numText += a;
+                numText += c;
             }
             numText += 'T';
         }
@@ -260,18 +260,18 @@ public class CoinDlg : BaseDlg
 
             bool isPoint = false;
 
-            foreach (char a in d.ToString())
+            foreach (char c in d.ToString())
             {
                 if (isPoint)
                 {
-                    numText += a;
+                    numText += c;
                     break;
                 }
-                if (a == '.')
+                if (c == '.')
                 {
                     isPoint = true;
                 }
-                numText += a;
+                numText += c;
             }
             numText += 'P';
         }
@@ -281,18 +281,18 @@ public class CoinDlg : BaseDlg
 
             bool isPoint = false;
 
-            foreach (char a in d.ToString())
+            foreach (char c in d.ToString())
             {
                 if (isPoint)
                 {
-                    numText += a;
+                    numText += c;
                     break;
                 }
-                if (a == '.')
+                if (c == '.')
                 {
                     isPoint = true;
                 }
-                numText += a;
+                numText += c;
             }
             numText += 'E';
         }
@@ -302,18 +302,18 @@ public class CoinDlg : BaseDlg
 
             bool isPoint = false;
 
-            foreach (char a in d.ToString())
+            foreach (char c in d.ToString())
             {
                 if (isPoint)
                 {
-                    numText += a;
+                    numText += c;
                     break;
                 }
-                if (a == '.')
+                if (c == '.')
                 {
                     isPoint = true;
                 }
-                numText += a;
+                numText += c;
             }
             numText += 'Z';
         }
@@ -323,18 +323,18 @@ public class CoinDlg : BaseDlg
 
             bool isPoint = false;
 
-            foreach (char a in d.ToString())
+            foreach (char c in d.ToString())
             {
                 if (isPoint)
                 {
-                    numText += a;
+                    numText += c;
                     break;
                 }
-                if (a == '.')
+                if (c == '.')
                 {
                     isPoint = true;
                 }
-                numText += a;
+                numText += c;
             }
             numText += 'Y';
         }
@@ -344,18 +344,18 @@ public class CoinDlg : BaseDlg
 
             bool isPoint = false;
 
-            foreach (char a in d.ToString())
+            foreach (char c in d.ToString())
             {
                 if (isPoint)
                 {
-                    numText += a;
+                    numText += c;
                     break;
                 }
-                if (a == '.')
+                if (c == '.')
                 {
                     isPoint = true;
                 }
-                numText += a;
+                numText += c;
             }
             numText += 'S';
         }

@@ -211,18 +211,18 @@ public class EnergyDlg : BaseDlg
 
             bool isPoint = false;
 
-            foreach (char a in d.ToString())
+            foreach (char c in d.ToString())
             {
                 if (isPoint)
                 {
-                    numText += a;
+                    numText += c;
                     break;
                 }
-                if (a == '.')
+                if (c == '.')
                 {
                     isPoint = true;
                 }
-                numText += a;
+                numText += c;
             }
             numText += 'K';
         }
@@ -232,18 +232,18 @@ public class EnergyDlg : BaseDlg
 
             bool isPoint = false;
 
-            foreach (char a in d.ToString())
+            foreach (char c in d.ToString())
             {
                 if (isPoint)
                 {
-                    numText += a;
+                    numText += c;
                     break;
                 }
-                if (a == '.')
+                if (c == '.')
                 {
                     isPoint = true;
                 }
-                numText += a;
+                numText += c;
             }
             numText += 'M';
         }
@@ -253,18 +253,18 @@ public class EnergyDlg : BaseDlg
 
             bool isPoint = false;
 
-            foreach (char a in d.ToString())
+            foreach (char c in d.ToString())
             {
                 if (isPoint)
                 {
-                    numText += a;
+                    numText += c;
                     break;
                 }
-                if (a == '.')
+                if (c == '.')
                 {
                     isPoint = true;
                 }
-                numText += a;
+                numText += c;
             }
             numText += 'B';
         }
@@ -274,18 +274,18 @@ public class EnergyDlg : BaseDlg
 
             bool isPoint = false;
 
-            foreach (char a in d.ToString())
+            foreach (char c in d.ToString())
             {
                 if (isPoint)
                 {
-                    numText += a;
+                    numText += c;
                     break;
                 }
-                if (a == '.')
+                if (c == '.')
                 {
                     isPoint = true;
                 }
-                numText += a;
+                numText += c;
             }
             numText += 'T';
         }
@@ -295,18 +295,18 @@ public class EnergyDlg : BaseDlg
 
             bool isPoint = false;
 
-            foreach (char a in d.ToString())
+            foreach (char c in d.ToString())
             {
                 if (isPoint)
                 {
-                    numText += a;
+                    numText += c;
                     break;
                 }
-                if (a == '.')
+                if (c == '.')
                 {
                     isPoint = true;
                 }
-                numText += a;
+                numText += c;
             }
             numText += 'P';
         }
@@ -316,18 +316,18 @@ public class EnergyDlg : BaseDlg
 
             bool isPoint = false;
 
-            foreach (char a in d.ToString())
+            foreach (char c in d.ToString())
             {
                 if (isPoint)
                 {
-                    numText += a;
+                    numText += c;
                     break;
                 }
-                if (a == '.')
+                if (c == '.')
                 {
                     isPoint = true;
                 }
-                numText += a;
+                numText += c;
             }
             numText += 'E';
         }
@@ -337,18 +337,18 @@ public class EnergyDlg : BaseDlg
 
             bool isPoint = false;
 
-            foreach (char a in d.ToString())
+            foreach (char c in d.ToString())
             {
                 if (isPoint)
                 {
-                    numText += a;
+                    numText += c;
                     break;
                 }
-                if (a == '.')
+                if (c == '.')
                 {
                     isPoint = true;
                 }
-                numText += a;
+                numText += c;
             }
             numText += 'Z';
         }
@@ -358,18 +358,18 @@ public class EnergyDlg : BaseDlg
 
             bool isPoint = false;
 
-            foreach (char a in d.ToString())
+            foreach (char c in d.ToString())
             {
                 if (isPoint)
                 {
-                    numText += a;
+                    numText += c;
                     break;
                 }
-                if (a == '.')
+                if (c == '.')
                 {
                     isPoint = true;
                 }
-                numText += a;
+                numText += c;
             }
             numText += 'Y';
         }
@@ -379,18 +379,18 @@ public class EnergyDlg : BaseDlg
 
             bool isPoint = false;
 
-            foreach (char a in d.ToString())
+            foreach (char c in d.ToString())
             {
                 if (isPoint)
                 {
-                    numText += a;
+                    numText += c;
                     break;
                 }
-                if (a == '.')
+                if (c == '.')
                 {
                     isPoint = true;
                 }
-                numText += a;
+                numText += c;
             }
             numText += 'S';
         }

@@ -238,9 +238,9 @@ public class RankDlg : BaseDlg
         string returnStr = string.Empty;
         if (num >= 1000 && num < 1000000) // K
         {
-            double temp = num / 1000;
+            double scaled = num / 1000;
             bool isPoint = false;
-            foreach (var s in $"{temp}")
+            foreach (var s in $"{scaled}")
             {
                 if (isPoint == true)
                 {
@@ -260,9 +260,9 @@ public class RankDlg : BaseDlg
         }
         else if (num >= 1000000 && num < 1000000000) // M
         {
-            double temp = num / 1000000;
+            double scaled = num / 1000000;
             bool isPoint = false;
-            foreach (var s in $"{temp}")
+            foreach (var s in $"{scaled}")
             {
                 if (isPoint == true)
                 {
@@ -282,9 +282,9 @@ public class RankDlg : BaseDlg
         }
         else if (num >= 1000000000 && num < 1000000000000) // B
         {
-            double temp = num / 1000000000;
+            double scaled = num / 1000000000;
             bool isPoint = false;
-            foreach (var s in $"{temp}")
+            foreach (var s in $"{scaled}")
             {
                 if (isPoint == true)
                 {
@@ -304,9 +304,9 @@ public class RankDlg : BaseDlg
         }
         else if (num >= 1e12f && num < 1e15f) // T
         {
-            double temp = num / 1e12f;
+            double scaled = num / 1e12f;
             bool isPoint = false;
-            foreach (var s in $"{temp}")
+            foreach (var s in $"{scaled}")
             {
                 if (isPoint == true)
                 {
@@ -326,9 +326,9 @@ public class RankDlg : BaseDlg
         }
         else if (num >= 1e15f && num < 1e18f) // P
         {
-            double temp = num / 1e15f;
+            double scaled = num / 1e15f;
             bool isPoint = false;
-            foreach (var s in $"{temp}")
+            foreach (var s in $"{scaled}")
             {
                 if (isPoint == true)
                 {
@@ -348,9 +348,9 @@ public class RankDlg : BaseDlg
         }
         else if (num >= 1e18f && num < 1e21f) // E
         {
-            double temp = num / 1e18f;
+            double scaled = num / 1e18f;
             bool isPoint = false;
-            foreach (var s in $"{temp}")
+            foreach (var s in $"{scaled}")
             {
                 if (isPoint == true)
                 {
@@ -370,9 +370,9 @@ public class RankDlg : BaseDlg
         }
         else if (num >= 1e21f && num < 1e24f) // Z
         {
-            double temp = num / 1e21f;
+            double scaled = num / 1e21f;
             bool isPoint = false;
-            foreach (var s in $"{temp}")
+            foreach (var s in $"{scaled}")
             {
                 if (isPoint == true)
                 {
@@ -392,9 +392,9 @@ public class RankDlg : BaseDlg
         }
         else if (num >= 1e24f && num < 1e27f) // Y
         {
-            double temp = num / 1e24f;
+            double scaled = num / 1e24f;
             bool isPoint = false;
-            foreach (var s in $"{temp}")
+            foreach (var s in $"{scaled}")
             {
                 if (isPoint == true)
                 {
@@ -414,9 +414,9 @@ public class RankDlg : BaseDlg
         }
         else if (num >= 1e27f && num < 1e30f) // S
         {
-            double temp = num / 1e27f;
+            double scaled = num / 1e27f;
             bool isPoint = false;
-            foreach (var s in $"{temp}")
+            foreach (var s in $"{scaled}")
             {
                 if (isPoint == true)
                 {

@@ -361,26 +361,26 @@ public class SignDlg : BaseDlg
     public string SetNumGUI(double num)
     {
         string numText = string.Empty;
-        char tmp;
+        char c;
         if (num >= 1000 && num < 1000000)
         {
-            double a = num / 1000;
+            double scaled = num / 1000;
 
             bool isPoint = false;
-            String des = a.ToString();
-            for (int i = 0; i < des.Length; i++)
+            String digits = scaled.ToString();
+            for (int i = 0; i < digits.Length; i++)
             {
-                tmp = des[i];
+                c = digits[i];
                 if (isPoint)
                 {
-                    numText = numText + tmp;
+                    numText = numText + c;
                     break;
                 }
-                if (tmp == '.')
+                if (c == '.')
                 {
                     isPoint = true;
                 }
-                numText = numText + tmp;
+                numText = numText + c;
 
             }
 
@@ -388,177 +388,177 @@ public class SignDlg : BaseDlg
         }
         else if (num >= 1000000 && num < 1000000000)
         {
-            double a = num / 1000000;
+            double scaled = num / 1000000;
 
             bool isPoint = false;
-            String des = a.ToString();
-            for (int i = 0; i < des.Length; i++)
+            String digits = scaled.ToString();
+            for (int i = 0; i < digits.Length; i++)
             {
-                tmp = des[i];
+                c = digits[i];
                 if (isPoint)
                 {
-                    numText = numText + tmp;
+                    numText = numText + c;
                     break;
                 }
-                if (tmp == '.')
+                if (c == '.')
                 {
                     isPoint = true;
                 }
-                numText = numText + tmp;
+                numText = numText + c;
             }
             numText = numText + 'M';
         }
         else if (num >= 1000000000 && num < 1000000000000)
         {
-            double a = num / 1000000000;
+            double scaled = num / 1000000000;
 
             bool isPoint = false;
-            String des = a.ToString();
-            for (int i = 0; i < des.Length; i++)
+            String digits = scaled.ToString();
+            for (int i = 0; i < digits.Length; i++)
             {
-                tmp = des[i];
+                c = digits[i];
                 if (isPoint)
                 {
-                    numText = numText + tmp;
+                    numText = numText + c;
                     break;
                 }
-                if (tmp == '.')
+                if (c == '.')
                 {
                     isPoint = true;
                 }
-                numText = numText + tmp;
+                numText = numText + c;
             }
             numText = numText + 'B';
         }
         else if (num >= 1e12f && num < 1e15f)
         {
-            double a = num / 1e12f;
+            double scaled = num / 1e12f;
 
             bool isPoint = false;
-            String des = a.ToString();
-            for (int i = 0; i < des.Length; i++)
+            String digits = scaled.ToString();
+            for (int i = 0; i < digits.Length; i++)
             {
-                tmp = des[i];
+                c = digits[i];
                 if (isPoint)
                 {
-                    numText = numText + tmp;
+                    numText = numText + c;
                     break;
                 }
-                if (tmp == '.')
+                if (c == '.')
                 {
                     isPoint = true;
                 }
-                numText = numText + tmp;
+                numText = numText + c;
             }
             numText = numText + 'T';
         }
         else if (num >= 1e15f && num < 1e18f)
         {
-            double a = num / 1e15f;
+            double scaled = num / 1e15f;
 
             bool isPoint = false;
-            String des = a.ToString();
-            for (int i = 0; i < des.Length; i++)
+            String digits = scaled.ToString();
+            for (int i = 0; i < digits.Length; i++)
             {
-                tmp = des[i];
+                c = digits[i];
                 if (isPoint)
                 {
-                    numText = numText + tmp;
+                    numText = numText + c;
                     break;
                 }
-                if (tmp == '.')
+                if (c == '.')
                 {
                     isPoint = true;
                 }
-                numText = numText + tmp;
+                numText = numText + c;
             }
             numText = numText + 'P';
         }
         else if (num >= 1e18f && num < 1e21f)
         {
-            double a = num / 1e18f;
+            double scaled = num / 1e18f;
 
             bool isPoint = false;
-            String des = a.ToString();
-            for (int i = 0; i < des.Length; i++)
+            String digits = scaled.ToString();
+            for (int i = 0; i < digits.Length; i++)
             {
-                tmp = des[i];
+                c = digits[i];
                 if (isPoint)
                 {
-                    numText = numText + tmp;
+                    numText = numText + c;
                     break;
                 }
-                if (tmp == '.')
+                if (c == '.')
                 {
                     isPoint = true;
                 }
-                numText = numText + tmp;
+                numText = numText + c;
             }
             numText = numText + 'E';
         }
         else if (num >= 1e21f && num < 1e24f)
         {
-            double a = num / 1e21f;
+            double scaled = num / 1e21f;
 
             bool isPoint = false;
-            String des = a.ToString();
-            for (int i = 0; i < des.Length; i++)
+            String digits = scaled.ToString();
+            for (int i = 0; i < digits.Length; i++)
             {
-                tmp = des[i];
+                c = digits[i];
                 if (isPoint)
                 {
-                    numText = numText + tmp;
+                    numText = numText + c;
                     break;
                 }
-                if (tmp == '.')
+                if (c == '.')
                 {
                     isPoint = true;
                 }
-                numText = numText + tmp;
+                numText = numText + c;
             }
             numText = numText + 'Z';
         }
         else if (num >= 1e24f && num < 1e27f)
         {
-            double a = num / 1e24f;
+            double scaled = num / 1e24f;
 
             bool isPoint = false;
-            String des = a.ToString();
-            for (int i = 0; i < des.Length; i++)
+            String digits = scaled.ToString();
+            for (int i = 0; i < digits.Length; i++)
             {
-                tmp = des[i];
+                c = digits[i];
                 if (isPoint)
                 {
-                    numText = numText + tmp;
+                    numText = numText + c;
                     break;
                 }
-                if (tmp == '.')
+                if (c == '.')
                 {
                     isPoint = true;
                 }
-                numText = numText + tmp;
+                numText = numText + c;
             }
             numText = numText + 'Y';
         }
         else if (num >= 1e27f && num < 1e30f)
         {
-            double a = num / 1e27f;
+            double scaled = num / 1e27f;
 
             bool isPoint = false;
-            String des = a.ToString();
-            for (int i = 0; i < des.Length; i++)
+            String digits = scaled.ToString();
+            for (int i = 0; i < digits.Length; i++)
             {
-                tmp = des[i];
+                c = digits[i];
                 if (isPoint)
                 {
-                    numText = numText + tmp;
+                    numText = numText + c;
                     break;
                 }
-                if (tmp == '.')
+                if (c == '.')
                 {
                     isPoint = true;
                 }
-                numText = numText + tmp;
+                numText = numText + c;
             }
             numText = numText + 'S';
         }

@@ -209,21 +209,21 @@ public class TaskDlg : BaseDlg
             if (num >= 1000 && num < 1000000)
             {
                 double scaled = num / 1000;
-                bool oneBool = false;
-                foreach (var one in scaled.ToString())
+                bool isPoint = false;
+                foreach (var c in scaled.ToString())
                 {
-                    if (oneBool)
+                    if (isPoint)
                     {
-                        numStr += one;
+                        numStr += c;
                         break;
                     }
 
-                    if (one == '.')
+                    if (c == '.')
                     {
-                        oneBool = true;
+                        isPoint = true;
                     }
 
-                    numStr += one;
+                    numStr += c;
                 }
 
                 numStr += 'K';
@@ -231,21 +231,21 @@ public class TaskDlg : BaseDlg
             else if (num >= 1000000 && num < 1000000000)
             {
                 double scaled = num / 1000000;
-                bool oneBool = false;
-                foreach (var one in scaled.ToString())
+                bool isPoint = false;
+                foreach (var c in scaled.ToString())
                 {
-                    if (oneBool)
+                    if (isPoint)
                     {
-                        numStr += one;
+                        numStr += c;
                         break;
                     }
 
-                    if (one == '.')
+                    if (c == '.')
                     {
-                        oneBool = true;
+                        isPoint = true;
                     }
 
-                    numStr += one;
+                    numStr += c;
                 }
 
                 numStr += 'M';
@@ -253,21 +253,21 @@ public class TaskDlg : BaseDlg
             else if (num >= 1000000000 && num < 1000000000000)
             {
                 double scaled = num / 1000000000;
-                bool oneBool = false;
-                foreach (var one in scaled.ToString())
+                bool isPoint = false;
+                foreach (var c in scaled.ToString())
                 {
-                    if (oneBool)
+                    if (isPoint)
                     {
-                        numStr += one;
+                        numStr += c;
                         break;
                     }
 
-                    if (one == '.')
+                    if (c == '.')
                     {
-                        oneBool = true;
+                        isPoint = true;
                     }
 
-                    numStr += one;
+                    numStr += c;
                 }
 
                 numStr += 'B';
@@ -275,21 +275,21 @@ public class TaskDlg : BaseDlg
             else if (num >= 1e12f && num < 1e15f)
             {
                 double scaled = num / 1e12f;
-                bool oneBool = false;
-                foreach (var one in scaled.ToString())
+                bool isPoint = false;
+                foreach (var c in scaled.ToString())
                 {
-                    if (oneBool)
+                    if (isPoint)
                     {
-                        numStr += one;
+                        numStr += c;
                         break;
                     }
 
-                    if (one == '.')
+                    if (c == '.')
                     {
-                        oneBool = true;
+                        isPoint = true;
                     }
 
-                    numStr += one;
+                    numStr += c;
                 }
 
                 numStr += 'T';
@@ -297,21 +297,21 @@ public class TaskDlg : BaseDlg
             else if (num >= 1e15f && num < 1e18f)
             {
                 double scaled = num / 1e15f;
-                bool oneBool = false;
-                foreach (var one in scaled.ToString())
+                bool isPoint = false;
+                foreach (var c in scaled.ToString())
                 {
-                    if (oneBool)
+                    if (isPoint)
                     {
-                        numStr += one;
+                        numStr += c;
                         break;
                     }
 
-                    if (one == '.')
+                    if (c == '.')
                     {
-                        oneBool = true;
+                        isPoint = true;
                     }
 
-                    numStr += one;
+                    numStr += c;
                 }
 
                 numStr += 'P';
@@ -319,21 +319,21 @@ public class TaskDlg : BaseDlg
             else if (num >= 1e18f && num < 1e21f)
             {
                 double scaled = num / 1e18f;
-                bool oneBool = false;
-                foreach (var one in scaled.ToString())
+                bool isPoint = false;
+                foreach (var c in scaled.ToString())
                 {
-                    if (oneBool)
+                    if (isPoint)
                     {
-                        numStr += one;
+                        numStr += c;
                         break;
                     }
 
-                    if (one == '.')
+                    if (c == '.')
                     {
-                        oneBool = true;
+                        isPoint = true;
                     }
 
-                    numStr += one;
+                    numStr += c;
                 }
 
                 numStr += 'E';
@@ -341,21 +341,21 @@ public class TaskDlg : BaseDlg
             else if (num >= 1e21f && num < 1e24f)
             {
                 double scaled = num / 1e21f;
-                bool oneBool = false;
-                foreach (var one in scaled.ToString())
+                bool isPoint = false;
+                foreach (var c in scaled.ToString())
                 {
-                    if (oneBool)
+                    if (isPoint)
                     {
-                        numStr += one;
+                        numStr += c;
                         break;
                     }
 
-                    if (one == '.')
+                    if (c == '.')
                     {
-                        oneBool = true;
+                        isPoint = true;
                     }
 
-                    numStr += one;
+                    numStr += c;
                 }
 
                 numStr += 'Z';
@@ -363,21 +363,21 @@ public class TaskDlg : BaseDlg
             else if (num >= 1e24f && num < 1e27f)
             {
                 double scaled = num / 1e24f;
-                bool oneBool = false;
-                foreach (var one in scaled.ToString())
+                bool isPoint = false;
+                foreach (var c in scaled.ToString())
                 {
-                    if (oneBool)
+                    if (isPoint)
                     {
-                        numStr += one;
+                        numStr += c;
                         break;
                     }
 
-                    if (one == '.')
+                    if (c == '.')
                     {
-                        oneBool = true;
+                        isPoint = true;
                     }
 
-                    numStr += one;
+                    numStr += c;
                 }
 
                 numStr += 'Y';
@@ -385,21 +385,21 @@ public class TaskDlg : BaseDlg
             else if (num >= 1e27f && num < 1e30f)
             {
                 double scaled = num / 1e27f;
-                bool oneBool = false;
-                foreach (var one in scaled.ToString())
+                bool isPoint = false;
+                foreach (var c in scaled.ToString())
                 {
-                    if (oneBool)
+                    if (isPoint)
                     {
-                        numStr += one;
+                        numStr += c;
                         break;
                     }
 
-                    if (one == '.')
+                    if (c == '.')
                     {
-                        oneBool = true;
+                        isPoint = true;
                     }
 
-                    numStr += one;
+                    numStr += c;
                 }
 
                 numStr += 'S';

@@ -44,21 +44,21 @@ public class TaskItem : MonoBehaviour
         if (num >= 1000 && num < 1000000)
         {
             double scaled = num / 1000;
-            bool oneBool = false;
-            foreach (var one in scaled.ToString())
+            bool isPoint = false;
+            foreach (var c in scaled.ToString())
             {
-                if (oneBool)
+                if (isPoint)
                 {
-                    numStr += one;
+                    numStr += c;
                     break;
                 }
 
-                if (one == '.')
+                if (c == '.')
                 {
-                    oneBool = true;
+                    isPoint = true;
                 }
 
-                numStr += one;
+                numStr += c;
             }
 
             numStr += 'K';
@@ -66,21 +66,21 @@ public class TaskItem : MonoBehaviour
         else if (num >= 1000000 && num < 1000000000)
         {
             double scaled = num / 1000000;
-            bool oneBool = false;
-            foreach (var one in scaled.ToString())
+            bool isPoint = false;
+            foreach (var c in scaled.ToString())
             {
-                if (oneBool)
+                if (isPoint)
                 {
-                    numStr += one;
+                    numStr += c;
                     break;
                 }
 
-                if (one == '.')
+                if (c == '.')
                 {
-                    oneBool = true;
+                    isPoint = true;
                 }
 
-                numStr += one;
+                numStr += c;
             }
 
             numStr += 'M';
@@ -88,21 +88,21 @@ public class TaskItem : MonoBehaviour
         else if (num >= 1000000000 && num < 1000000000000)
         {
             double scaled = num / 1000000000;
-            bool oneBool = false;
-            foreach (var one in scaled.ToString())
+            bool isPoint = false;
+            foreach (var c in scaled.ToString())
             {
-                if (oneBool)
+                if (isPoint)
                 {
-                    numStr += one;
+                    numStr += c;
                     break;
                 }
 
-                if (one == '.')
+                if (c == '.')
                 {
-                    oneBool = true;
+                    isPoint = true;
                 }
 
-                numStr += one;
+                numStr += c;
             }
 
             numStr += 'B';
@@ -110,21 +110,21 @@ public class TaskItem : MonoBehaviour
         else if (num >= 1e12f && num < 1e15f)
         {
             double scaled = num / 1e12f;
-            bool oneBool = false;
-            foreach (var one in scaled.ToString())
+            bool isPoint = false;
+            foreach (var c in scaled.ToString())
             {
-                if (oneBool)
+                if (isPoint)
                 {
-                    numStr += one;
+                    numStr += c;
                     break;
                 }
 
-                if (one == '.')
+                if (c == '.')
                 {
-                    oneBool = true;
+                    isPoint = true;
                 }
 
-                numStr += one;
+                numStr += c;
             }
 
             numStr += 'T';
@@ -132,21 +132,21 @@ public class TaskItem : MonoBehaviour
         else if (num >= 1e15f && num < 1e18f)
         {
             double scaled = num / 1e15f;
-            bool oneBool = false;
-            foreach (var one in scaled.ToString())
+            bool isPoint = false;
+            foreach (var c in scaled.ToString())
             {
-                if (oneBool)
+                if (isPoint)
                 {
-                    numStr += one;
+                    numStr += c;
                     break;
                 }
 
-                if (one == '.')
+                if (c == '.')
                 {
-                    oneBool = true;
+                    isPoint = true;
                 }
 
-                numStr += one;
+                numStr += c;
             }
 
             numStr += 'P';
@@ -154,21 +154,21 @@ public class TaskItem : MonoBehaviour
         else if (num >= 1e18f && num < 1e21f)
         {
             double scaled = num / 1e18f;
-            bool oneBool = false;
-            foreach (var one in scaled.ToString())
+            bool isPoint = false;
+            foreach (var c in scaled.ToString())
             {
-                if (oneBool)
+                if (isPoint)
                 {
-                    numStr += one;
+                    numStr += c;
                     break;
                 }
 
-                if (one == '.')
+                if (c == '.')
                 {
-                    oneBool = true;
+                    isPoint = true;
                 }
 
-                numStr += one;
+                numStr += c;
             }
 
             numStr += 'E';
@@ -176,21 +176,21 @@ public class TaskItem : MonoBehaviour
         else if (num >= 1e21f && num < 1e24f)
         {
             double scaled = num / 1e21f;
-            bool oneBool = false;
-            foreach (var one in scaled.ToString())
+            bool isPoint = false;
+            foreach (var c in scaled.ToString())
             {
-                if (oneBool)
+                if (isPoint)
                 {
-                    numStr += one;
+                    numStr += c;
                     break;
                 }
 
-                if (one == '.')
+                if (c == '.')
                 {
-                    oneBool = true;
+                    isPoint = true;
                 }
 
-                numStr += one;
+                numStr += c;
             }
 
             numStr += 'Z';
@@ -198,21 +198,21 @@ public class TaskItem : MonoBehaviour
         else if (num >= 1e24f && num < 1e27f)
         {
             double scaled = num / 1e24f;
-            bool oneBool = false;
-            foreach (var one in scaled.ToString())
+            bool isPoint = false;
+            foreach (var c in scaled.ToString())
             {
-                if (oneBool)
+                if (isPoint)
                 {
-                    numStr += one;
+                    numStr += c;
                     break;
                 }
 
-                if (one == '.')
+                if (c == '.')
                 {
-                    oneBool = true;
+                    isPoint = true;
                 }
 
-                numStr += one;
+                numStr += c;
             }
 
             numStr += 'Y';
@@ -220,21 +220,21 @@ public class TaskItem : MonoBehaviour
         else if (num >= 1e27f && num < 1e30f)
         {
             double scaled = num / 1e27f;
-            bool oneBool = false;
-            foreach (var one in scaled.ToString())
+            bool isPoint = false;
+            foreach (var c in scaled.ToString())
             {
-                if (oneBool)
+                if (isPoint)
                 {
-                    numStr += one;
+                    numStr += c;
                     break;
                 }
 
-                if (one == '.')
+                if (c == '.')
                 {
-                    oneBool = true;
+                    isPoint = true;
                 }
 
-                numStr += one;
+                numStr += c;
             }
 
             numStr += 'S';
