@@ -8,6 +8,8 @@ public static class Play
     public static string Boot(string saveDir = null)
     {
         saveDir ??= Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+        // One seed for every boot: the battles, drops and draws of a test are the same on each run.
+        UnityEngine.Random.InitState(1);
         Host.Boot(saveDir);
         return saveDir;
     }
