@@ -80,9 +80,9 @@ public class AchieveItem : MonoBehaviour
 
         if (num >= 1000 && num < 1000000)
         {
-            double thousends = num / 1000;
+            double thousands = num / 1000;
             bool isDot = false;
-            foreach (char c in thousends.ToString())
+            foreach (char c in thousands.ToString())
             {
                 if (isDot)
                 {
@@ -176,9 +176,9 @@ public class AchieveItem : MonoBehaviour
         }
         else if (num >= 1e18f && num < 1e21f)
         {
-            double quntillions = num / 1e18f;
+            double quintillions = num / 1e18f;
             bool isDot = false;
-            foreach (char c in quntillions.ToString())
+            foreach (char c in quintillions.ToString())
             {
                 if (isDot)
                 {

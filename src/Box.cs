@@ -459,9 +459,9 @@ public class Box : MonoBehaviour
         string str = string.Empty;
         if (num >= 1000 && num < 1000000)
         {
-            double count = num / 1000;
+            double scaled = num / 1000;
             bool isPoint = false;
-            string countstr = count.ToString();
+            string countstr = scaled.ToString();
             foreach (var item in countstr)
             {
                 if (isPoint)
@@ -479,9 +479,9 @@ public class Box : MonoBehaviour
         }
         else if (num >= 1000000 && num < 1000000000)
         {
-            double count = num / 1000000;
+            double scaled = num / 1000000;
             bool isPoint = false;
-            string countstr = count.ToString();
+            string countstr = scaled.ToString();
             foreach (var item in countstr)
             {
                 if (isPoint)
@@ -499,9 +499,9 @@ public class Box : MonoBehaviour
         }
         else if (num >= 1000000000 && num < 1000000000000)
         {
-            double count = num / 1000000000;
+            double scaled = num / 1000000000;
             bool isPoint = false;
-            string countstr = count.ToString();
+            string countstr = scaled.ToString();
             foreach (var item in countstr)
             {
                 if (isPoint)
@@ -519,9 +519,9 @@ public class Box : MonoBehaviour
         }
         else if (num >= 1e12f && num < 1e15f)
         {
-            double count = num / 1e12f;
+            double scaled = num / 1e12f;
             bool isPoint = false;
-            string countstr = count.ToString();
+            string countstr = scaled.ToString();
             foreach (var item in countstr)
             {
                 if (isPoint)
@@ -539,9 +539,9 @@ public class Box : MonoBehaviour
         }
         else if (num >= 1e15f && num < 1e18f)
         {
-            double count = num / 1e15f;
+            double scaled = num / 1e15f;
             bool isPoint = false;
-            string countstr = count.ToString();
+            string countstr = scaled.ToString();
             foreach (var item in countstr)
             {
                 if (isPoint)
@@ -559,9 +559,9 @@ public class Box : MonoBehaviour
         }
         else if (num >= 1e18f && num < 1e21f)
         {
-            double count = num / 1e18f;
+            double scaled = num / 1e18f;
             bool isPoint = false;
-            string countstr = count.ToString();
+            string countstr = scaled.ToString();
             foreach (var item in countstr)
             {
                 if (isPoint)
@@ -579,9 +579,9 @@ public class Box : MonoBehaviour
         }
         else if (num >= 1e21f && num < 1e24f)
         {
-            double count = num / 1e21f;
+            double scaled = num / 1e21f;
             bool isPoint = false;
-            string countstr = count.ToString();
+            string countstr = scaled.ToString();
             foreach (var item in countstr)
             {
                 if (isPoint)
@@ -599,9 +599,9 @@ public class Box : MonoBehaviour
         }
         else if (num >= 1e24f && num < 1e27f)
         {
-            double count = num / 1e24f;
+            double scaled = num / 1e24f;
             bool isPoint = false;
-            string countstr = count.ToString();
+            string countstr = scaled.ToString();
             foreach (var item in countstr)
             {
                 if (isPoint)
@@ -619,9 +619,9 @@ public class Box : MonoBehaviour
         }
         else if (num >= 1e27f && num < 1e30f)
         {
-            double count = num / 1e27f;
+            double scaled = num / 1e27f;
             bool isPoint = false;
-            string countstr = count.ToString();
+            string countstr = scaled.ToString();
             foreach (var item in countstr)
             {
                 if (isPoint)

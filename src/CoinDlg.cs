@@ -172,11 +172,11 @@ public class CoinDlg : BaseDlg
         string numText = String.Empty;
         if (num >= 1000 && num < 1000 * 1000)
         {
-            double d = num / 1000;
+            double scaled = num / 1000;
 
             bool isPoint = false;
 
-            foreach (char c in d.ToString())
+            foreach (char c in scaled.ToString())
             {
                 if (isPoint)
                 {
@@ -193,11 +193,11 @@ public class CoinDlg : BaseDlg
         }
         else if (num >= 1000 * 1000 && num < 1000 * 1000 * 1000)
         {
-            double d = num / 1000000;
+            double scaled = num / 1000000;
 
             bool isPoint = false;
 
-            foreach (char c in d.ToString())
+            foreach (char c in scaled.ToString())
             {
                 if (isPoint)
                 {
@@ -214,11 +214,11 @@ public class CoinDlg : BaseDlg
         }
         else if (num >= 1000 * 1000 * 1000 && num < 1000 * 1000 * 1000 * 1000L)
         {
-            double d = num / 1000000000;
+            double scaled = num / 1000000000;
 
             bool isPoint = false;
 
-            foreach (char c in d.ToString())
+            foreach (char c in scaled.ToString())
             {
                 if (isPoint)
                 {
@@ -235,11 +235,11 @@ public class CoinDlg : BaseDlg
         }
         else if (num >= 1e12f && num < 1e15f)
         {
-            double d = num / 1e12f;
+            double scaled = num / 1e12f;
 
             bool isPoint = false;
 
-            foreach (char c in d.ToString())
+            foreach (char c in scaled.ToString())
             {
                 if (isPoint)
                 {
@@ -256,11 +256,11 @@ public class CoinDlg : BaseDlg
         }
         else if (num >= 1e15f && num < 1e18f)
         {
-            double d = num / 1e15f;
+            double scaled = num / 1e15f;
 
             bool isPoint = false;
 
-            foreach (char c in d.ToString())
+            foreach (char c in scaled.ToString())
             {
                 if (isPoint)
                 {
@@ -277,11 +277,11 @@ public class CoinDlg : BaseDlg
         }
         else if (num >= 1e18f && num < 1e21f)
         {
-            double d = num / 1e18f;
+            double scaled = num / 1e18f;
 
             bool isPoint = false;
 
-            foreach (char c in d.ToString())
+            foreach (char c in scaled.ToString())
             {
                 if (isPoint)
                 {
@@ -298,11 +298,11 @@ public class CoinDlg : BaseDlg
         }
         else if (num >= 1e21f && num < 1e24f)
         {
-            double d = num / 1e21f;
+            double scaled = num / 1e21f;
 
             bool isPoint = false;
 
-            foreach (char c in d.ToString())
+            foreach (char c in scaled.ToString())
             {
                 if (isPoint)
                 {
@@ -319,11 +319,11 @@ public class CoinDlg : BaseDlg
         }
         else if (num >= 1e24f && num < 1e27f)
         {
-            double d = num / 1e24f;
+            double scaled = num / 1e24f;
 
             bool isPoint = false;
 
-            foreach (char c in d.ToString())
+            foreach (char c in scaled.ToString())
             {
                 if (isPoint)
                 {
@@ -340,11 +340,11 @@ public class CoinDlg : BaseDlg
         }
         else if (num >= 1e27f && num < 1e30f)
         {
-            double d = num / 1e27f;
+            double scaled = num / 1e27f;
 
             bool isPoint = false;
 
-            foreach (char c in d.ToString())
+            foreach (char c in scaled.ToString())
             {
                 if (isPoint)
                 {

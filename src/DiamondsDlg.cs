@@ -115,11 +115,11 @@ public class DiamondsDlg : BaseDlg
         string numText = String.Empty;
         if (num >= 1000 && num < 1000 * 1000)
         {
-            double d = num / 1000;
+            double scaled = num / 1000;
 
             bool isPoint = false;
 
-            foreach (char a in d.ToString())
+            foreach (char a in scaled.ToString())
             {
                 if (isPoint)
                 {
@@ -136,11 +136,11 @@ public class DiamondsDlg : BaseDlg
         }
         else if (num >= 1000 * 1000 && num < 1000 * 1000 * 1000)
         {
-            double d = num / 1000000;
+            double scaled = num / 1000000;
 
             bool isPoint = false;
 
-            foreach (char a in d.ToString())
+            foreach (char a in scaled.ToString())
             {
                 if (isPoint)
                 {
@@ -157,11 +157,11 @@ public class DiamondsDlg : BaseDlg
         }
         else if (num >= 1000 * 1000 * 1000 && num < 1000 * 1000 * 1000 * 1000L)
         {
-            double d = num / 1000000000;
+            double scaled = num / 1000000000;
 
             bool isPoint = false;
 
-            foreach (char a in d.ToString())
+            foreach (char a in scaled.ToString())
             {
                 if (isPoint)
                 {
@@ -178,11 +178,11 @@ public class DiamondsDlg : BaseDlg
         }
         else if (num >= 1e12f && num < 1e15f)
         {
-            double d = num / 1e12f;
+            double scaled = num / 1e12f;
 
             bool isPoint = false;
 
-            foreach (char a in d.ToString())
+            foreach (char a in scaled.ToString())
             {
                 if (isPoint)
                 {
@@ -199,11 +199,11 @@ public class DiamondsDlg : BaseDlg
         }
         else if (num >= 1e15f && num < 1e18f)
         {
-            double d = num / 1e15f;
+            double scaled = num / 1e15f;
 
             bool isPoint = false;
 
-            foreach (char a in d.ToString())
+            foreach (char a in scaled.ToString())
             {
                 if (isPoint)
                 {
@@ -220,11 +220,11 @@ public class DiamondsDlg : BaseDlg
         }
         else if (num >= 1e18f && num < 1e21f)
         {
-            double d = num / 1e18f;
+            double scaled = num / 1e18f;
 
             bool isPoint = false;
 
-            foreach (char a in d.ToString())
+            foreach (char a in scaled.ToString())
             {
                 if (isPoint)
                 {
@@ -241,11 +241,11 @@ public class DiamondsDlg : BaseDlg
         }
         else if (num >= 1e21f && num < 1e24f)
         {
-            double d = num / 1e21f;
+            double scaled = num / 1e21f;
 
             bool isPoint = false;
 
-            foreach (char a in d.ToString())
+            foreach (char a in scaled.ToString())
             {
                 if (isPoint)
                 {
@@ -262,11 +262,11 @@ public class DiamondsDlg : BaseDlg
         }
         else if (num >= 1e24f && num < 1e27f)
         {
-            double d = num / 1e24f;
+            double scaled = num / 1e24f;
 
             bool isPoint = false;
 
-            foreach (char a in d.ToString())
+            foreach (char a in scaled.ToString())
             {
                 if (isPoint)
                 {
@@ -283,11 +283,11 @@ public class DiamondsDlg : BaseDlg
         }
         else if (num >= 1e27f && num < 1e30f)
         {
-            double d = num / 1e27f;
+            double scaled = num / 1e27f;
 
             bool isPoint = false;
 
-            foreach (char a in d.ToString())
+            foreach (char a in scaled.ToString())
             {
                 if (isPoint)
                 {

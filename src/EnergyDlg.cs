@@ -207,11 +207,11 @@ public class EnergyDlg : BaseDlg
         string numText = String.Empty;
         if (num >= 1000 && num < 1000 * 1000)
         {
-            double d = num / 1000;
+            double scaled = num / 1000;
 
             bool isPoint = false;
 
-            foreach (char c in d.ToString())
+            foreach (char c in scaled.ToString())
             {
                 if (isPoint)
                 {
@@ -228,11 +228,11 @@ public class EnergyDlg : BaseDlg
         }
         else if (num >= 1000 * 1000 && num < 1000 * 1000 * 1000)
         {
-            double d = num / 1000000;
+            double scaled = num / 1000000;
 
             bool isPoint = false;
 
-            foreach (char c in d.ToString())
+            foreach (char c in scaled.ToString())
             {
                 if (isPoint)
                 {
@@ -249,11 +249,11 @@ public class EnergyDlg : BaseDlg
         }
         else if (num >= 1000 * 1000 * 1000 && num < 1000 * 1000 * 1000 * 1000L)
         {
-            double d = num / 1000000000;
+            double scaled = num / 1000000000;
 
             bool isPoint = false;
 
-            foreach (char c in d.ToString())
+            foreach (char c in scaled.ToString())
             {
                 if (isPoint)
                 {
@@ -270,11 +270,11 @@ public class EnergyDlg : BaseDlg
         }
         else if (num >= 1e12f && num < 1e15f)
         {
-            double d = num / 1e12f;
+            double scaled = num / 1e12f;
 
             bool isPoint = false;
 
-            foreach (char c in d.ToString())
+            foreach (char c in scaled.ToString())
             {
                 if (isPoint)
                 {
@@ -291,11 +291,11 @@ public class EnergyDlg : BaseDlg
         }
         else if (num >= 1e15f && num < 1e18f)
         {
-            double d = num / 1e15f;
+            double scaled = num / 1e15f;
 
             bool isPoint = false;
 
-            foreach (char c in d.ToString())
+            foreach (char c in scaled.ToString())
             {
                 if (isPoint)
                 {
@@ -312,11 +312,11 @@ public class EnergyDlg : BaseDlg
         }
         else if (num >= 1e18f && num < 1e21f)
         {
-            double d = num / 1e18f;
+            double scaled = num / 1e18f;
 
             bool isPoint = false;
 
-            foreach (char c in d.ToString())
+            foreach (char c in scaled.ToString())
             {
                 if (isPoint)
                 {
@@ -333,11 +333,11 @@ public class EnergyDlg : BaseDlg
         }
         else if (num >= 1e21f && num < 1e24f)
         {
-            double d = num / 1e21f;
+            double scaled = num / 1e21f;
 
             bool isPoint = false;
 
-            foreach (char c in d.ToString())
+            foreach (char c in scaled.ToString())
             {
                 if (isPoint)
                 {
@@ -354,11 +354,11 @@ public class EnergyDlg : BaseDlg
         }
         else if (num >= 1e24f && num < 1e27f)
         {
-            double d = num / 1e24f;
+            double scaled = num / 1e24f;
 
             bool isPoint = false;
 
-            foreach (char c in d.ToString())
+            foreach (char c in scaled.ToString())
             {
                 if (isPoint)
                 {
@@ -375,11 +375,11 @@ public class EnergyDlg : BaseDlg
         }
         else if (num >= 1e27f && num < 1e30f)
         {
-            double d = num / 1e27f;
+            double scaled = num / 1e27f;
 
             bool isPoint = false;
 
-            foreach (char c in d.ToString())
+            foreach (char c in scaled.ToString())
             {
                 if (isPoint)
                 {

@@ -90,11 +90,11 @@ public class RankItem : MonoBehaviour
         string returnStr = string.Empty;
         if (num >= 1000 && num < 1000000) // K
         {
-            double temp = num / 1000;
+            double scaled = num / 1000;
             bool isPoint = false;
             // isPoint marks that the '.' has been copied; the next character is appended and the
             // loop stops, so at most one decimal remains.
-            foreach (var s in $"{temp}")
+            foreach (var s in $"{scaled}")
             {
                 if (isPoint == true)
                 {
@@ -114,9 +114,9 @@ public class RankItem : MonoBehaviour
         }
         else if (num >= 1000000 && num < 1000000000) // M
         {
-            double temp = num / 1000000;
+            double scaled = num / 1000000;
             bool isPoint = false;
-            foreach (var s in $"{temp}")
+            foreach (var s in $"{scaled}")
             {
                 if (isPoint == true)
                 {
@@ -136,9 +136,9 @@ public class RankItem : MonoBehaviour
         }
         else if (num >= 1000000000 && num < 1000000000000) // B
         {
-            double temp = num / 1000000000;
+            double scaled = num / 1000000000;
             bool isPoint = false;
-            foreach (var s in $"{temp}")
+            foreach (var s in $"{scaled}")
             {
                 if (isPoint == true)
                 {
@@ -158,9 +158,9 @@ public class RankItem : MonoBehaviour
         }
         else if (num >= 1e12f && num < 1e15f) // T
         {
-            double temp = num / 1e12f;
+            double scaled = num / 1e12f;
             bool isPoint = false;
-            foreach (var s in $"{temp}")
+            foreach (var s in $"{scaled}")
             {
                 if (isPoint == true)
                 {
@@ -180,9 +180,9 @@ public class RankItem : MonoBehaviour
         }
         else if (num >= 1e15f && num < 1e18f) // P
         {
-            double temp = num / 1e15f;
+            double scaled = num / 1e15f;
             bool isPoint = false;
-            foreach (var s in $"{temp}")
+            foreach (var s in $"{scaled}")
             {
                 if (isPoint == true)
                 {
@@ -202,9 +202,9 @@ public class RankItem : MonoBehaviour
         }
         else if (num >= 1e18f && num < 1e21f) // E
         {
-            double temp = num / 1e18f;
+            double scaled = num / 1e18f;
             bool isPoint = false;
-            foreach (var s in $"{temp}")
+            foreach (var s in $"{scaled}")
             {
                 if (isPoint == true)
                 {
@@ -224,9 +224,9 @@ public class RankItem : MonoBehaviour
         }
         else if (num >= 1e21f && num < 1e24f) // Z
         {
-            double temp = num / 1e21f;
+            double scaled = num / 1e21f;
             bool isPoint = false;
-            foreach (var s in $"{temp}")
+            foreach (var s in $"{scaled}")
             {
                 if (isPoint == true)
                 {
@@ -246,9 +246,9 @@ public class RankItem : MonoBehaviour
         }
         else if (num >= 1e24f && num < 1e27f) // Y
         {
-            double temp = num / 1e24f;
+            double scaled = num / 1e24f;
             bool isPoint = false;
-            foreach (var s in $"{temp}")
+            foreach (var s in $"{scaled}")
             {
                 if (isPoint == true)
                 {
@@ -268,9 +268,9 @@ public class RankItem : MonoBehaviour
         }
         else if (num >= 1e27f && num < 1e30f) // S
         {
-            double temp = num / 1e27f;
+            double scaled = num / 1e27f;
             bool isPoint = false;
-            foreach (var s in $"{temp}")
+            foreach (var s in $"{scaled}")
             {
                 if (isPoint == true)
                 {

@@ -51,9 +51,9 @@ public class SwitchPlaneDlg : BaseDlg
 
         if (num >= 1000 && num < 1000000)
         {
-            double thousends = num / 1000;
+            double thousands = num / 1000;
             bool isDot = false;
-            foreach (char c in thousends.ToString())
+            foreach (char c in thousands.ToString())
             {
                 if (isDot)
                 {
