@@ -56,11 +56,7 @@ public class TrackedBullet : BaseBullet {
         if (elapseT > 0.1f) {
             elapseT = 0;
             targetTrans = GetTarget();
-            if (targetTrans != null) {
-                Target = targetTrans;
-            } else {
-                Target = null;
-            }
+            Target = targetTrans;
         }
 
         if (Target == null) {
